@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataSheet;
 
 /// <summary>
 /// One text entry with a key and one field per language. The switch below ties each field to a

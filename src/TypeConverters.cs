@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Globalization;
 
 /// <summary>
-/// These converters turn table text into ScFloat, ScInt and ScLong; only string sources are
-/// accepted.
+/// These converters turn table text into ScFloat, ScInt, ScLong and ScString; only string sources
+/// are accepted.
 /// </summary>
 public class ScFloatConverter : TypeConverter
 {
@@ -44,5 +44,18 @@ public class ScLongConverter : TypeConverter
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
         return (ScLong)long.Parse(value as string);
+    }
+}
+
+public class ScStringConverter : TypeConverter
+{
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+    {
+        return sourceType == typeof(string);
+    }
+
+    public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+    {
+        return (ScString)(value as string);
     }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// What a meal or snack adds to an animal.
+/// </summary>
+public enum AnimalStatBonusType
+{
+    weight,
+    animalExp,
+    all
+}

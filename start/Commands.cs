@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>The typed commands: wait, call, click, set, key, show, quit.</summary>
+    public static class Commands
+    {
+        /// <summary>Runs one command line; false once the command was quit.</summary>
+        public static bool Run(string line, TextWriter output)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            try
+            {
+                switch (words[0])
+                {
+                    case "wait":
+                        Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "call":
+                        Call(Find(words[1]), words[2], words.Skip(3).ToArray(), output);
+                        break;
+                    case "click":
+                        Find(words[1]).GetComponent<Button>().onClick.Invoke();
+                        break;
+                    case "set":
+                        Set(Find(words[1]), string.Join(" ", words.Skip(2)));
+                        break;
+                    case "key":
+                        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                        Engine.Frame();
+                        break;
+                    case "show":
+                        Show(words.Length > 1 ? Find(words[1]) : null, output);
+                        break;
+                    case "quit":
+                        Engine.Quit();
+                        return false;
+                    default:
+                        output.WriteLine("unknown command: " + words[0]);
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)
+            {
+                output.WriteLine("cannot " + line.Trim() + ": " + e.Message);
+            }
+            return true;
+        }
+
+        /// <summary>The path of an object, as show prints it: its names from the root, joined by '/'.</summary>
+        public static string PathOf(GameObject go)
+        {
+            return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+        }
+
+        /// <summary>An active object by path or name, else the object of a behaviour of that class.</summary>
+        public static GameObject Find(string name)
+        {
+            var active = Engine.Objects.Where(go => go.activeInHierarchy).ToList();
+            GameObject found = active.FirstOrDefault(go => PathOf(go) == name) ?? active.FirstOrDefault(go => go.name == name);
+            if (found != null) return found;
+            found = active.FirstOrDefault(go => go.GetComponents<Component>().Any(c => c.GetType().Name == name));
+            if (found == null) throw new ArgumentException("no active object " + name);
+            return found;
+        }
+
+        static void Call(GameObject go, string method, string[] args, TextWriter output)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                if (m == null) continue;
+                object[] values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+                object result = m.Invoke(c, values);
+                if (m.ReturnType != typeof(void)) output.WriteLine(result);
+                return;
+            }
+            throw new ArgumentException(go.name + " has no public method " + method + " taking " + args.Length + " arguments");
+        }
+
+        static object Parse(string text, Type type)
+        {
+            if (type == typeof(string)) return text;
+            if (type.IsEnum) return Enum.Parse(type, text, true);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        static void Set(GameObject go, string value)
+        {
+            InputField field = go.GetComponent<InputField>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            Slider slider = go.GetComponent<Slider>();
+            if (field != null) field.text = value;
+            else if (toggle != null) toggle.isOn = bool.Parse(value);
+            else if (slider != null) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            else throw new ArgumentException(go.name + " has no InputField, Toggle or Slider");
+        }
+
+        /// <summary>The active objects under root (or all), a line each with what they show.</summary>
+        static void Show(GameObject root, TextWriter output)
+        {
+            output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+            foreach (GameObject go in Engine.Objects.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                string path = PathOf(go);
+                if (root != null && path != PathOf(root) && !path.StartsWith(PathOf(root) + "/")) continue;
+                var parts = new List<string> { path };
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    if (c is Text text) parts.Add("Text \"" + text.text + "\"");
+                    if (c is Image image) parts.Add(string.Format(CultureInfo.InvariantCulture, "Image fill {0:0.##}", image.fillAmount));
+                    if (c is Toggle toggle) parts.Add("Toggle " + toggle.isOn);
+                    if (c is Slider slider) parts.Add(string.Format(CultureInfo.InvariantCulture, "Slider {0:0.##}", slider.value));
+                    if (c is InputField field) parts.Add("InputField \"" + field.text + "\"");
+                }
+                output.WriteLine(string.Join("  ", parts));
+            }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine's Component and Behaviour.
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform { get { return gameObject.transform; } }
+
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObject.GetComponent<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObject.GetComponentInChildren<T>();
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (this is MonoBehaviour b && gameObject.activeInHierarchy && b.awoken)
+                {
+                    if (value) Engine.Activate(b); else Engine.Deactivate(b);
+                }
+            }
+        }
+    }
+}
