@@ -4,6 +4,7 @@ using System.Linq;
 using Start;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,6 +46,25 @@ namespace Game.Tests
             Assert.Equal("100%", splash.loadingPercentText.text);
             Assert.Equal(1f, splash.loadingBarImage.fillAmount);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<GameDataManager>());
+        }
+
+        [Fact]
+        public void TipIsTheSaveTipInYellowOrARandomTip()
+        {
+            Fresh();
+            bool sawSave = false, sawRandom = false;
+            for (int seed = 0; seed < 10; seed++)
+            {
+                Engine.Reset();
+                UnityEngine.Random.InitState(seed);
+                Text tip = StartGame().loadingTip;
+                bool save = tip.text == TextHelper.GetText("loadingTips_save");
+                Assert.Equal(save, tip.color.b == 0f && tip.color.r == 1f && tip.color.g == 1f);
+                Assert.StartsWith("Tip: ", tip.text);
+                sawSave |= save;
+                sawRandom |= !save;
+            }
+            Assert.True(sawSave && sawRandom);
         }
 
         [Fact]
