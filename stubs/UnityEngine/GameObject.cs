@@ -78,18 +78,5 @@ namespace UnityEngine
                 if (!c.destroyed && c is T t) list.Add(t);
             return list.ToArray();
         }
-
-        public T GetComponentInChildren<T>()
-        {
-            var all = new List<GameObject>();
-            transform.Collect(all);
-            foreach (GameObject go in all)
-            {
-                if (!go.activeInHierarchy) continue;
-                T c = go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
     }
 }

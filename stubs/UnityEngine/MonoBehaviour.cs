@@ -14,16 +14,5 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-                if (c.owner == this) c.done = true;
-        }
     }
 }

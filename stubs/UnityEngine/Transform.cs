@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine's Transform: the parent and children of a GameObject.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         readonly List<Transform> children = new List<Transform>();
 
@@ -52,11 +51,6 @@ namespace UnityEngine
         internal void Detach(Transform child)
         {
             children.Remove(child);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 }
