@@ -46,17 +46,12 @@ public abstract class ES2Type
         {
             return Activator.CreateInstance<T>();
         }
-        MethodInfo find = typeof(UnityEngine.Object).GetMethods(BindingFlags.Public | BindingFlags.Static)
-            .First(m => m.Name == "FindObjectOfType" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
-        var found = find.MakeGenericMethod(t).Invoke(null, null) as UnityEngine.Object;
+        UnityEngine.Object found = UnityEngine.Object.FindObjectOfType(t);
         if (found != null)
         {
             return (T)(object)found;
         }
-        var gameObject = new UnityEngine.GameObject(t.Name);
-        MethodInfo add = typeof(UnityEngine.GameObject).GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
-        return (T)add.MakeGenericMethod(t).Invoke(gameObject, null);
+        return (T)(object)new UnityEngine.GameObject(t.Name).AddComponent(t);
     }
 
     /// <summary>The registered ES2Type of a type, or null. Assemblies loaded since the last scan are scanned on a miss.</summary>
