@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 public class AchievementManager : MonoBehaviour
 {

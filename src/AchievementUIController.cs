@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ExcelToObject;
 using System.Linq;
-using BackEnd;
 using System;
 
 /// <summary>

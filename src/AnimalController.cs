@@ -337,7 +337,7 @@ public class AnimalController : MonoBehaviour
     {
         if(animalStat.IsPetEnable())
         {
-            if(animalEventMaker.animalEventState == AnimalEventMaker.AnimalEventState.empty)
+            if(animalEventMaker.animalEventState == AnimalEventState.none)
             {
                 Myturn = 2f;
                 animalMovement.ToPetStart();
@@ -474,7 +474,7 @@ public class AnimalController : MonoBehaviour
 	    // only a wanted snack is consumed, and only if the inventory subtraction succeeds.
 	    if(!OnGoingSequence)
 	    {
-            if(animalEventMaker.animalEventState == AnimalEventMaker.AnimalEventState.empty)
+            if(animalEventMaker.animalEventState == AnimalEventState.none)
 			{
                 if(OnSnackWait)
                 {
@@ -550,13 +550,11 @@ public class AnimalController : MonoBehaviour
 
     public void OnTouchedCandy()
 	{
-        // The candy item is subtracted before the selected-candy check. If nothing is selected,
-        // one candy is used up and no sequence plays.
         if(animalEventMaker.IsEventEnable() && animalStat.baseStat.animalInviteType != AnimalInviteType.teacher)
         {
-            if(ResourceManager.instance.MinusETC_Item(ResourceManager.etc_item_type.activitiesCandy,1))
+            if(ItemSelectDropUIController.instance.selecetedCandy != null)
             {
-               if(ItemSelectDropUIController.instance.selecetedCandy != null)
+               if(ResourceManager.instance.MinusETC_Item(ResourceManager.etc_item_type.activitiesCandy,1))
                {
                    if(EatActivitiesCandyEvent != null)
                    {
@@ -651,7 +649,7 @@ public class AnimalController : MonoBehaviour
     {
         if(!OnGoingSequence)
         {
-           if(animalEventMaker.animalEventState == AnimalEventMaker.AnimalEventState.empty)
+           if(animalEventMaker.animalEventState == AnimalEventState.none)
             {
                 if(ItemSelectDropUIController.instance.selecetedGift == null)
                 {
@@ -1091,6 +1089,7 @@ public class AnimalController : MonoBehaviour
     {
         if(animalEventMaker.eventTargetAnimal == eventTargetAnimal)
         {
+            AnimalEventMaker.InventResult -= EventAction_InventResult_Wrapper;
             if(success)
             {
                 StartCoroutine(EventAction_InventResultSuccess());
@@ -1112,9 +1111,6 @@ public class AnimalController : MonoBehaviour
         animalEventMaker.animalCommonObjectHolder.worldRewardUI.renderReward(RewardSpriteType.animalExp,exp);
         animalStat.AddAnimalExp(exp);
         Myturn = 0f;
-        // The subscription ends only on success. The fail path keeps the handler attached, so
-        // later invent results can reach this animal again.
-        AnimalEventMaker.InventResult -= EventAction_InventResult_Wrapper;
         animalEventMaker.ClearEvent();
     }
 	public IEnumerator EventAction_InventResultFail(AnimalEventMaker eventTargetAnimal)

@@ -658,11 +658,8 @@ public class AnimalInfoUIController : MonoBehaviour
         {
             animalstat.data.costumeParts.Add(CostumeHelper.GetCostumePartSaveData(CostumePartInventoryKey));
             animalstat.GiveMainSkillBonus(animalstat.GetCostumePartStatBonus());
-        }
 
-        // The set bonus fires when the worn count reaches the set's part count. It runs even when
-        // the removal above fails, so it can fire again on a later call while the count is still
-        // equal.
+        // The set bonus fires when this part brings the worn count to the set's part count.
         if (animalstat.data.costumeParts.Count == GameDataManager.Instance.gameData.costumeSetTable[animalstat.data.costumeSetName].includedParts.Length)
         {
             //completeSet
@@ -670,6 +667,7 @@ public class AnimalInfoUIController : MonoBehaviour
             AchievementManager.instance.CostumeSetGifted(animalstat.data.costumeSetName);
             AnimalQuestManager.Instance.MakeAnimalQuest(animalstat, AnimalQuestGoalType.shareScreenShot);
 
+        }
         }
 
 
@@ -715,9 +713,7 @@ public class AnimalInfoUIController : MonoBehaviour
             if (CageManager.instance.CageArray[CageIndex].GetTeacherAnimalNum() < (int)CageManager.teacherAnimalNumMax[CageIndex])
             {
                 animalstat.transform.SetParent(CageManager.instance.CageArray[CageIndex].teacherAnimalParent);
-                // A moved teacher is placed at the garden's normal animal anchor, while a swapped
-                // teacher is placed at the teacher anchor.
-                animalstat.transform.position = CageManager.instance.CageArray[CageIndex].animalParent.position;
+                animalstat.transform.position = CageManager.instance.CageArray[CageIndex].teacherAnimalParent.position;
             }
             else
             {
@@ -969,11 +965,7 @@ public class AnimalInfoUIController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Unity calls OnDisable with a capital O, so this lowercase method is never called by the
-    /// engine.
-    /// </summary>
-    void onDisable()
+    void OnDisable()
     {
         StopAllCoroutines();
     }

@@ -304,9 +304,7 @@ public class CageInfoPopupUIController : MonoBehaviour
 
     void BuyAnimalSlot()
     {
-        // This checks gold, while the buy button built in UpdateInfo shows a gem price for animal
-        // slots.
-        if (ResourceManager.instance.IsEnoughResource(ResourceType.gold, CageManager.instance.GetNextAnimalSlotPrice()))
+        if (ResourceManager.instance.IsEnoughResource(ResourceType.gem, CageManager.instance.GetNextAnimalSlotPrice()))
         {
             CageManager.instance.BuyAnimalSlot();
             Vector3 slotPosition = animalListTransform.GetChild((int)currentCage.availableAnimalSlotNum - 1).position;
@@ -316,7 +314,7 @@ public class CageInfoPopupUIController : MonoBehaviour
         }
         else
         {
-            msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_gold"));
+            msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_gem"));
         }
     }
 

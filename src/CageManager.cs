@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using TbData;
 using UnityEngine.Events;
 
 /// <summary>
@@ -218,8 +217,7 @@ public class CageManager : MonoBehaviour
         {
             CageArray[i].Reset();
             CageArray[i].availableHarvestSlotNum = START_HARVESTSLOT[i];
-            // Landscape slots are reset from the harvest starting counts.
-            CageArray[i].availableLandScapeSlotNum = START_HARVESTSLOT[i];
+            CageArray[i].availableLandScapeSlotNum = START_ENVSLOT[i];
              CageArray[i].availableAnimalSlotNum = START_ANIMALTSLOT[i];
         }
         currentCageIndex = 0;

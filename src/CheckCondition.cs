@@ -17,16 +17,12 @@ public static class CheckCondition
     private static int[] goals_snackSetEatNum = new int[] { 200, 100, 20 };
     private static int[] goals_petNum = new int[] { 300, 150, 50 };
     private static int[] goals_inGardenDuration = new int[] { 48, 36, 24 };
-    /// <summary>
-    /// Unlike the others this array rises with the index, so index 0 here (3 letters) is the
-    /// easiest count while still being reported as the top tier.
-    /// </summary>
-    private static int[] goals_letterNum = new int[] { 3, 6, 10 };
+    private static int[] goals_letterNum = new int[] { 10, 6, 3 };
 
     /// <summary>
     /// 동물의 랭크업 조건을 체크
     /// </summary>
-    public static bool Check(CheckType checkType, string checkValue1, string checkValue2)
+    public static bool Check(CheckType checkType, string checkValue1, string checkValue2 = null)
     {
         // A NONE row is an empty condition and always passes.
         if (checkType == CheckType.NONE)
@@ -660,7 +656,7 @@ public static class CheckCondition
     /// Builds the localised display text for a condition; types without text here (got_animal,
     /// CageSlotNum) log an error and return an empty string.
     /// </summary>
-    public static string GetConditionText(CheckType checkType, string checkValue1, string checkValue2)
+    public static string GetConditionText(CheckType checkType, string checkValue1, string checkValue2 = null)
     {
         if (checkType == CheckType.NONE)
         {

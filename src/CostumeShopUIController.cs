@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -225,7 +224,7 @@ public class CostumeShopUIController : MonoBehaviour
             GameDataManager.Instance.gameData.costumePartTable[customCostumeName].colorCode
                 .Length);
         customCostume.costumeParts.Add(costumeName, 1);
-        RewardBoxRenderUIController.instance.StartRenderReward(customCostume);
+        RewardBoxRenderUIController.instance.StartRenderReward(customCostume, null);
         
         customCostume_SelectPopup.SetActive(false);
     }

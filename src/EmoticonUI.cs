@@ -80,11 +80,10 @@ public class EmoticonUI : MonoBehaviour
 
             if (closeTime > 0)
             {
-                // Eat and pet use a delayed call to "close" by name. Invoke needs a parameterless
-                // method, and only close(Emoticon) is shown.
+                // Eat and pet close only themselves when their time is up.
                 if (emoticon == Emoticon.eat || emoticon == Emoticon.pet)
                 {
-                    Invoke("close", closeTime);
+                    StartCoroutine(CloseAfter(emoticon, closeTime));
                 }
                 else
                 {
@@ -206,6 +205,12 @@ public class EmoticonUI : MonoBehaviour
     {
         emoticonList.Remove(emoticon);
         UpdateEmoticon();
+    }
+
+    IEnumerator CloseAfter(Emoticon emoticon, float time)
+    {
+        yield return new WaitForSeconds(time);
+        close(emoticon);
     }
 
     public void StartDisplayTimeCoroutine(float time)

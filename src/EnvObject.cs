@@ -293,14 +293,12 @@ public class EnvObject : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
-        // This runs after level has already been raised, so it shows the gain from the new level
-        // to the one after, not the gain just earned.
-        int diff = GetMaxHarvestNum(level + 1) - GetMaxHarvestNum(level);
+        int diff = GetMaxHarvestNum(level) - GetMaxHarvestNum(level - 1);
         envObjectCommonObjectHolder.worldRewardUI.renderReward(RewardSpriteType.food, diff);
 
         yield return new WaitForSeconds(0.6f);
 
-        diff = GetHarvestGoldAmount(level + 1) - GetHarvestGoldAmount(level);
+        diff = GetHarvestGoldAmount(level) - GetHarvestGoldAmount(level - 1);
         envObjectCommonObjectHolder.worldRewardUI.renderReward(RewardSpriteType.gold, diff);
         yield return new WaitForSeconds(0.6f);
     }
@@ -466,7 +464,7 @@ public class EnvObject : MonoBehaviour
         PlayPopAnimation();
         currentHarvestNum += 1;
 
-        if (currentHarvestNum <= 0 && currentHarvestNum > GetMaxHarvestNum(level))
+        if (currentHarvestNum <= 0 || currentHarvestNum > GetMaxHarvestNum(level))
         {
             Debug.LogError("AddFood:longIndex" + currentHarvestNum);
         }

@@ -125,11 +125,10 @@ public class GraduationDataManager : MonoBehaviour
                 animalSavedata.remainExpTime = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".remainExpTime");
                 animalSavedata.remainHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainHappyTime");
                 animalSavedata.remainUnHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainUnHappyTime");
-                // Optional field. Note that this check and the read below use tags without the
-                // "<x>" prefix, unlike the other animal fields.
-                if (ES2.Exists(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME + "?tag=AnimalSaveData." + i + ".getLetterToday"))
+                // Optional field.
+                if (ES2.Exists(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME + "?tag=" + x + "AnimalSaveData." + i + ".getLetterToday"))
                 {
-                    animalSavedata.getLetterToday = reader.Read<bool>("AnimalSaveData." + i + ".getLetterToday");
+                    animalSavedata.getLetterToday = reader.Read<bool>(x + "AnimalSaveData." + i + ".getLetterToday");
                 }
                 gd.graduationAnimalDataList.Add(animalSavedata);
             }

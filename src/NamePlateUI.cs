@@ -115,13 +115,10 @@ public class NamePlateUI : MonoBehaviour
         parentGO.SetActive(false);
     }
 
-    /// <summary>
-    /// elaspedTime is never reset, so once one fade has finished a later one hides the plate right
-    /// away.
-    /// </summary>
     public IEnumerator SmoothAlpha(float time)
     {
         float MaxTime = Mathf.Max(time, 0.1f);
+        elaspedTime = 0;
 
         while (elaspedTime < time)
         {

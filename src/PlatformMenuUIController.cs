@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
-using Protocols;
 /// <summary>
 /// Singleton UI controller for the platform menu: on iOS it goes straight to the achievements
 /// screen, elsewhere it shows a sub menu.

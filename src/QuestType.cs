@@ -1,6 +1,9 @@
 /// <summary>
-/// Kind of quest of a QuestData or AchievementData row. src names no member.
+/// Kind of quest of a QuestData or AchievementData row; the main quests marked tutorial make up
+/// the tutorial.
 /// </summary>
 public enum QuestType
 {
+    tutorial,
+    normal
 }

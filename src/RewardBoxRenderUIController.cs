@@ -604,6 +604,7 @@ public class RewardBoxRenderUIController : MonoBehaviour
     /// </summary>
     IEnumerator renderGraduationReward(AnimalSaveData[] animalSaveDatalist, int[] gemAmounts, Action afterFunc)
     {
+        onGoingReward = true;
         SoundManager.instance.SetBGM_volume(0.1f);
         SoundManager.instance.PlayLoopingFx("fx_reward_embience", 0.2f);
         // Refreshed before the loop because the trophy step reads graduatedAnimalDic for every
@@ -638,7 +639,7 @@ public class RewardBoxRenderUIController : MonoBehaviour
             amount.text = string.Empty;
             yield return null;
         }
-        // Unlike renderReward, this sequence never sets onGoingReward.
+        onGoingReward = false;
         SoundManager.instance.SetBGM_volume(1f);
         SoundManager.instance.StopLoopingFx();
         this.close();

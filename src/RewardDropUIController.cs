@@ -120,8 +120,8 @@ public class RewardDropUIController : MonoBehaviour {
 
     /// <summary>
     /// The amount is credited to the account as soon as the icon is spawned, not when it lands.
-    /// Only money uses GoldPath; every other type flies along PopularityPath, and types other than
-    /// money, userExp and gem are shown without being credited.
+    /// Only gold uses GoldPath; every other type flies along PopularityPath, and types other than
+    /// gold, userExp and gem are shown without being credited.
     /// </summary>
     public void RenderResourceDrop (ResourceType resourceType, int rewardAmount, Vector3 WorldPosition, float delayTime ) {
         RewardDropUI.SetActive(true);
@@ -130,7 +130,7 @@ public class RewardDropUIController : MonoBehaviour {
         rewardGO.GetComponentInChildren<Text>().text = rewardAmount.ToString();
 
         Transform[] path;
-        if ( resourceType == ResourceType.money ) {
+        if ( resourceType == ResourceType.gold ) {
             ResourceManager.instance.addMoney(rewardAmount);
             path = GoldPath;
         }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using UnityEngine.Networking;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -39,6 +38,7 @@ public static class SaveLoadManager
         Purchase,
         SaveBeforeCloudSave,
         graduation,
+        Backup,
     }
 
     public static bool ExistSave()

@@ -219,6 +219,7 @@ public static class SaveLoadManagerNew{
         {
             return false;
         }
+        GameManager.instance.installTime = new DateTime(sd.installTime);
 
         //resourceManger
         ResourceManager.instance.accountLevel = sd.accountLevel;

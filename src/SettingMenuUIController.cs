@@ -1,6 +1,7 @@
 using UnityEngine.UI;
 using UnityEngine;
 using System;
+using System.Collections;
 using ExcelToObject;
 
 /// <summary>
@@ -472,16 +473,19 @@ public class SettingMenuUIController : MonoBehaviour {
 	public void StartLoadingStringSheetFromWeb()
 	{
 		PrintLoadingStringSheetFromWeb_Message("Start StringSheet Loading......");
-		// The coroutine is only started here. The language-change event below fires before the
-		// sheet finishes loading.
-		StartCoroutine(GameDataManager.Instance.ReadStringSheetFromWeb("https://files.example/stringSheet.xlsx"));
-		TextHelper.SendLanguageChangeEvent();
+		StartCoroutine(LoadStringSheetAndSendLanguageChange("https://files.example/stringSheet.xlsx"));
 	}
 
 	public void StartLoadingStringSheetFromWeb_share()
 	{
 		PrintLoadingStringSheetFromWeb_Message("Start StringSheet Loading......");
-		StartCoroutine(GameDataManager.Instance.ReadStringSheetFromWeb("https://files.example/stringSheet_share.xlsx"));
+		StartCoroutine(LoadStringSheetAndSendLanguageChange("https://files.example/stringSheet_share.xlsx"));
+	}
+
+	// The language-change event is sent once the sheet has loaded, so the new texts show.
+	IEnumerator LoadStringSheetAndSendLanguageChange(string webAdress)
+	{
+		yield return StartCoroutine(GameDataManager.Instance.ReadStringSheetFromWeb(webAdress));
 		TextHelper.SendLanguageChangeEvent();
 	}
 

@@ -129,8 +129,8 @@ public class TeacherManager : MonoBehaviour
                     bOpenPopupUI = true;
                     AnimalStat[] animalStats = cage.GetNormalAnimalStats();
                     // Round i == 0 feeds only animals whose last meal was 3 hours or more before
-                    // the first meal slot after the save. Only that round adds to
-                    // totalConsumedMeal, so later rounds use stock without being counted.
+                    // the first meal slot after the save. Every meal given adds to
+                    // totalConsumedMeal.
                     for (int i = 0; i < elapsedMealTimes; i++)
                     {
                         foreach (var animal in animalStats)
@@ -158,8 +158,7 @@ public class TeacherManager : MonoBehaviour
                                 ResourceManager.instance.MinusMeal(mealKey, 1);
                                 animal.EatMealByTeacher(mealKey);
                                 animal.data.lastMealTime = mealTime;
-                                if (i == 0)
-                                    totalConsumedMeal++;
+                                totalConsumedMeal++;
                             }
                             else
                             { //밥 없을때 기존 %로 컨트롤...

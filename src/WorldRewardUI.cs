@@ -35,7 +35,7 @@ public class WorldRewardUI : MonoBehaviour
 
         reward.SetActive(true);
 
-        if (sprite == RewardSpriteType.exp)
+        if (sprite == RewardSpriteType.animalExp)
             SoundManager.instance.PlayFx("fx_heartUp", 0.8f);
 
         setSprite(reward.GetComponent<Image>(), sprite);
@@ -69,7 +69,7 @@ public class WorldRewardUI : MonoBehaviour
 
         reward.SetActive(true);
 
-        if (sprite == RewardSpriteType.exp)
+        if (sprite == RewardSpriteType.animalExp)
             SoundManager.instance.PlayFx("fx_heartUp", 0.8f);
 
         setSprite(reward.GetComponent<Image>(), sprite);
@@ -102,7 +102,7 @@ public class WorldRewardUI : MonoBehaviour
     /// </summary>
     public void setSprite(Image image, RewardSpriteType sprite)
     {
-        if (sprite == RewardSpriteType.exp)
+        if (sprite == RewardSpriteType.animalExp)
         {
             image.sprite = animalExp;
         }

@@ -16,6 +16,30 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The stand-in plays an Android device.</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
+        public static bool isEditor { get { return false; } }
+
+        /// <summary>The app's version: APP_VERSION when set, else 1.0.</summary>
+        public static string version
+        {
+            get
+            {
+                string v = Environment.GetEnvironmentVariable("APP_VERSION");
+                return string.IsNullOrEmpty(v) ? "1.0" : v;
+            }
+        }
+
+        /// <summary>Kept only: frames run at the stand-in's fixed step whatever is asked.</summary>
+        public static int targetFrameRate = -1;
+
+        /// <summary>No browser here: the address is written to the log.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+        }
+
         /// <summary>The device's language: SYSTEM_LANGUAGE when it names one, else English.</summary>
         public static SystemLanguage systemLanguage
         {
@@ -24,6 +48,11 @@ namespace UnityEngine
                 return Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out SystemLanguage l) ? l : SystemLanguage.English;
             }
         }
+    }
+
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8, Android = 11
     }
 
     public enum SystemLanguage

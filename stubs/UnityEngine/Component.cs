@@ -17,11 +17,31 @@ namespace UnityEngine
         {
             return gameObject.GetComponent<T>();
         }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return gameObject.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObject.GetComponentInParent<T>();
+        }
+
+        public void SendMessageUpwards(string methodName)
+        {
+            gameObject.SendMessageUpwards(methodName);
+        }
     }
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        internal bool isEnabled = true;
 
         public bool enabled
         {

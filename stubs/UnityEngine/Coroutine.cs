@@ -10,15 +10,17 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
-        int yieldFrame;
+        int yieldFrame = -1;
         float resumeTime;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
+            root = routine;
             stack.Push(routine);
         }
 

@@ -25,6 +25,16 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            Console.WriteLine("Warning: " + string.Format(format, args));
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            Console.WriteLine("Error: " + string.Format(format, args));
+        }
+
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);

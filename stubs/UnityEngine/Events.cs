@@ -5,6 +5,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
     {
@@ -35,6 +36,22 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
+        }
+    }
+
+    public class UnityEvent<T0, T1>
+    {
+        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
+
+        public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
+
+        public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
+
+        public void RemoveAllListeners() { listeners.Clear(); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (UnityAction<T0, T1> call in listeners.ToArray()) call(arg0, arg1);
         }
     }
 }

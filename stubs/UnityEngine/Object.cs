@@ -20,6 +20,29 @@ namespace UnityEngine
             if (obj != null) Engine.destroyQueue.Add(obj);
         }
 
+        /// <summary>Destroys the object after t seconds of game time.</summary>
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj != null) Engine.delayedDestroys.Add((obj, Time.time + t));
+        }
+
+        /// <summary>A copy of the object; for a GameObject or component, of its whole tree (see Cloner), woken at once.</summary>
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+        }
+
+        /// <summary>A copy placed under parent, keeping the original's local position.</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Cloner.Clone(original, null, true, position, rotation);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -17,6 +17,16 @@ namespace UnityEngine
             return min + (max - min) * value;
         }
 
+        /// <summary>A point inside the circle of radius 1, evenly spread over its area.</summary>
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double angle = generator.NextDouble() * 2 * System.Math.PI, r = System.Math.Sqrt(generator.NextDouble());
+                return new Vector2((float)(r * System.Math.Cos(angle)), (float)(r * System.Math.Sin(angle)));
+            }
+        }
+
         /// <summary>An int from min up to, not including, max.</summary>
         public static int Range(int min, int max)
         {

@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The catalogue of garden objects. An unlocked object is bought for its price: from a garden's
+/// empty slot it is placed in that garden, otherwise it goes to the inventory.
+/// </summary>
+public class EnvObjectBookUIController : MonoBehaviour
+{
+    public static EnvObjectBookUIController instance;
+
+    public GameObject envObjectBookUI;
+    public Transform slotParent;
+    /// <summary>A slot with an Image, a Text for the price and a Button.</summary>
+    public GameObject envObjectSlotPrefab;
+    public ScriptableObjectSpriteList envObjectSpriteList;
+
+    Cage targetCage;
+
+    void Awake()
+    {
+        if (instance == null)
+            instance = this;
+        else if (instance != this)
+            Destroy(this);
+    }
+
+    public void open()
+    {
+        targetCage = null;
+        Render();
+    }
+
+    public void openFromCage(Cage cage)
+    {
+        targetCage = cage;
+        Render();
+    }
+
+    public void close()
+    {
+        envObjectBookUI.SetActive(false);
+    }
+
+    void Render()
+    {
+        envObjectBookUI.SetActive(true);
+        TransformHelper.RemoveAllChild(slotParent);
+        foreach (var item in GameDataManager.Instance.gameData.envObjectTable)
+        {
+            string key = item.Key;
+            EnvObjData data = item.Value;
+            GameObject slot = Instantiate(envObjectSlotPrefab, slotParent);
+            slot.GetComponent<Image>().sprite = envObjectSpriteList.get(key);
+            slot.GetComponentInChildren<Text>().text = TextHelper.GetText(key) + " " + (int)data.priceValue;
+            Button button = slot.GetComponent<Button>();
+            button.interactable = CheckCondition.Check(data.checkType, data.checkValue1, data.checkValue2);
+            button.onClick.AddListener(() => ConfirmBuy(key));
+        }
+    }
+
+    void ConfirmBuy(string key)
+    {
+        msgPopupUIController.instance.openYesNoPopup(TextHelper.GetText("confirmBuyEnvObject", TextHelper.GetText(key)), () => Buy(key));
+    }
+
+    public void Buy(string key)
+    {
+        EnvObjData data = GameDataManager.Instance.gameData.envObjectTable[key];
+        if (!CheckCondition.Check(data.checkType, data.checkValue1, data.checkValue2))
+            return;
+        if (!ResourceManager.instance.IsEnoughResource(data.priceType, data.priceValue))
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("notEnoughResource"));
+            return;
+        }
+        if (data.priceType == ResourceType.gem)
+            ResourceManager.instance.SpendGem(data.priceValue);
+        else
+            ResourceManager.instance.spendGold(data.priceValue);
+
+        if (targetCage != null)
+            targetCage.BuyEnvObject(key, targetCage.transform.position);
+        else
+            ResourceManager.instance.Add_new_ETC_EnvObject(key, 1);
+        Debug.Log("EnvObject bought: " + key);
+        close();
+    }
+}

@@ -1,0 +1,97 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The month's schedule: the explore ticket, one ticket per contest and the "next month" ticket.
+/// While tutorialLock is on (until the schedule tutorial is finished) the month cannot be moved on.
+/// </summary>
+public class ScheduleUI : MonoBehaviour
+{
+    public static ScheduleUI instance;
+
+    public GameObject scheduleUI;
+    public Text monthText;
+    public TicketUI exploreTicketUI;
+    /// <summary>Parallel to SCHEDULE_CONTESTS.</summary>
+    public ContestScheduleSlot[] contestSlots;
+    public TicketUI[] contestTicketUIs;
+    public TicketUI moveNextMonthTicketUI;
+
+    public bool tutorialLock = true;
+
+    public static ContestType[] SCHEDULE_CONTESTS = new ContestType[] { ContestType.weight, ContestType.love, ContestType.gag, ContestType.invent };
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+        else if (instance != this)
+        {
+            Destroy(this);
+        }
+    }
+
+    void Update()
+    {
+        if (scheduleUI.activeSelf)
+        {
+            exploreTicketUI.UpdateUI();
+            foreach (TicketUI ticketUI in contestTicketUIs)
+            {
+                ticketUI.UpdateUI();
+            }
+            moveNextMonthTicketUI.UpdateUI();
+        }
+    }
+
+    public void Open()
+    {
+        if (tutorialLock && TutorialManager.instance.finished_scheduleTutorial)
+        {
+            tutorialLock = false;
+        }
+        scheduleUI.SetActive(true);
+        monthText.text = TextHelper.GetText("month_" + (ScheduleManager.instance.currentMonthIndex + 1).ToString()) + "," + TimeHelper.ToTwoDigitNumber(ScheduleManager.instance.currentYear);
+
+        exploreTicketUI.Set_scheduleTicket("explore", OnClicked_Explore);
+        for (int i = 0; i < SCHEDULE_CONTESTS.Length; i++)
+        {
+            ContestType contestType = SCHEDULE_CONTESTS[i];
+            contestSlots[i].Set(contestType);
+            contestTicketUIs[i].Set_scheduleTicket(contestType.ToString(), () => OnClicked_Contest(contestType));
+        }
+        moveNextMonthTicketUI.Set_scheduleTicket("moveNextMonth", OnClicked_MoveNextMonth);
+    }
+
+    public void Close()
+    {
+        scheduleUI.SetActive(false);
+    }
+
+    void OnClicked_Explore()
+    {
+        Close();
+        ExploreSelectUIController.instance.OpenExploreField();
+    }
+
+    void OnClicked_Contest(ContestType contestType)
+    {
+        Close();
+        ExploreAndContestSelectUIController.instance.OpenContestLevels(contestType);
+    }
+
+    void OnClicked_MoveNextMonth()
+    {
+        if (tutorialLock)
+        {
+            LockConditionUIController.instance.OpenLockMode(TextHelper.GetText("scheduleTutorialLock"));
+            return;
+        }
+        TicketManager.instance.scheduleTicketData["moveNextMonth"].UseTicket();
+        Close();
+        ScheduleManager.instance.MoveNextMonth();
+        GameManager.instance.BackUpSave(SaveLoadManager.SaveReason.AutoSave);
+    }
+}

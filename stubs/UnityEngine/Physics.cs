@@ -1,0 +1,136 @@
+// Stand-in for the Unity engine's physics: colliders keep their boxes; rays and lines hit nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = Vector3.Normalize(direction);
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public Vector2 textureCoord { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    /// <summary>Layer numbers: Unity's built-in layers, then the project's own from 8 on.</summary>
+    public struct LayerMask
+    {
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
+        {
+            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
+            { "ground", 8 }, { "blockingLayer", 9 }, { "animal", 10 }, { "animalEvent", 11 }
+        };
+
+        int mask;
+
+        public static implicit operator int(LayerMask m) { return m.mask; }
+        public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
+
+        /// <summary>The layer's number, or -1 for a name that is no layer.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            return layers.TryGetValue(layerName, out int layer) ? layer : -1;
+        }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer >= 0) m |= 1 << layer;
+            }
+            return m;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+
+        /// <summary>The world-space box around the collider.</summary>
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            return bounds.ClosestPoint(position);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+
+        public override Bounds bounds
+        {
+            get { return WorldBox(transform, center, size); }
+        }
+
+        /// <summary>A local box in world space, as an axis-aligned box around its eight corners.</summary>
+        internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 min = Vector3.zero, max = Vector3.zero;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3(i % 2 == 0 ? -0.5f : 0.5f, i / 2 % 2 == 0 ? -0.5f : 0.5f, i / 4 == 0 ? -0.5f : 0.5f);
+                Vector3 w = t.ToWorld(center + Vector3.Scale(corner, size));
+                min = i == 0 ? w : Vector3.Min(min, w);
+                max = i == 0 ? w : Vector3.Max(max, w);
+            }
+            return new Bounds((min + max) * 0.5f, max - min);
+        }
+    }
+
+    public class Mesh : Object
+    {
+        public Bounds bounds;
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+
+        public override Bounds bounds
+        {
+            get { return sharedMesh == null ? base.bounds : BoxCollider.WorldBox(transform, sharedMesh.bounds.center, sharedMesh.bounds.size); }
+        }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+    }
+}

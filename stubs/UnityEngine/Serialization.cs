@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Serialization: the attribute naming a field's former serialized name.
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public string oldName { get; }
+
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+            this.oldName = oldName;
+        }
+    }
+}
