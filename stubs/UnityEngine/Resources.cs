@@ -23,14 +23,7 @@ namespace UnityEngine
         {
             if (loaded.TryGetValue(path, out Object asset)) return asset;
             if (!factories.TryGetValue(path, out Func<Object> factory)) return null;
-            int first = Engine.objects.Count;
-            bool building = Engine.buildingScene;
-            Engine.buildingScene = true;
-            try { asset = factory(); }
-            finally { Engine.buildingScene = building; }
-            foreach (GameObject go in Engine.objects.GetRange(first, Engine.objects.Count - first))
-                go.isAsset = true;
-            Engine.objects.RemoveRange(first, Engine.objects.Count - first);
+            asset = Engine.Asset(factory);
             if (asset != null) asset.name = path.Substring(path.LastIndexOf('/') + 1);
             loaded[path] = asset;
             return asset;
