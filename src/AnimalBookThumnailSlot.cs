@@ -17,7 +17,8 @@ public class AnimalBookThumnailSlot : MonoBehaviour
     {
         this.animalType = animalType;
         portrait.sprite = animalPortraitList.get(animalType.ToString());
-        bool known = showAlways || ResourceManager.instance.animalCardInven.ContainsKey(animalType);
+        ScInt cards;
+        bool known = showAlways || (ResourceManager.instance.animalCardInven.TryGetValue(animalType, out cards) && cards > 0);
         portrait.color = known ? Color.white : new Color(0f, 0f, 0f);
         button.interactable = true;
         button.onClick.RemoveAllListeners();

@@ -84,6 +84,7 @@ public class AnimalBookUIController : MonoBehaviour
             {
                 GameObject slot = Instantiate(animalSlotPrefab, slotParent);
                 slot.GetComponent<AnimalBookThumnailSlot>().SetSlot(item.Key, false);
+                slot.GetComponent<AnimalBookInviteCardSlot>().SetSlot(item.Key);
             }
         }
         pageText.text = (currentPage + 1) + "/" + tiers.Count;

@@ -158,6 +158,7 @@ public class AnimalInfoUIController : MonoBehaviour
         animalInfoUI.SetActive(true);
 
         this.animalstat = animalstat;
+        animalController = animalstat.GetComponent<AnimalController>();
 
         myCage = CageManager.instance.GetCurrentCage();
 

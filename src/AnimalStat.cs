@@ -24,7 +24,6 @@ public class AnimalStat : MonoBehaviour
     static float PET_GAUGE_STEP = 0.1f;         // gauge filled by one stroke
     static float PET_RECHARGE_TIME = 1800f;     // pet buff, and wait before the next petting
     static float SNACK_RECHARGE_TIME = 3600f;   // wait after a finished snack set
-    static float FULL_TIME = 3600f;             // seconds after a meal the animal is full
     static float UNHAPPY_BUF_TIME = 600f;
     static float INVITE_TIME = 1800f;           // stay of a graduated animal's visit
     static float INTERACTION_TIME = 5f;         // seconds between two talks on tap
@@ -34,8 +33,7 @@ public class AnimalStat : MonoBehaviour
     static int ENV_LEVEL_STEP = 10;
     static int ENV_RANGE = 50;
     static int ENV_SMILE_POINT = 30;
-    static int MEAL_FULL_SMILE_POINT = 20;
-    static int MEAL_SMILE_POINT = 10;
+    static int MEAL_SMILE_POINT = 20;
     static int PET_SMILE_POINT = 20;
     static int FAVORITE_ENV_SMILE_POINT = 10;
     static int HAPPY_BUF_SMILE_POINT = 30;
@@ -62,11 +60,19 @@ public class AnimalStat : MonoBehaviour
     void OnEnable()
     {
         TimeChecker.elaspedTimeEvent += OnElapsedTime;
+        TimeChecker.am6Event += OnNewDay;
     }
 
     void OnDisable()
     {
         TimeChecker.elaspedTimeEvent -= OnElapsedTime;
+        TimeChecker.am6Event -= OnNewDay;
+    }
+
+    /// <summary>Each morning the animal may get a letter again.</summary>
+    void OnNewDay()
+    {
+        data.getLetterToday = false;
     }
 
     /// <summary>
@@ -394,12 +400,16 @@ public class AnimalStat : MonoBehaviour
 
     #region meal and snack
 
+    /// <summary>
+    /// Teachers feed the others and take no meals (full). Any other animal is hungry once a meal
+    /// time has passed since its last meal, and none (nothing wanted) until then.
+    /// </summary>
     public MealCondition GetCurrentMealCondition()
     {
+        if (animalInviteType == AnimalInviteType.teacher)
+            return MealCondition.full;
         if (DateTime.Now >= ScheduleManager.instance.GetNextMealTime(data.lastMealTime))
             return MealCondition.hungry;
-        if ((DateTime.Now - data.lastMealTime).TotalSeconds < FULL_TIME)
-            return MealCondition.full;
         return MealCondition.none;
     }
 
@@ -583,10 +593,7 @@ public class AnimalStat : MonoBehaviour
 
     public int GetMealSmilePoint()
     {
-        MealCondition mealCondition = GetCurrentMealCondition();
-        if (mealCondition == MealCondition.full) return MEAL_FULL_SMILE_POINT;
-        if (mealCondition == MealCondition.none) return MEAL_SMILE_POINT;
-        return 0;
+        return GetCurrentMealCondition() == MealCondition.none ? MEAL_SMILE_POINT : 0;
     }
 
     public int GetPetSmilePoint()
@@ -636,7 +643,7 @@ public class AnimalStat : MonoBehaviour
 
     public int GetMaxSmilePoint()
     {
-        int max = ENV_SMILE_POINT + MEAL_FULL_SMILE_POINT + PET_SMILE_POINT + HAPPY_BUF_SMILE_POINT + GetTeacherHappyPoint();
+        int max = ENV_SMILE_POINT + MEAL_SMILE_POINT + PET_SMILE_POINT + HAPPY_BUF_SMILE_POINT + GetTeacherHappyPoint();
         for (int i = 0; i < baseStat.envObject.Length; i++)
         {
             if (baseStat.envObject[i] != "none")

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Added to each spawned animal: turns a touch on it (OnTouch, sent up from its touch child or
-/// from a dropped item) into the action of the current touch mode.
+/// Added to each spawned animal: hands the tap that CommonTouchInput sends up to the animal's
+/// controller by the current touch mode, and opens the letter popup, once a day.
 /// </summary>
 public class AnimalTouchAction : MonoBehaviour
 {
@@ -25,5 +25,17 @@ public class AnimalTouchAction : MonoBehaviour
             animalController.OnTouchedCandy();
         else if (InputManager.touchMode == TouchMode.gift)
             animalController.OnTouchedGift();
+    }
+
+    /// <summary>
+    /// The animal's letter button: an animal takes one letter a day (a letter quest allows one
+    /// more); otherwise it says so.
+    /// </summary>
+    public void OpenLetter()
+    {
+        if (GetComponent<AnimalStat>().data.getLetterToday)
+            GetComponent<AnimalFXrender>().animalCommonObjectHolder.talkBalloonUI.Open(TextHelper.GetText("letter_alreadyToday"));
+        else
+            animalController.StartGiveLetter();
     }
 }

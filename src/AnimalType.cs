@@ -3,5 +3,6 @@
 /// </summary>
 public enum AnimalType
 {
-    pomeranian
+    pomeranian,
+    owl
 }

@@ -643,6 +643,53 @@ public class EnvObject : MonoBehaviour
 
 
 
+    /// <summary>
+    /// A tap, sent up from the touch child: a harvest object is harvested when food is ready, else
+    /// shows the time to the next harvest; a functional object opens its UI.
+    /// </summary>
+    public void OnTouch()
+    {
+        if (data.objType == EnvObjType.FOOD)
+        {
+            if (ReadyHarvest())
+                HarvestFood();
+            else
+                envObjectCommonObjectHolder.OpenHavestTimeUI(3f);
+        }
+        else if (data.objType == EnvObjType.functional)
+        {
+            OpenFunctionalUI();
+        }
+    }
+
+    /// <summary>The level-up button: asks to pay the upgrade price, then levels up by one.</summary>
+    public void OnClicked_LevelUp()
+    {
+        if (!Check_LevelUpEnable())
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("envObject_maxLevel"));
+            return;
+        }
+        ResourceTypeAndPrice price = GetUpgradeResourceTypeAndPrice(level);
+        msgPopupUIController.instance.openYesNoResourcePopup(TextHelper.GetText("envObject_levelUp"), price.resourceType, price.price, BuyLevelUp);
+    }
+
+    void BuyLevelUp()
+    {
+        ResourceTypeAndPrice price = GetUpgradeResourceTypeAndPrice(level);
+        if (!ResourceManager.instance.IsEnoughResource(price.resourceType, price.price))
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_" + price.resourceType));
+            return;
+        }
+        if (price.resourceType == ResourceType.gem)
+            ResourceManager.instance.SpendGem(price.price);
+        else
+            ResourceManager.instance.spendGold(price.price);
+        LevelUp(1);
+        GameManager.instance.BackUpSave(SaveLoadManager.SaveReason.AutoSave);
+    }
+
     public void OpenFunctionalUI()
     {
         if (data.key == "musicBox")

@@ -42,6 +42,7 @@ public class ItemSelectDropUIController : MonoBehaviour
         foreach (string key in GetItemKeys(itemType))
         {
             GameObject go = Instantiate(itemSlotPrefab);
+            go.name = key;
             go.transform.SetParent(itemSlotParent);
             go.GetComponent<RectTransform>().localScale = Vector3.one;
 

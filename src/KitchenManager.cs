@@ -72,6 +72,31 @@ public class KitchenManager : MonoBehaviour {
         }
     }
 
+    /// <summary>The kitchen's level-up button: locked below the account level, refused at the cap or without the gold.</summary>
+    public void OnClicked_LevelUp()
+    {
+        if (kitchenLevel >= levelUpLock.Length)
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("kitchen_maxLevel"));
+        }
+        else if (!IsLevelUpEnable_userLevel())
+        {
+            LockConditionUIController.instance.OpenLockMode(CheckCondition.GetConditionText(CheckType.accountLevel, GetUserAccountLevelforKitchenLevelup().ToString()));
+        }
+        else
+        {
+            msgPopupUIController.instance.openYesNoResourcePopup(TextHelper.GetText("kitchen_levelUp"), ResourceType.gold, GetCurrentLevelupCost(), BuyLevelUp);
+        }
+    }
+
+    void BuyLevelUp()
+    {
+        if (ResourceManager.instance.spendGold(GetCurrentLevelupCost()))
+            KitchenLevelUp();
+        else
+            msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_gold"));
+    }
+
     void Start () {
 	
 	}

@@ -72,7 +72,7 @@ public class NamePlateUI : MonoBehaviour
     {
         nameText.text = animalstat.data.animalName;
 
-        if (animalstat.animalInviteType == AnimalInviteType.active)
+        if (animalstat.animalInviteType == AnimalInviteType.hatchedAnimal)
         {
 			normalMark.SetActive(true);
 			graduationMark.SetActive(false);

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The notice board. It opens by itself at start unless the player ticked "no more today"; the
-/// tick is saved and cleared at 6 am, when a new day of the game begins.
+/// tick is saved and cleared at 6 am, when a new day of the game begins. A change of language (or
+/// of the text tables) shows the notice anew.
 /// </summary>
 public class NoticeUIController : MonoBehaviour
 {
@@ -31,11 +32,13 @@ public class NoticeUIController : MonoBehaviour
     void OnEnable()
     {
         TimeChecker.am6Event += ClearNoMoreNoticeToday;
+        TextHelper.languageChangeEvent += ShowNoticeText;
     }
 
     void OnDisable()
     {
         TimeChecker.am6Event -= ClearNoMoreNoticeToday;
+        TextHelper.languageChangeEvent -= ShowNoticeText;
     }
 
     // Runs after GameManager has loaded the save, so the saved tick is known.
@@ -52,9 +55,14 @@ public class NoticeUIController : MonoBehaviour
         bNoMoreNoticeToday = false;
     }
 
-    public void Open()
+    void ShowNoticeText()
     {
         noticeText.text = TextHelper.GetText("notice");
+    }
+
+    public void Open()
+    {
+        ShowNoticeText();
         noMoreNoticeTodayToggle.isOn = bNoMoreNoticeToday;
         noticeUI.SetActive(true);
     }

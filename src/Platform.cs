@@ -179,12 +179,17 @@ public class Platform : MonoBehaviour
     }
 
     /// <summary>
-    /// Redeems the code typed in the coupon popup: an unknown or already used code is refused;
+    /// Redeems the code typed in the coupon popup: an empty, unknown or already used code is refused;
     /// otherwise the code is recorded and saved first, then its reward box is granted.
     /// </summary>
     public static IEnumerator StartRedeemCouponCoro()
     {
         string code = msgPopupUIController.instance.inputField.text.Trim();
+        if (code.Length == 0)
+        {
+            msgPopupUIController.instance.open(GetText("platform_coupon_empty"));
+            yield break;
+        }
 
         if (ResourceManager.instance.RedeemedCouponCode == null)
         {

@@ -1,7 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using UnityEngine;
-using PlatformServices;
 
 /// <summary>The save file as bytes for reports, and the upload of a corrupt-save report.</summary>
 public static class PlatformSaveUtil
@@ -17,10 +18,21 @@ public static class PlatformSaveUtil
         return File.ReadAllBytes(path);
     }
 
-    /// <summary>Sends the report (JSON) to the report server; it is taken on the next frame.</summary>
+    static string CORRUPT_SAVE_REPORT_URL = "https://reports.example/corruptSave/";
+
+    /// <summary>Posts the report (JSON) to the report server under its guid; a failed post is logged.</summary>
     public static IEnumerator ReportCorruptSaveFileSendCoroutine(string guid, string reportJson)
     {
-        yield return null;
-        SaveReportServer.Send(guid, reportJson);
+        var headers = new Dictionary<string, string> { { "Content-Type", "application/json" } };
+        WWW www = new WWW(CORRUPT_SAVE_REPORT_URL + guid, Encoding.UTF8.GetBytes(reportJson), headers);
+        yield return www;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Corrupt save report sent: " + guid);
+        }
+        else
+        {
+            Debug.LogWarning("Corrupt save report not sent: " + guid + " " + www.error);
+        }
     }
 }

@@ -1,9 +1,11 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The month's schedule: the explore ticket, one ticket per contest and the "next month" ticket.
 /// While tutorialLock is on (until the schedule tutorial is finished) the month cannot be moved on.
+/// Once a free explore or contest ticket runs out, its ad link offers the day's ad tickets.
 /// </summary>
 public class ScheduleUI : MonoBehaviour
 {
@@ -12,9 +14,11 @@ public class ScheduleUI : MonoBehaviour
     public GameObject scheduleUI;
     public Text monthText;
     public TicketUI exploreTicketUI;
+    public AdsTicketLink exploreAdsLink;
     /// <summary>Parallel to SCHEDULE_CONTESTS.</summary>
     public ContestScheduleSlot[] contestSlots;
     public TicketUI[] contestTicketUIs;
+    public AdsTicketLink[] contestAdsLinks;
     public TicketUI moveNextMonthTicketUI;
 
     public bool tutorialLock = true;
@@ -38,9 +42,11 @@ public class ScheduleUI : MonoBehaviour
         if (scheduleUI.activeSelf)
         {
             exploreTicketUI.UpdateUI();
-            foreach (TicketUI ticketUI in contestTicketUIs)
+            exploreAdsLink.adsTicketUI.UpdateUI();
+            for (int i = 0; i < contestTicketUIs.Length; i++)
             {
-                ticketUI.UpdateUI();
+                contestTicketUIs[i].UpdateUI();
+                contestAdsLinks[i].adsTicketUI.UpdateUI();
             }
             moveNextMonthTicketUI.UpdateUI();
         }
@@ -56,11 +62,15 @@ public class ScheduleUI : MonoBehaviour
         monthText.text = TextHelper.GetText("month_" + (ScheduleManager.instance.currentMonthIndex + 1).ToString()) + "," + TimeHelper.ToTwoDigitNumber(ScheduleManager.instance.currentYear);
 
         exploreTicketUI.Set_scheduleTicket("explore", OnClicked_Explore);
+        exploreAdsLink.SetAdsLink(RewardedAdType.add_exploreTicket.ToString(), () => ShopUIController.instance.WatchAds(RewardedAdType.add_exploreTicket));
         for (int i = 0; i < SCHEDULE_CONTESTS.Length; i++)
         {
             ContestType contestType = SCHEDULE_CONTESTS[i];
             contestSlots[i].Set(contestType);
             contestTicketUIs[i].Set_scheduleTicket(contestType.ToString(), () => OnClicked_Contest(contestType));
+            // The contest's ad ticket has the contest's name.
+            RewardedAdType adType = (RewardedAdType)Enum.Parse(typeof(RewardedAdType), contestType.ToString());
+            contestAdsLinks[i].SetAdsLink(adType.ToString(), () => ShopUIController.instance.WatchAds(adType));
         }
         moveNextMonthTicketUI.Set_scheduleTicket("moveNextMonth", OnClicked_MoveNextMonth);
     }

@@ -84,6 +84,7 @@ public class ShopUIController : MonoBehaviour
             {
                 RewardedAdType type = adsType;
                 GameObject go = Instantiate(adsTicketPrefab, itemListParent);
+                go.name = type.ToString();
                 TicketUI ticketUI = go.GetComponent<TicketUI>();
                 ticketUI.Set_AdsTicket(type.ToString(), () => WatchAds(type));
                 adsTicketUIs.Add(ticketUI);
@@ -98,6 +99,7 @@ public class ShopUIController : MonoBehaviour
             if (ShopManager.instance.IsSoldOut(item.Key))
                 continue;
             GameObject go = Instantiate(purchaseSlotPrefab, itemListParent);
+            go.name = item.Key;
             purchaseSlotUI slot = go.GetComponent<purchaseSlotUI>();
             slot.Set(item.Value, tab);
             if (lockMessage != null)

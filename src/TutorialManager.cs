@@ -95,13 +95,15 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes every enabled TutorialLock after a change of the locks (or a load).
+    /// Refreshes every enabled TutorialLock and the achievement red dot (hidden while its menu is
+    /// locked) after a change of the locks (or a load).
     /// </summary>
     public void UpdateTutorialLocks()
     {
         AddMissingMenus();
         foreach (TutorialLock tutorialLock in TutorialLock.enabledLocks.ToArray())
             tutorialLock.UpdateLock();
+        AchievementUIController.instance.UpdateAlam();
     }
 
     public bool IsPetTutorialEnable()

@@ -66,6 +66,15 @@ namespace Start
         public static GameObject Find(string name)
         {
             var active = Engine.Objects.Where(go => go.activeInHierarchy).ToList();
+            // NAME#N: the Nth active object of that path or name, for copies of one prefab under one parent.
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n))
+            {
+                string key = name.Substring(0, hash);
+                GameObject nth = active.Where(go => PathOf(go) == key || go.name == key).ElementAtOrDefault(n - 1);
+                if (nth == null) throw new ArgumentException("no active object " + name);
+                return nth;
+            }
             GameObject found = active.FirstOrDefault(go => PathOf(go) == name) ?? active.FirstOrDefault(go => go.name == name);
             if (found != null) return found;
             found = active.FirstOrDefault(go => go.GetComponents<Component>().Any(c => c.GetType().Name == name));
@@ -80,7 +89,9 @@ namespace Start
                 MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 object[] values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
-                object result = m.Invoke(c, values);
+                object result;
+                try { result = m.Invoke(c, values); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return; } // as a wired button's fault: logged
                 if (m.ReturnType != typeof(void)) output.WriteLine(result);
                 return;
             }
@@ -118,7 +129,8 @@ namespace Start
                 foreach (Component c in go.GetComponents<Component>())
                 {
                     if (c is Text text) parts.Add("Text \"" + text.text + "\"");
-                    if (c is Image image) parts.Add(string.Format(CultureInfo.InvariantCulture, "Image fill {0:0.##}", image.fillAmount));
+                    if (c is Image image) parts.Add(string.Format(CultureInfo.InvariantCulture, "Image fill {0:0.##}", image.fillAmount)
+                        + (image.enabled && image.sprite != null && image.sprite.name != "" ? " sprite " + image.sprite.name : ""));
                     if (c is Toggle toggle) parts.Add("Toggle " + toggle.isOn);
                     if (c is Slider slider) parts.Add(string.Format(CultureInfo.InvariantCulture, "Slider {0:0.##}", slider.value));
                     if (c is InputField field) parts.Add("InputField \"" + field.text + "\"");

@@ -1,39 +1,56 @@
-// Plain stand-in for the server that receives corrupt-save reports: each report is kept as a file
-// in a folder on this machine, named by its id.
+// Plain stand-in for the server that receives corrupt-save reports: an HTTP server on 127.0.0.1 that
+// keeps the body of each POST as a file in a folder, named by the last part of its path (the report's
+// id). Point the report address's host at it with WEB_ROOT=<the address Start returns>; with nothing
+// listening the post fails.
 using System;
 using System.IO;
-using System.Text;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 
 namespace PlatformServices
 {
-    public static class SaveReportServer
+    public class SaveReportServer : IDisposable
     {
-        /// <summary>
-        /// The folder named by SAVE_REPORT_PATH, else "reports" in the persistent-data folder.
-        /// </summary>
-        public static string Folder
+        readonly HttpListener listener = new HttpListener();
+        readonly string folder;
+
+        /// <summary>The server's address, http://127.0.0.1:PORT.</summary>
+        public string Address { get; }
+
+        /// <summary>Starts a server on a free port of 127.0.0.1 that keeps the reports in folder.</summary>
+        public SaveReportServer(string folder)
         {
-            get
-            {
-                string path = Environment.GetEnvironmentVariable("SAVE_REPORT_PATH");
-                if (string.IsNullOrEmpty(path))
-                {
-                    path = Path.Combine(Application.persistentDataPath, "reports");
-                }
-                return path;
-            }
+            this.folder = folder;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Address = "http://127.0.0.1:" + port;
+            listener.Prefixes.Add(Address + "/");
+            listener.Start();
+            listener.BeginGetContext(Receive, null);
         }
 
-        public static void Send(string id, string json)
+        void Receive(IAsyncResult result)
         {
-            foreach (char c in Path.GetInvalidFileNameChars())
-            {
-                id = id.Replace(c, '_');
-            }
-            Directory.CreateDirectory(Folder);
-            File.WriteAllText(Path.Combine(Folder, id + ".json"), json, new UTF8Encoding(false));
-            Debug.LogFormat("SaveReportServer: received report {0} ({1} chars)", id, json.Length);
+            HttpListenerContext context;
+            try { context = listener.EndGetContext(result); }
+            catch (Exception) { return; } // stopped
+            listener.BeginGetContext(Receive, null);
+            string id = Path.GetFileName(context.Request.Url.AbsolutePath.TrimEnd('/'));
+            foreach (char c in Path.GetInvalidFileNameChars()) id = id.Replace(c, '_');
+            Directory.CreateDirectory(folder);
+            using (FileStream file = File.Create(Path.Combine(folder, id + ".json")))
+                context.Request.InputStream.CopyTo(file);
+            Debug.LogFormat("SaveReportServer: received report {0} ({1} bytes)", id, context.Request.ContentLength64);
+            context.Response.StatusCode = 200;
+            context.Response.Close();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
         }
     }
 }

@@ -105,14 +105,23 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        /// <summary>Active counts from this object down: its own state and its parents' do not, so an inactive
+        /// object's active children are searched (the game looks into closed panels and hidden copies so).</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var subtree = new List<GameObject>();
             transform.Collect(subtree);
             var list = new List<T>();
             foreach (GameObject go in subtree)
-                if (includeInactive || go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
+                if (includeInactive || ActiveBelow(go)) list.AddRange(go.GetComponents<T>());
             return list.ToArray();
+        }
+
+        bool ActiveBelow(GameObject go)
+        {
+            for (; go != this; go = go.transform.parent.gameObject)
+                if (!go.active) return false;
+            return !destroyed;
         }
 
         /// <summary>The first T on this object or above it, on active objects only.</summary>

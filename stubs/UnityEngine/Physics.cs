@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's physics: colliders keep their boxes; rays and lines hit nothing.
+// Stand-in for the Unity engine's physics: colliders keep their boxes; RaycastAll meets those boxes, while
+// Raycast and Linecast (touches, blocking checks) hit nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -122,9 +123,39 @@ namespace UnityEngine
             return false;
         }
 
+        /// <summary>Every active collider whose box the ray crosses within maxDistance (a world query, such as a
+        /// ray up through an animal to the event colliders above it), each hit at the point where the ray enters.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
         {
-            return new RaycastHit[0];
+            Vector3 d = Vector3.Normalize(direction);
+            var hits = new List<RaycastHit>();
+            foreach (GameObject go in Engine.Objects)
+                if (go.activeInHierarchy)
+                    foreach (Collider c in go.GetComponents<Collider>())
+                        if (c.enabled && Enters(origin, d, c.bounds, maxDistance, out float at))
+                            hits.Add(new RaycastHit { collider = c, point = origin + d * at });
+            return hits.ToArray();
+        }
+
+        /// <summary>Whether the ray meets the box within maxDistance, and how far along it enters (slab test).</summary>
+        static bool Enters(Vector3 origin, Vector3 d, Bounds box, float maxDistance, out float at)
+        {
+            float near = 0f, far = maxDistance;
+            float[] o = { origin.x, origin.y, origin.z }, dir = { d.x, d.y, d.z };
+            float[] min = { box.min.x, box.min.y, box.min.z }, max = { box.max.x, box.max.y, box.max.z };
+            for (int i = 0; i < 3; i++)
+            {
+                if (dir[i] == 0f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) { at = 0f; return false; }
+                    continue;
+                }
+                float t1 = (min[i] - o[i]) / dir[i], t2 = (max[i] - o[i]) / dir[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            at = near;
+            return near <= far;
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)

@@ -29,10 +29,16 @@ namespace UnityEngine
         {
             Vector3 worldPos = position, worldScale = lossyScale;
             Quaternion worldRot = rotation;
+            var subtree = new List<GameObject>();
+            Collect(subtree);
+            var before = subtree.ConvertAll(g => g.activeInHierarchy);
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
             if (newParent != null) gameObject.scene = newParent.gameObject.scene;
+            // Moving under an inactive parent (or out of one) disables (or enables) the behaviours, as in Unity.
+            for (int i = 0; i < subtree.Count; i++)
+                if (before[i] != subtree[i].activeInHierarchy) Engine.ActiveChanged(subtree[i]);
             if (!worldPositionStays) return;
             position = worldPos;
             rotation = worldRot;

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>The calendar and its month banner, the schedule screen with its tickets (and their ad links), the
+    /// explore screens (fields, lock popup, the exploring popup with its two animal slots), and the skip and
+    /// "tap to continue" prompts.</summary>
+    public static partial class MainScene
+    {
+        static partial void Schedule(SceneBuilder scene)
+        {
+            ScheduleUI schedule = scene.Get<ScheduleUI>();
+            schedule.scheduleUI = SchedulePanel(schedule.transform, "scheduleUI");
+            Transform screen = schedule.scheduleUI.transform;
+            schedule.monthText = ScheduleUi<Text>(screen, "monthText");
+            schedule.exploreTicketUI = ScheduleTicketUI(screen, "exploreTicketUI");
+            schedule.exploreAdsLink = ScheduleAdsLink(schedule.exploreTicketUI);
+            schedule.contestSlots = ScheduleUI.SCHEDULE_CONTESTS.Select(c => ScheduleContestSlot(screen, c.ToString())).ToArray();
+            schedule.contestTicketUIs = schedule.contestSlots.Select(s => ScheduleTicketUI(s.transform, "ticketUI")).ToArray();
+            schedule.contestAdsLinks = schedule.contestTicketUIs.Select(ScheduleAdsLink).ToArray();
+            schedule.moveNextMonthTicketUI = ScheduleTicketUI(screen, "moveNextMonthTicketUI");
+
+            CenterTextUIcontroller banner = scene.Get<CenterTextUIcontroller>();
+            banner.centerTextUI = SchedulePanel(banner.transform, "centerTextUI");
+            banner.centerTextUICanvasGroup = banner.centerTextUI.AddComponent<CanvasGroup>();
+            banner.seasonText = ScheduleUi<Text>(banner.centerTextUI.transform, "seasonText");
+            banner.monthImage = ScheduleUi<Image>(banner.centerTextUI.transform, "monthImage");
+            banner.monthText = ScheduleUi<Text>(banner.centerTextUI.transform, "monthText");
+            banner.seasonSticker = ScheduleSprites(Enum.GetNames(typeof(SeasonType)).Select(s => "seasonSticker_" + s));
+
+            ExploreSelectUIController select = scene.Get<ExploreSelectUIController>();
+            select.SelectWindowUI = SchedulePanel(select.transform, "SelectWindowUI");
+            select.ExploreSlotParent = ScheduleUi<RectTransform>(select.SelectWindowUI.transform, "ExploreSlotParent");
+            for (int i = 0; i < 4; i++) ScheduleUi<RectTransform>(select.ExploreSlotParent, "field" + (i + 1));
+            select.ExploreSlotPrefab = Engine.Asset(ScheduleExploreSlotPrefab);
+            select.LockPopupUI = SchedulePanel(select.transform, "LockPopupUI");
+            select.graduationTier = ScheduleUi<Text>(select.LockPopupUI.transform, "graduationTier");
+            select.descriptionText = ScheduleUi<Text>(select.LockPopupUI.transform, "descriptionText");
+            select.GraduatedAnimalList = ScheduleUi<RectTransform>(select.LockPopupUI.transform, "GraduatedAnimalList");
+            select.GraduatedAnimalPrefab = Engine.Asset(ScheduleGraduatedAnimalPrefab);
+
+            // The contests part fills the contest levels of this window.
+            ExploreAndContestSelectUIController levels = scene.Get<ExploreAndContestSelectUIController>();
+            if (levels.SelectWindowUI == null) levels.SelectWindowUI = SchedulePanel(levels.transform, "SelectWindowUI");
+            if (levels.SelectSlotParent == null) levels.SelectSlotParent = ScheduleUi<RectTransform>(levels.SelectWindowUI.transform, "SelectSlotParent");
+
+            ExplorePopupUIController explore = scene.Get<ExplorePopupUIController>();
+            explore.exploreUI = SchedulePanel(explore.transform, "exploreUI");
+            explore.fieldNameText = ScheduleUi<Text>(explore.exploreUI.transform, "fieldNameText");
+            explore.moveNextGuide = SchedulePanel(explore.exploreUI.transform, "moveNextGuide");
+            explore.explorerSlot = ScheduleAnimalSlot(explore.exploreUI.transform, "explorerSlot");
+            explore.foundAnimalSlot = ScheduleAnimalSlot(explore.exploreUI.transform, "foundAnimalSlot");
+
+            MoveNextUIController moveNext = scene.Get<MoveNextUIController>();
+            moveNext.moveNextUI = SchedulePanel(moveNext.transform, "moveNextUI");
+
+            SkipUIController skip = scene.Get<SkipUIController>();
+            skip.skipUI = SchedulePanel(skip.transform, "skipUI");
+            skip.skipBtn = ScheduleUi<Button>(skip.skipUI.transform, "skipBtn");
+        }
+
+        /// <summary>A child of parent that starts hidden (a window or a prompt).</summary>
+        static GameObject SchedulePanel(Transform parent, string name)
+        {
+            GameObject go = SceneBuilder.Child(parent, name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static T ScheduleUi<T>(Transform parent, string name) where T : Component
+        {
+            return SceneBuilder.Child(parent, name).AddComponent<T>();
+        }
+
+        static ScriptableObjectSpriteList ScheduleSprites(IEnumerable<string> names)
+        {
+            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
+            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
+            return list;
+        }
+
+        /// <summary>A ticket: its button, count, timer, and the gauge shown while it cannot be used; the icon greys.</summary>
+        static TicketUI ScheduleTicketUI(Transform parent, string name)
+        {
+            TicketUI ticket = ScheduleUi<TicketUI>(parent, name);
+            ticket.btn = ScheduleUi<Button>(ticket.transform, "btn");
+            ticket.mainIcon = ScheduleUi<Image>(ticket.transform, "mainIcon");
+            ticket.grayImages = new[] { ticket.mainIcon.gameObject.AddComponent<GrayImageUI>() };
+            ticket.remainTicket = ScheduleUi<Text>(ticket.transform, "remainTicket");
+            ticket.remainTime = ScheduleUi<Text>(ticket.transform, "remainTime");
+            ticket.gaugeObject = SceneBuilder.Child(ticket.transform, "gaugeObject");
+            ticket.remainGauge = ScheduleUi<Image>(ticket.gaugeObject.transform, "remainGauge");
+            return ticket;
+        }
+
+        /// <summary>The ad ticket offered beside a free ticket once that runs out.</summary>
+        static AdsTicketLink ScheduleAdsLink(TicketUI origin)
+        {
+            AdsTicketLink link = origin.gameObject.AddComponent<AdsTicketLink>();
+            link.originTicketUI = origin;
+            link.adsLink = SchedulePanel(origin.transform, "adsLink");
+            link.adsTicketUI = ScheduleTicketUI(link.adsLink.transform, "adsTicketUI");
+            return link;
+        }
+
+        static ContestScheduleSlot ScheduleContestSlot(Transform parent, string contest)
+        {
+            ContestScheduleSlot slot = ScheduleUi<ContestScheduleSlot>(parent, contest + "Slot");
+            slot.statSpriteList = ScheduleSprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "stat_" + c));
+            slot.contestBGSprightList = ScheduleSprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "Contest_" + c));
+            slot.ContestBG = slot.gameObject.AddComponent<Image>();
+            slot.contestIconImage = ScheduleUi<Image>(slot.transform, "contestIconImage");
+            slot.title = ScheduleUi<Text>(slot.transform, "title");
+            // Off until Set gives it the contest's menu key.
+            slot.tutorialLock = slot.gameObject.AddComponent<TutorialLock>();
+            slot.tutorialLock.enabled = false;
+            slot.tutorialLock.lockGO = SceneBuilder.Child(slot.transform, "lock");
+            return slot;
+        }
+
+        /// <summary>A field of the explore screen: its info (name, gold, tier, the tier's animals in three places),
+        /// or "coming soon"; the button art greys when the field is locked.</summary>
+        static GameObject ScheduleExploreSlotPrefab()
+        {
+            GameObject go = new GameObject("ExploreSlot");
+            go.AddComponent<RectTransform>();
+            ExploreSlot slot = go.AddComponent<ExploreSlot>();
+            slot.btnImage = go.AddComponent<Image>();
+            slot.lockGreyImages = new[] { go.AddComponent<GrayImageUI>() };
+            slot.exploreFieldBtnList = ScheduleSprites(Enumerable.Range(1, 4).Select(i => "exploreField_" + i + "_btn"));
+            slot.infoGO = SceneBuilder.Child(go.transform, "info");
+            slot.title = ScheduleUi<Text>(slot.infoGO.transform, "title");
+            slot.gold = ScheduleUi<Text>(slot.infoGO.transform, "gold");
+            slot.tier = ScheduleUi<Text>(slot.infoGO.transform, "tier");
+            slot.AnimalThumnailSlotParent = ScheduleUi<RectTransform>(slot.infoGO.transform, "animals");
+            for (int i = 0; i < 3; i++) ScheduleUi<RectTransform>(slot.AnimalThumnailSlotParent, "animal" + i);
+            slot.AnimalThumnailSlotPrefab = Engine.Asset(() =>
+            {
+                GameObject thumb = new GameObject("AnimalThumnail");
+                thumb.AddComponent<RectTransform>();
+                AnimalBookThumnailSlot t = thumb.AddComponent<AnimalBookThumnailSlot>();
+                t.portrait = thumb.AddComponent<Image>();
+                t.button = thumb.AddComponent<Button>();
+                t.animalPortraitList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)));
+                return thumb;
+            });
+            slot.comingSoon = SceneBuilder.Child(go.transform, "comingSoon");
+            return go;
+        }
+
+        /// <summary>A graduate shown in the lock popup of a field: level, name and picture, or an empty place.</summary>
+        static GameObject ScheduleGraduatedAnimalPrefab()
+        {
+            GameObject go = new GameObject("GraduatedAnimal");
+            go.AddComponent<RectTransform>();
+            ExploreLockAnimalSlot slot = go.AddComponent<ExploreLockAnimalSlot>();
+            slot.mainSlot = SceneBuilder.Child(go.transform, "main");
+            slot.level = ScheduleUi<Text>(slot.mainSlot.transform, "level");
+            slot.animalName = ScheduleUi<Text>(slot.mainSlot.transform, "animalName");
+            slot.thumnail = ScheduleUi<Image>(slot.mainSlot.transform, "thumnail");
+            slot.animalThumnailSpriteList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)));
+            slot.emptySlot = SceneBuilder.Child(go.transform, "empty");
+            return go;
+        }
+
+        /// <summary>Where an animal of the exploring popup stands, with its talk balloon.</summary>
+        static ExploreAnimalSlot ScheduleAnimalSlot(Transform parent, string name)
+        {
+            ExploreAnimalSlot slot = ScheduleUi<ExploreAnimalSlot>(parent, name);
+            slot.animalSpawnTransform = SceneBuilder.Child(slot.transform, "animalSpawn").transform;
+            slot.animalTalkBalloon = SceneBuilder.Child(slot.transform, "animalTalkBalloon");
+            slot.animalTalkBalloonText = ScheduleUi<Text>(slot.animalTalkBalloon.transform, "text");
+            return slot;
+        }
+    }
+}

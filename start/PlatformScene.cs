@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>The platform scene (opened from the debug menu): the platform menu with its achievement and leaderboard
+    /// buttons, the test notification buttons, and the popups and sounds that they use.</summary>
+    public static partial class Scenes
+    {
+        static partial void RegisterPlatform()
+        {
+            SceneManager.Register("platform", BuildPlatform);
+        }
+
+        static void BuildPlatform()
+        {
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            var scene = new SceneBuilder().Add(typeof(Platform), typeof(PopupManager), typeof(SoundManager), typeof(msgPopupUIController),
+                typeof(CentralSystemMessageUIcontroller), typeof(PlatformMenuUIController), typeof(PlatformTestLocalNotification));
+            MainScene.FillSounds(scene.Get<SoundManager>());
+            SettingsBuild.SystemMessage(scene.Get<CentralSystemMessageUIcontroller>());
+
+            PlatformMenuUIController menu = scene.Get<PlatformMenuUIController>();
+            menu.platformImage = SettingsBuild.Ui<Image>(menu.transform, "platformBtn");
+            menu.platformImage.gameObject.AddComponent<Button>().onClick.AddListener(menu.Open);
+            menu.platformSubMenuUI = SceneBuilder.Child(menu.transform, "platformSubMenuUI");
+            Transform sub = menu.platformSubMenuUI.transform;
+            SettingsBuild.Ui<Button>(sub, "achievementBtn").onClick.AddListener(menu.Onclick_achievement);
+            SettingsBuild.Ui<Button>(sub, "leaderboardBtn").onClick.AddListener(menu.Onclick_leaderboard);
+            SettingsBuild.Ui<Button>(sub, "closeBtn").onClick.AddListener(menu.Onclick_close);
+
+            PlatformTestLocalNotification test = scene.Get<PlatformTestLocalNotification>();
+            SettingsBuild.Ui<Button>(test.transform, "after5s").onClick.AddListener(test.ScheduleNotification5000ms);
+            SettingsBuild.Ui<Button>(test.transform, "after30s").onClick.AddListener(test.ScheduleNotification30000ms);
+            SettingsBuild.Ui<Button>(test.transform, "after120s").onClick.AddListener(test.ScheduleNotification120000ms);
+            SettingsBuild.Ui<Button>(test.transform, "clear").onClick.AddListener(test.ClearNotification);
+            scene.Fill();
+        }
+    }
+}

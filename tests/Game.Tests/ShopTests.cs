@@ -1,0 +1,182 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests
+    {
+        static ResourceManager Res { get { return ResourceManager.instance; } }
+        static RewardBoxRenderUIController Reward { get { return RewardBoxRenderUIController.instance; } }
+
+        /// <summary>A new game in main, with no popup left open.</summary>
+        static void StartMain()
+        {
+            SplashTests.Fresh();
+            SceneManager.LoadNow("main");
+            Engine.Run(1);
+            while (PopupManager.instance.GetPopupCount() > 0)
+            {
+                PopupManager.instance.CloseTopPopup();
+                Engine.Run(0.5f);
+            }
+        }
+
+        static void Back()
+        {
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+        }
+
+        static void Click(GameObject go) { go.GetComponent<Button>().onClick.Invoke(); }
+
+        static GameObject ShopSlot(string key, string child)
+        {
+            return ShopUIController.instance.itemListParent.Find(key + "/" + child).gameObject;
+        }
+
+        [Fact]
+        public void DailyRewardIsGrantedSavedAndShownScreenByScreenUntilTheBackKeyCloses()
+        {
+            StartMain();
+            DailyRewardManager.instance.ReceiveDailyReward();
+            Assert.Equal(1000L, (long)Res.gold);
+            Assert.Equal(60, (int)Res.gem);
+            Assert.True(Reward.CardResultUI.activeSelf);
+            Assert.Equal("1000", Reward.amount.text);
+            Back();
+            Assert.Equal("60", Reward.amount.text);
+            Assert.True(Reward.GemGO.activeSelf && !Reward.goldGO.activeSelf);
+            Back();
+            Assert.False(Reward.CardResultUI.activeSelf);
+            Assert.False(Reward.onGoingReward);
+
+            DailyRewardManager.instance.ReceiveDailyReward();
+            Assert.Equal(60, (int)Res.gem);
+            Engine.Quit();
+            Engine.Reset();
+            SceneManager.LoadNow("main");
+            Engine.Run(1);
+            Assert.Equal(1000L, (long)Res.gold);
+            Assert.True(DailyRewardManager.instance.recievedDailyReward);
+        }
+
+        [Fact]
+        public void RandomCardsAddToTheBoxsOwnWithoutChangingItAndEmptyEntriesAreSkipped()
+        {
+            StartMain();
+            var box = new RewardBox { randomCard = "normalCards" };
+            box.card[AnimalType.pomeranian] = 2;
+            box.costumeParts["pirateHat#1"] = 0;
+            int before = Res.animalCardInven[AnimalType.pomeranian];
+            Reward.StartRenderReward(box, null);
+            int got = Res.animalCardInven[AnimalType.pomeranian] - before;
+            Assert.InRange(got, 2 + 3, 2 + 6);
+            Assert.Equal("X " + got, Reward.amount.text);
+            Assert.Equal(2, (int)box.card[AnimalType.pomeranian]);
+            Assert.False(Res.CostumePart_Inventory.TryGetValue("pirateHat#1", out ScInt hats) && hats > 0);
+        }
+
+        [Fact]
+        public void GemItemIsBoughtAfterYesThenRefusedWithoutEnoughGems()
+        {
+            StartMain();
+            Res.AddGem(60);
+            ShopUIController.instance.open();
+            ShopUIController.instance.RenderTab(ShopTabType.resourceBuy);
+            Click(ShopSlot("gold_s", "buyBtn"));
+            Assert.Equal(60, (int)Res.gem);
+            Click(msgPopupUIController.instance.yesBtn.gameObject);
+            Assert.Equal(10, (int)Res.gem);
+            Assert.Equal(10000L, (long)Res.gold);
+            Assert.Equal("10000", Reward.amount.text);
+            Reward.renderNextRewardWrapper();
+
+            Click(ShopSlot("gold_s", "buyBtn"));
+            Click(msgPopupUIController.instance.yesBtn.gameObject);
+            Assert.Equal(10, (int)Res.gem);
+            Assert.Equal(10000L, (long)Res.gold);
+            Assert.Equal(TextHelper.GetText("notEnoughResource"), msgPopupUIController.instance.msgText.text);
+        }
+
+        [Fact]
+        public void InAppItemFailsUnpaidAndIsGrantedOnlyWhenTheStoreCompletes()
+        {
+            StartMain();
+            ShopUIController.instance.open();
+            ShopUIController.instance.RenderTab(ShopTabType.resourceBuy);
+            Engine.Frame();
+            Click(ShopSlot("gem_s", "buyBtn"));
+            Assert.Equal(0, (int)Res.gem);
+            Assert.False(Reward.onGoingReward);
+
+            ShopSlot("gem_s", "buyBtn").GetComponent<IAPButton>().CompleteForTest();
+            Assert.Equal(150, (int)Res.gem);
+            Assert.Equal("150", Reward.amount.text);
+        }
+
+        [Fact]
+        public void AdForAnExploreTicketUsesTheAdTicketAndIsRefusedWhileItWaits()
+        {
+            StartMain();
+            TicketData ad = TicketManager.instance.adsTicketData["add_exploreTicket"];
+            TicketData explore = TicketManager.instance.scheduleTicketData["explore"];
+            int ads = ad.currentRemainTicket, tickets = explore.currentRemainTicket;
+            ShopUIController.instance.open();
+            ShopUIController.instance.RenderTab(ShopTabType.resourceBuy);
+            Click(ShopSlot("add_exploreTicket", "btn"));
+            Engine.Run(1);
+            Assert.Equal(ads - 1, (int)ad.currentRemainTicket);
+            Assert.Equal(tickets + 1, (int)explore.currentRemainTicket);
+            Assert.Equal(TextHelper.GetText("getExploreTicketNarration"), Reward.descriptionText.text);
+            Assert.Equal((ads - 1) + "/" + ad.maxTicket, ShopSlot("add_exploreTicket", "remainTicket").GetComponent<Text>().text);
+
+            Reward.renderNextRewardWrapper();
+            Click(ShopSlot("add_exploreTicket", "btn"));
+            Engine.Run(1);
+            Assert.Equal(ads - 1, (int)ad.currentRemainTicket);
+            Assert.Equal(tickets + 1, (int)explore.currentRemainTicket);
+        }
+
+        [Fact]
+        public void CostumeBoxIsBoughtWithGoldAndTenPartsMakeANewPart()
+        {
+            StartMain();
+            TutorialManager.instance.finished_costumeOpenQuest = true;
+            CostumeShopUIController shop = CostumeShopUIController.instance;
+            shop.open();
+            Toggle[] tabs = shop.tabMenuTransform.GetComponentsInChildren<Toggle>();
+            tabs[(int)CostumeShopTabType.costumebuy].isOn = true;
+            Res.addMoney(5000);
+            Click(shop.costumeBuyListParentTransform.GetComponentsInChildren<purchaseSlotUI>()[0].buyBtn.gameObject);
+            Click(msgPopupUIController.instance.yesBtn.gameObject);
+            Assert.Equal(0L, (long)Res.gold);
+            Assert.Equal(5, (int)Res.CostumePart_Inventory["pirateHat#0"]);
+            Reward.renderNextRewardWrapper();
+            Reward.renderNextRewardWrapper();
+            Reward.renderNextRewardWrapper();
+            Reward.renderNextRewardWrapper();
+            Assert.True(shop.costumeBuyPannel.activeInHierarchy);
+
+            Click(shop.costumeBuyListParentTransform.GetChild(shop.costumeBuyListParentTransform.childCount - 1).gameObject);
+            MultyTabUI list = shop.customCostume_InvenPopup_list.GetComponent<MultyTabUI>();
+            Assert.Equal(10, list.transform.childCount);
+            Assert.False(shop.SelectFinishBtn.interactable);
+            for (int i = 0; i < 10; i++)
+                list.OnValueChangedString(list.transform.GetChild(i).name, true);
+            Assert.Equal("10 / 10", shop.currentSelectedCostumeNum.text);
+            Click(shop.SelectFinishBtn.gameObject);
+            CostumePartSlotUI part = shop.customCostume_SelectPopup_list.GetComponentsInChildren<CostumePartSlotUI>()
+                .First(p => p.GetComponentInChildren<CostumePartUI>().name.StartsWith("flowerCrown"));
+            Click(part.actionBtn.gameObject);
+            Click(msgPopupUIController.instance.yesBtn.gameObject);
+            var owned = Res.CostumePart_Inventory.Where(p => p.Value > 0).ToDictionary(p => (string)p.Key, p => (int)p.Value);
+            Assert.Single(owned);
+            Assert.StartsWith("flowerCrown#", owned.Keys.Single());
+        }
+    }
+}
