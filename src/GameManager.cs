@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour
 
     // Set once a save has loaded or a new game has started. After a failed load nothing is saved,
     // so the save files that failed to load are not overwritten with half-loaded data.
-    bool dataReady = false;
+    public bool dataReady = false;
 
     void Awake()
     {

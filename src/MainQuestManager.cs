@@ -100,6 +100,8 @@ public class MainQuestManager : MonoBehaviour
 
     void Update()
     {
+        // Nothing opens over the load-error popup while no game is loaded.
+        if (!GameManager.instance.dataReady) return;
         tickTime += Time.deltaTime;
         if (tickTime < 1f)
             return;

@@ -49,7 +49,7 @@ namespace Start
                         break;
                 }
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)
+            catch (Exception e)
             {
                 output.WriteLine("cannot " + line.Trim() + ": " + e.Message);
             }
