@@ -4,5 +4,7 @@
 public enum AnimalType
 {
     pomeranian,
-    owl
+    owl,
+    rabbit,
+    raccoon
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The player's stock: gold, gems, the account level and its experience, and the inventories of
@@ -39,6 +40,18 @@ public class ResourceManager : MonoBehaviour
     public Dictionary<ScString, ScInt> CostumePart_Inventory = new Dictionary<ScString, ScInt>();
     public Dictionary<ScString, ScInt> RedeemedCouponCode = new Dictionary<ScString, ScInt>();
     public Dictionary<string, bool> ScreenShotItemInven = new Dictionary<string, bool>();
+
+    // The top bar: what the player holds, redrawn every frame.
+    public Text goldText;
+    public Text gemText;
+    public Text accountLevelText;
+
+    void LateUpdate()
+    {
+        goldText.text = gold.ToString();
+        gemText.text = gem.ToString();
+        accountLevelText.text = accountLevel.ToString();
+    }
 
     void Awake()
     {

@@ -6,6 +6,8 @@ using UnityEngine.UI;
 /// The month's schedule: the explore ticket, one ticket per contest and the "next month" ticket.
 /// While tutorialLock is on (until the schedule tutorial is finished) the month cannot be moved on.
 /// Once a free explore or contest ticket runs out, its ad link offers the day's ad tickets.
+/// Once a month, animals of GraduationDataManager.GRADUATION_LEVEL or more may graduate: a ceremony in the
+/// contest scene, after which ContestManager pays their gems and trophies.
 /// </summary>
 public class ScheduleUI : MonoBehaviour
 {
@@ -20,6 +22,7 @@ public class ScheduleUI : MonoBehaviour
     public TicketUI[] contestTicketUIs;
     public AdsTicketLink[] contestAdsLinks;
     public TicketUI moveNextMonthTicketUI;
+    public Button graduationBtn;
 
     public bool tutorialLock = true;
 
@@ -34,7 +37,9 @@ public class ScheduleUI : MonoBehaviour
         else if (instance != this)
         {
             Destroy(this);
+            return;
         }
+        graduationBtn.onClick.AddListener(OnClicked_Graduation);
     }
 
     void Update()
@@ -90,6 +95,33 @@ public class ScheduleUI : MonoBehaviour
     {
         Close();
         ExploreAndContestSelectUIController.instance.OpenContestLevels(contestType);
+    }
+
+    void OnClicked_Graduation()
+    {
+        if (ScheduleManager.instance.currentMonthGraduationFinished)
+        {
+            LockConditionUIController.instance.OpenLockMode(TextHelper.GetText("graduationFinished"));
+            return;
+        }
+        Close();
+        ContestManager.instance.CurrentContest = ContestType.graduation;
+        ContestManager.instance.CurrentContestLevel = 0;
+        SelectAnimalUIController.instance.OpenContestMode(1, GraduateSelectedAnimals, AnimalSortingType.level, true, ContestType.graduation, 0);
+    }
+
+    /// <summary>ContestManager then refuses a graduation that would take every animal.</summary>
+    void GraduateSelectedAnimals()
+    {
+        foreach (AnimalStat animal in SelectAnimalUIController.instance.selectedAnimal)
+        {
+            if (animal.data.animalLevel < GraduationDataManager.GRADUATION_LEVEL)
+            {
+                LockConditionUIController.instance.OpenLockMode(TextHelper.GetText("graduationLevelLock", GraduationDataManager.GRADUATION_LEVEL));
+                return;
+            }
+        }
+        ContestManager.instance.LoadContestScene();
     }
 
     void OnClicked_MoveNextMonth()

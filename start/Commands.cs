@@ -29,7 +29,10 @@ namespace Start
                         Call(Find(words[1]), words[2], words.Skip(3).ToArray(), output);
                         break;
                     case "click":
-                        Find(words[1]).GetComponent<Button>().onClick.Invoke();
+                        GameObject clicked = Find(words[1]);
+                        // A Button's onClick; else a tap on the object's collider, which Unity reports as OnMouseDown.
+                        if (clicked.GetComponent<Button>() == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
+                        else clicked.GetComponent<Button>().onClick.Invoke();
                         break;
                     case "set":
                         Set(Find(words[1]), string.Join(" ", words.Skip(2)));

@@ -136,6 +136,7 @@ namespace Start
             }
             var bee = new GameObject("bee");
             bee.AddComponent<BeeController>().beeGameObject = SceneBuilder.Child(bee.transform, "beeSprite");
+            bee.AddComponent<BoxCollider>(); // a tap on it (OnMouseDown) drives it away
             bees.beePrefab = bee;
             return root;
         }

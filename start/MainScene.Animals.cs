@@ -95,8 +95,9 @@ namespace Start
                     tab.gameObject.AddComponent<Image>();
             }
 
-            /// <summary>An animal: what AnimalController, AnimalMovement, AnimalStat, AnimalFXrender, FaceRenderer and
-            /// AnimalEventMaker use; "animal" holds the body (front and side views, each with a face) and its collider.</summary>
+            /// <summary>An animal: what AnimalController, AnimalMovement, AnimalStat, AnimalFXrender, FaceRenderer,
+            /// AnimalEventMaker, BumpMark and CostumeSet use; "animal" holds the body (front and side views, each with a
+            /// face, the bump marks and costume parts) and its collider.</summary>
             static GameObject AnimalPrefab(AnimalType type)
             {
                 var go = new GameObject(type.ToString());
@@ -123,6 +124,14 @@ namespace Start
                 Transform fxTop = SceneBuilder.Child(SceneBuilder.Child(go.transform, "fx").transform, "fx_top").transform;
                 fxTop.localPosition = new Vector3(0f, 2f, 0f);
                 go.GetComponent<AnimalFXrender>().transform_fx_top = fxTop;
+
+                // Bee stings of the invent contest: a bump mark shown per sting, three at most.
+                go.AddComponent<BumpMark>().bumpMark = Enumerable.Range(0, 3)
+                    .Select(i => SceneBuilder.Child(body.transform, "bumpMark" + i)).ToArray();
+                // Costumes: a part object per costume part of this type, named after its key, tinted through its sprite.
+                go.AddComponent<CostumeSet>().partObjects = GameDataManager.Instance.gameData.costumePartTable
+                    .Where(part => part.Value.animalType == type)
+                    .Select(part => SceneBuilder.Child(body.transform, part.Key).AddComponent<SpriteRenderer>().gameObject).ToArray();
                 return go;
             }
 

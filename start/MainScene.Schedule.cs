@@ -6,9 +6,9 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    /// <summary>The calendar and its month banner, the schedule screen with its tickets (and their ad links), the
-    /// explore screens (fields, lock popup, the exploring popup with its two animal slots), and the skip and
-    /// "tap to continue" prompts.</summary>
+    /// <summary>The calendar and its month banner, the schedule screen with its tickets (and their ad links) and
+    /// graduation button, the explore screens (fields, lock popup, the exploring popup with its two animal slots),
+    /// the skip and "tap to continue" prompts; the graduation ceremony `Contest/graduation` and its trophy screen.</summary>
     public static partial class MainScene
     {
         static partial void Schedule(SceneBuilder scene)
@@ -23,6 +23,10 @@ namespace Start
             schedule.contestTicketUIs = schedule.contestSlots.Select(s => ScheduleTicketUI(s.transform, "ticketUI")).ToArray();
             schedule.contestAdsLinks = schedule.contestTicketUIs.Select(ScheduleAdsLink).ToArray();
             schedule.moveNextMonthTicketUI = ScheduleTicketUI(screen, "moveNextMonthTicketUI");
+            schedule.graduationBtn = ScheduleUi<Button>(screen, "graduationBtn");
+            Resources.Register("Contest/graduation", ScheduleGraduationCeremony);
+            // The reward popup (built by the shop's part) shows the graduate's trophy in TrophyGO.
+            ScheduleTrophySlot(scene.Get<RewardBoxRenderUIController>().TrophyGO.transform);
 
             CenterTextUIcontroller banner = scene.Get<CenterTextUIcontroller>();
             banner.centerTextUI = SchedulePanel(banner.transform, "centerTextUI");
@@ -61,6 +65,23 @@ namespace Start
             SkipUIController skip = scene.Get<SkipUIController>();
             skip.skipUI = SchedulePanel(skip.transform, "skipUI");
             skip.skipBtn = ScheduleUi<Button>(skip.skipUI.transform, "skipBtn");
+        }
+
+        /// <summary>The ceremony that the contest scene shows for a graduation; its button ends it as a contest ends.</summary>
+        static GameObject ScheduleGraduationCeremony()
+        {
+            GameObject go = new GameObject("graduation");
+            ScheduleUi<Button>(go.transform, "endBtn").onClick.AddListener(() => ContestUIController.instance.returnToMain());
+            return go;
+        }
+
+        static void ScheduleTrophySlot(Transform parent)
+        {
+            TrophySlot trophy = ScheduleUi<TrophySlot>(parent, "trophy");
+            trophy.trophyImage = ScheduleUi<Image>(trophy.transform, "trophyImage");
+            trophy.trophyGrayImage = trophy.trophyImage.gameObject.AddComponent<GrayImageUI>();
+            trophy.graduateNumText = ScheduleUi<Text>(trophy.transform, "graduateNum");
+            trophy.trophySpriteList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)).Select(a => "trophy_" + a));
         }
 
         /// <summary>A child of parent that starts hidden (a window or a prompt).</summary>

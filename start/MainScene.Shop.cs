@@ -24,9 +24,12 @@ namespace Start
             daily.dayText = ShopBuild.Comp<Text>(daily.dailyRewardUI.transform, "dayText");
             daily.receiveBtnGO = ShopBuild.Comp<Button>(daily.dailyRewardUI.transform, "receiveBtn").gameObject;
             AnimalInfoUIController info = scene.Get<AnimalInfoUIController>();
-            info.costumePartSlotUIPrefab ??= ShopBuild.CostumePartSlot();
-            info.animalInfo_costumeSetPrefab ??= ShopBuild.CostumeSetSlot();
-            info.costumeSetShopSlotPrefab ??= ShopBuild.CostumeSetSlot();
+            // The costume slots of the animal info are the shop's: its part prefabs, set sprites and buttons.
+            info.costumePartSlotUIPrefab = ShopBuild.CostumePartSlot();
+            info.animalInfo_costumeSetPrefab = ShopBuild.CostumeSetSlot();
+            info.costumeSetShopSlotPrefab = ShopBuild.CostumeSetSlot();
+            // The set list shows in the set-select popup, which hides the info panel when it opens.
+            info.costumeSetListParentTransform.SetParent(info.SelectCostumeSetPopup.transform);
         }
     }
 
@@ -170,6 +173,9 @@ namespace Start
             {
                 c.costumePartsGOList = CostumePartList();
                 c.statIconList = Sprites(Enum.GetNames(typeof(SkillType)));
+                c.statBonusGO = Child(c.transform, "statBonus");
+                c.statImage = Comp<Image>(c.statBonusGO.transform, "statImage");
+                c.bonusStatText = Comp<Text>(c.statBonusGO.transform, "bonusStatText");
                 c.actionBtn = Comp<Button>(c.transform, "actionBtn");
                 c.actionBtnGO = c.actionBtn.gameObject;
             });

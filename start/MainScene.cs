@@ -16,9 +16,9 @@ namespace Start
             Gardens(scene);
             Animals(scene);
             Events(scene);
-            Schedule(scene);
             Contests(scene);
             Shop(scene);
+            Schedule(scene); // after Shop: puts the graduation trophy into the reward popup's TrophyGO
             Achievements(scene);
             Settings(scene);
         }

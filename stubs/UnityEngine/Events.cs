@@ -10,12 +10,25 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        /// <summary>Stand-in only: the listeners added while a scene or prefab is built, as wired in the inspector
+        /// (Unity's persistent listeners): Instantiate copies these, not those added at run time.</summary>
+        internal readonly List<UnityAction> persistent = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+            if (Engine.buildingScene) persistent.Add(call);
+        }
 
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        internal void AddPersistentListener(UnityAction call)
+        {
+            listeners.Add(call);
+            persistent.Add(call);
+        }
 
-        public void RemoveAllListeners() { listeners.Clear(); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); persistent.Remove(call); }
+
+        public void RemoveAllListeners() { listeners.Clear(); persistent.Clear(); }
 
         public void Invoke()
         {

@@ -120,6 +120,16 @@ namespace UnityEngine
                 foreach (object item in (IList)value) copy.Add(Element(item, map));
                 return copy;
             }
+            if (value is Events.UnityEvent unityEvent)
+            {
+                // Persistent listeners aimed at a behaviour or object inside the tree call its copy.
+                var copy = (Events.UnityEvent)Activator.CreateInstance(type);
+                map[value] = copy;
+                foreach (Events.UnityAction call in unityEvent.persistent)
+                    copy.AddPersistentListener(call.Target is Object target && map.TryGetValue(target, out object to)
+                        ? (Events.UnityAction)Delegate.CreateDelegate(typeof(Events.UnityAction), to, call.Method) : call);
+                return copy;
+            }
             if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !(value is Delegate))
             {
                 object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null

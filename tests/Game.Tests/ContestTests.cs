@@ -123,6 +123,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InventContestSwattedBeesSpareThePetAndAStingStopsItsMeter()
+        {
+            Play(ContestType.invent, () =>
+            {
+                InventContestManager invent = InventContestManager.instance;
+                BumpMark pet = invent.animalPositions[0].GetComponentInChildren<BumpMark>();
+                ContestMeter[] meters = invent.contestMeters;
+                Engine.Run(3.5f);
+                int swatted = 0;
+                for (int frame = 0; frame < 9 * 30; frame++)
+                {
+                    Engine.Frame();
+                    GameObject bee = GameObject.Find("bee(Clone)");
+                    if (bee != null) { bee.SendMessage("OnMouseDown"); swatted++; }
+                }
+                Assert.True(swatted > 0);
+                Assert.False(pet.bumpMark[0].activeSelf);
+                Assert.True(meters[0].currentPoint > 0);
+
+                // Left alone, a bee stings: a bump mark, and the crying pet earns nothing.
+                for (int frame = 0; frame < 12 * 30 && !pet.bumpMark[0].activeSelf; frame++) Engine.Frame();
+                float stung = meters[0].currentPoint;
+                Engine.Run(1.5f);
+                Assert.True(pet.bumpMark[0].activeSelf);
+                Assert.Equal(stung, meters[0].currentPoint);
+
+                while (!ContestUIController.instance.ContestUI.activeSelf) Engine.Frame();
+                Assert.Equal(1 + meters.Count(m => m.currentPoint > meters[0].currentPoint), (int)ContestManager.instance.CurrentContestResult);
+            });
+        }
+
+        [Fact]
         public void GagContestTapsFillTheUserMeterPastTheLaughsAlone()
         {
             Play(ContestType.gag, () =>

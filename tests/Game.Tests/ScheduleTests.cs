@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -163,39 +164,53 @@ namespace Game.Tests
             }
             Engine.Run(0.5f);
             Assert.False(explore.isOngoingExploreEvent);
-            Assert.Equal(1, (int)ResourceManager.instance.animalCardInven[AnimalType.pomeranian]);
+            Assert.Equal(1, ResourceManager.instance.animalCardInven.Where(c => GameDataManager.Instance.gameData.animalBaseStatTable[c.Key].tier == 1).Sum(c => (int)c.Value));
             Assert.Equal("exploreField_1", AchievementManager.instance.GetLastExploreFieldKey());
         }
 
         [Fact]
-        public void GraduateLeavesWithItsRecordPaysGemsCountsItsTrophyAndIsKept()
+        public void GraduationFromTheScheduleRunsItsCeremonyThenPaysGemsAndTrophyKeepsTheRecordOnceAMonth()
         {
             NewGame();
             CageManager.instance.SpawnAnimalWithCageIndex(0, AnimalType.pomeranian, AnimalInviteType.normal);
             Engine.Run(0.5f);
             AnimalStat graduate = CageManager.instance.GetAllCageNormalAnimalStats()[0];
+            graduate.data.animalLevel = GraduationDataManager.GRADUATION_LEVEL;
             graduate.data.getLetterToday = true;
             string name = graduate.data.animalName = "Graduate";
             long gem = ResourceManager.instance.gem;
 
-            ContestManager.instance.setcontestAnimals(new[] { graduate });
-            ContestManager.instance.GiveGraduationRewardAndUpdateMent();
-            Engine.Run(0.5f);
+            ScheduleUI.instance.Open();
+            ScheduleUI.instance.graduationBtn.onClick.Invoke();
+            SelectAnimalUIController select = SelectAnimalUIController.instance;
+            select.animalSlotParent.GetChild(0).GetComponent<AnimalThumnailSlotUI>().thumnailBtn.onClick.Invoke();
+            select.confirmBtn.onClick.Invoke();
+            Engine.Run(1);
+            Assert.Equal("contest", SceneManager.GetActiveScene().name);
+            GameObject.Find("graduation(Clone)").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Engine.Run(1);
+            Assert.Equal("main", SceneManager.GetActiveScene().name);
             Assert.Equal(1, CageManager.instance.GetTotalAnimalNum());
-            Assert.Equal(gem + 6, (long)ResourceManager.instance.gem);
+            Assert.Equal(gem + 25, (long)ResourceManager.instance.gem);
+            RewardBoxRenderUIController.instance.renderNextRewardWrapper();
+            Assert.Equal("trophy_pomeranian", RewardBoxRenderUIController.instance.TrophyGO.GetComponentInChildren<TrophySlot>().trophyImage.sprite.name);
             Assert.Equal(1, GraduationDataManager.instance.graduatedAnimalDic[AnimalType.pomeranian]);
-            Assert.True(ScheduleManager.instance.currentMonthGraduationFinished);
+
+            ScheduleUI.instance.Open();
+            ScheduleUI.instance.graduationBtn.onClick.Invoke();
+            Assert.Equal(TextHelper.GetText("graduationFinished"), LockText());
 
             Engine.Quit();
             Engine.Reset();
             SceneManager.LoadNow("main");
             Engine.Run(1);
+            Assert.True(ScheduleManager.instance.currentMonthGraduationFinished);
             GraduationData record = Assert.Single(GraduationDataManager.instance.graduationDataList);
             Assert.Equal(3, record.graduationMonth);
             AnimalSaveData saved = Assert.Single(record.graduationAnimalDataList);
             Assert.Equal(name, saved.animalName);
             Assert.True(saved.getLetterToday);
-            Assert.Equal(gem + 6, (long)ResourceManager.instance.gem);
+            Assert.Equal(gem + 25, (long)ResourceManager.instance.gem);
         }
     }
 }
