@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    /// <summary>The typed commands: wait, call, click, set, key, show, quit.</summary>
+    /// <summary>The typed commands: wait, call, click, drag, set, key, show, quit.</summary>
     public static class Commands
     {
         /// <summary>Runs one command line; false once the command was quit.</summary>
@@ -33,6 +33,9 @@ namespace Start
                         // A Button's onClick; else a tap on the object's collider, which Unity reports as OnMouseDown.
                         if (clicked.GetComponent<Button>() == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
                         else clicked.GetComponent<Button>().onClick.Invoke();
+                        break;
+                    case "drag":
+                        Drag(Find(words[1]), new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
                         break;
                     case "set":
                         Set(Find(words[1]), string.Join(" ", words.Skip(2)));
@@ -106,6 +109,19 @@ namespace Start
             if (type == typeof(string)) return text;
             if (type.IsEnum) return Enum.Parse(type, text, true);
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A finger put down on the object (its position as the screen point) and moved by delta: the object's
+        /// pointer-down, begin-drag, drag and end-drag handlers, in that order.</summary>
+        static void Drag(GameObject go, Vector2 delta)
+        {
+            var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = go.transform.position };
+            Component[] all = go.GetComponents<Component>();
+            foreach (var h in all.OfType<UnityEngine.EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in all.OfType<UnityEngine.EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
+            data.position += delta;
+            foreach (var h in all.OfType<UnityEngine.EventSystems.IDragHandler>()) h.OnDrag(data);
+            foreach (var h in all.OfType<UnityEngine.EventSystems.IEndDragHandler>()) h.OnEndDrag(data);
         }
 
         static void Set(GameObject go, string value)

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace Start
 {
     /// <summary>The shop part of the main scene: the reward popup, the shop and its slots, the costume shop and its
-    /// popups, the daily reward and the costume slots of the animal info.</summary>
+    /// popups, the screenshot frame and sticker, the daily reward and the costume slots of the animal info.</summary>
     public static partial class MainScene
     {
         static partial void Shop(SceneBuilder scene)
@@ -19,6 +19,7 @@ namespace Start
             ShopBuild.RewardPopup(scene.Get<RewardBoxRenderUIController>());
             ShopBuild.ShopScreen(scene.Get<ShopUIController>());
             ShopBuild.CostumeShop(scene.Get<CostumeShopUIController>());
+            ShopBuild.ScreenShot();
             DailyRewardManager daily = scene.Get<DailyRewardManager>();
             daily.dailyRewardUI = ShopBuild.Child(daily.transform, "dailyRewardUI", false);
             daily.dayText = ShopBuild.Comp<Text>(daily.dailyRewardUI.transform, "dayText");
@@ -190,6 +191,68 @@ namespace Start
                 c.actionBtn = Comp<Button>(c.transform, "actionBtn");
                 c.actionBtnGO = c.actionBtn.gameObject;
             });
+        }
+
+        /// <summary>The screenshot screen, on a canvas at the screen's resolution: the shot under a frame whose handles
+        /// move the shot and size the frame (the slider scales the shot), a sticker whose handles move, rotate and size
+        /// it (the slider scales it, the close button deletes it), and the share button.</summary>
+        public static void ScreenShot()
+        {
+            GameObject ui = Child(null, "screenShotUI");
+            ui.AddComponent<Canvas>();
+            ui.AddComponent<CanvasScaler>().referenceResolution = new Vector2(Screen.width, Screen.height);
+            Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            RectTransform shot = Rect(ui.transform, "screenShot", centre, new Vector2(Screen.width, Screen.height));
+            RectTransform frame = Rect(ui.transform, "frame_basic", centre, new Vector2(800, 600));
+            GameObject frameControls = Controls(frame);
+            FrameManufulateUI f = frameControls.AddComponent<FrameManufulateUI>();
+            f.baseScreenShotRectTrans = shot;
+            f.frameRectTrans = frame;
+            f.fadeUI = Fade(frameControls);
+            f.DragMoveReceiver = Handle(frameControls.transform, "move", Vector2.zero);
+            f.DragSizeReceiver = Handle(frameControls.transform, "size", new Vector2(400, 300));
+            f.slider = Comp<Slider>(frameControls.transform, "slider");
+
+            RectTransform sticker = Rect(ui.transform, "sticker_heart", new Vector2(600, 400), new Vector2(100, 100));
+            GameObject stickerControls = Controls(sticker);
+            ManufulateUI m = stickerControls.AddComponent<ManufulateUI>();
+            m.fadeUI = Fade(stickerControls);
+            m.DragMoveReceiver = Handle(stickerControls.transform, "move", Vector2.zero);
+            m.DragRotateReceiver = Handle(stickerControls.transform, "rotate", new Vector2(100, 0));
+            m.DragSizeReceiver = Handle(stickerControls.transform, "size", new Vector2(50, 50));
+            m.slider = Comp<Slider>(stickerControls.transform, "slider");
+            m.closeBtn = Comp<Button>(stickerControls.transform, "closeBtn");
+
+            PlatformScreenshot share = ui.AddComponent<PlatformScreenshot>();
+            Comp<Button>(ui.transform, "shareBtn").onClick.AddListener(share.ShareScreenShot);
+        }
+
+        static RectTransform Rect(Transform parent, string name, Vector2 at, Vector2 size)
+        {
+            RectTransform rect = Comp<Image>(parent, name).GetComponent<RectTransform>();
+            rect.anchoredPosition = at;
+            rect.sizeDelta = size;
+            return rect;
+        }
+
+        /// <summary>The handles' holder, at its target's centre.</summary>
+        static GameObject Controls(Transform target)
+        {
+            GameObject go = Child(target, "controls");
+            go.transform.localPosition = Vector3.zero;
+            return go;
+        }
+
+        static DragReceiver Handle(Transform parent, string name, Vector2 at)
+        {
+            return Rect(parent, name, at, new Vector2(40, 40)).gameObject.AddComponent<DragReceiver>();
+        }
+
+        static FadeUI Fade(GameObject go)
+        {
+            FadeUI fade = go.AddComponent<FadeUI>();
+            fade.canvasGroup = go.AddComponent<CanvasGroup>();
+            return fade;
         }
 
         public static void CostumeShop(CostumeShopUIController c)

@@ -123,33 +123,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InventContestSwattedBeesSpareThePetAndAStingStopsItsMeter()
+        public void InventContestStingsStopTheMeterAndSwattedBeesStingNoMore()
         {
             Play(ContestType.invent, () =>
             {
                 InventContestManager invent = InventContestManager.instance;
                 BumpMark pet = invent.animalPositions[0].GetComponentInChildren<BumpMark>();
                 ContestMeter[] meters = invent.contestMeters;
+                // The first bee reaches the user's pet within 17 s: a bump mark, and the crying pet earns nothing.
                 Engine.Run(3.5f);
-                int swatted = 0;
-                for (int frame = 0; frame < 9 * 30; frame++)
-                {
-                    Engine.Frame();
-                    GameObject bee = GameObject.Find("bee(Clone)");
-                    if (bee != null) { bee.SendMessage("OnMouseDown"); swatted++; }
-                }
-                Assert.True(swatted > 0);
-                Assert.False(pet.bumpMark[0].activeSelf);
-                Assert.True(meters[0].currentPoint > 0);
-
-                // Left alone, a bee stings: a bump mark, and the crying pet earns nothing.
-                for (int frame = 0; frame < 12 * 30 && !pet.bumpMark[0].activeSelf; frame++) Engine.Frame();
+                for (int frame = 0; frame < 17 * 30 && !pet.bumpMark[0].activeSelf; frame++) Engine.Frame();
                 float stung = meters[0].currentPoint;
+                Assert.True(stung > 0);
                 Engine.Run(1.5f);
                 Assert.True(pet.bumpMark[0].activeSelf);
                 Assert.Equal(stung, meters[0].currentPoint);
 
-                while (!ContestUIController.instance.ContestUI.activeSelf) Engine.Frame();
+                int bumps = pet.bumpMark.Count(b => b.activeSelf), swatted = 0;
+                while (!ContestUIController.instance.ContestUI.activeSelf)
+                {
+                    GameObject bee = GameObject.Find("bee(Clone)");
+                    if (bee != null) { bee.SendMessage("OnMouseDown"); swatted++; }
+                    Engine.Frame();
+                }
+                Assert.True(swatted > 0);
+                Assert.Equal(bumps, pet.bumpMark.Count(b => b.activeSelf));
                 Assert.Equal(1 + meters.Count(m => m.currentPoint > meters[0].currentPoint), (int)ContestManager.instance.CurrentContestResult);
             });
         }

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Commands = Start.Commands;
 
 namespace Game.Tests
 {
@@ -177,6 +179,73 @@ namespace Game.Tests
             var owned = Res.CostumePart_Inventory.Where(p => p.Value > 0).ToDictionary(p => (string)p.Key, p => (int)p.Value);
             Assert.Single(owned);
             Assert.StartsWith("flowerCrown#", owned.Keys.Single());
+        }
+
+        [Fact]
+        public void PartsPutOnFromTheAnimalInfoDressTheAnimalOnceEachAndTheFullSetPaysItsBonus()
+        {
+            StartMain();
+            Res.Add_CostumePart("pirateHat#0", 2);
+            Res.Add_CostumePart("pirateCape#1", 1);
+            AnimalStat a = Object.FindObjectOfType<AnimalStat>();
+            float Stats() => a.data.weight + a.data.gagScore + a.data.loveScore + a.data.inventScore;
+            float before = Stats();
+            AnimalInfoUIController info = AnimalInfoUIController.instance;
+            info.open(a, AnimalInfoUIController.AnimalInfoUIMode.costume);
+            info.availableCostumeSetBtn.onClick.Invoke();
+            Assert.True(info.costumeSetListParentTransform.Find("pirateSet").gameObject.activeInHierarchy);
+            Click(info.costumeSetListParentTransform.Find("pirateSet/actionBtn").gameObject);
+            Click(msgPopupUIController.instance.yesBtn.gameObject);
+            foreach (string part in new[] { "pirateHat", "pirateCape" })
+            {
+                Engine.Frame();
+                CostumePartSlotUI slot = info.costumePartListParentTransform.GetComponentsInChildren<CostumePartSlotUI>()
+                    .Single(s => s.GetComponentInChildren<CostumePartUI>().name.StartsWith(part));
+                Click(slot.actionBtn.gameObject);
+                Click(msgPopupUIController.instance.yesBtn.gameObject);
+            }
+            Engine.Frame();
+            Assert.False(info.costumePartListParentTransform.GetComponentInChildren<CostumePartSlotUI>().actionBtnGO.activeSelf); // the spare hat
+            Assert.Equal(before + 2 * a.GetCostumePartStatBonus() + a.GetCostumeSetStatBonus(), Stats(), 3);
+            Assert.Equal(1, (int)AchievementManager.instance.giftedCostumesetDic["pirateSet"]);
+
+            Engine.Quit();
+            Engine.Reset();
+            SceneManager.LoadNow("main");
+            Engine.Run(1);
+            GameObject[] worn = Object.FindObjectOfType<AnimalStat>().GetComponent<CostumeSet>().partObjects.Where(p => p.activeSelf).ToArray();
+            Assert.Equal(new[] { "pirateCape", "pirateHat" }, worn.Select(p => p.name).OrderBy(n => n));
+            ColorUtility.TryParseHtmlString("#4060E0FF", out Color blue);
+            Assert.Equal(blue, worn.First(p => p.name == "pirateCape").GetComponent<SpriteRenderer>().color);
+        }
+
+        [Fact]
+        public void StickerAndFrameHandlesMoveRotateSizeScaleAndDelete()
+        {
+            StartMain();
+            void Drag(string handle, int dx, int dy) { Commands.Run("drag screenShotUI/" + handle + " " + dx + " " + dy, TextWriter.Null); }
+            var sticker = (RectTransform)GameObject.Find("screenShotUI/sticker_heart").transform;
+            var frame = (RectTransform)GameObject.Find("screenShotUI/frame_basic").transform;
+            var shot = (RectTransform)GameObject.Find("screenShotUI/screenShot").transform;
+            Drag("sticker_heart/controls/move", 100, 50);
+            Assert.Equal(new Vector2(700, 450), sticker.anchoredPosition);
+            Drag("sticker_heart/controls/size", 50, 25); // the corner handle: twice its offset from the centre
+            Assert.Equal(new Vector2(200, 150), sticker.sizeDelta);
+            Drag("sticker_heart/controls/rotate", 0, 100); // the right handle dragged up an eighth of a turn
+            Assert.Equal(45f, sticker.localEulerAngles.z, 2);
+            sticker.GetComponentInChildren<Slider>().value = 1f;
+            Assert.Equal(Vector3.one * 5f, sticker.localScale);
+
+            Drag("frame_basic/controls/move", 30, -20); // moves the shot under the frame
+            Assert.Equal(new Vector2(990, 520), shot.anchoredPosition);
+            Drag("frame_basic/controls/size", 100, 50);
+            Assert.Equal(new Vector2(1000, 700), frame.sizeDelta);
+            Drag("frame_basic/controls/size", -1000, -1000);
+            Assert.Equal(new Vector2(100, 100), frame.sizeDelta);
+
+            Click(sticker.Find("controls/closeBtn").gameObject);
+            Engine.Frame();
+            Assert.Null(GameObject.Find("screenShotUI/sticker_heart"));
         }
     }
 }
