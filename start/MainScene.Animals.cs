@@ -21,6 +21,8 @@ namespace Start
             static readonly Assembly engine = typeof(GameObject).Assembly;
             static readonly string[] meals = { "meal_carrot", "meal_pumpkin" };
             static readonly string[] snacks = { "snack_apple", "snack_cookie", "snack_berry" };
+            /// <summary>The env objects that animals favour (base-stat rows).</summary>
+            static readonly string[] favourites = { "carrotField", "appleTree", "flowerBed", "fountain" };
             static readonly (string name, float length)[] clips =
                 { ("idle", 1f), ("idle2", 2f), ("move", 0.8f), ("happy", 0.8f), ("eat", 1.5f), ("pop", 0.6f), ("skill", 1f), ("rhythm", 0.5f) };
 
@@ -49,7 +51,7 @@ namespace Start
                 Panel(items, "itemSelectDropUI");
 
                 var select = scene.Get<SelectAnimalUIController>();
-                select.animalSlotPrefab = Engine.Asset(() => Prefab<AnimalThumnailSlotUI>("animalSlot").gameObject);
+                select.animalSlotPrefab = Engine.Asset(() => Thumbnail(Prefab<AnimalThumnailSlotUI>("animalSlot")).gameObject);
                 Panel(select, "selectAnimalUI");
                 Panel(scene.Get<LetterUIController>(), "letterUI");
                 var drag = scene.Get<DragDropUIController>();
@@ -79,6 +81,7 @@ namespace Start
                     var slot = Prefab<MoodSlotUI>("moodSlot");
                     slot.moodIconList = Sprites(Enum.GetNames(typeof(MealCondition)).Select(m => "meal_" + m)
                         .Concat(new[] { "petWait", "teacherMark" }).Concat(Enum.GetNames(typeof(MoodSlotUI.MoodType))));
+                    slot.envObjectSpriteList = Sprites(favourites);
                     return slot.gameObject;
                 });
                 info.animalStatSlotPrefab = Engine.Asset(() =>
@@ -91,8 +94,12 @@ namespace Start
                 info.costumeSetShopSlotPrefab = info.animalInfo_costumeSetPrefab = Engine.Asset(() => Prefab<CostumeSetSlotUI>("costumeSetSlot").gameObject);
                 info.costumePartSlotUIPrefab = Engine.Asset(() => Prefab<CostumePartSlotUI>("costumePartSlot").gameObject);
                 Fill(info, info.animalInfoUI.transform);
+                Thumbnail(info.animalThunnailSlot);
                 foreach (Button tab in new[] { info.TabBtn_happiness, info.TabBtn_info, info.TabBtn_costume })
                     tab.gameObject.AddComponent<Image>();
+                info.TabBtn_happiness.onClick.AddListener(info.OnClick_HappinessTab);
+                info.TabBtn_info.onClick.AddListener(info.OnClick_InfoTab);
+                info.TabBtn_costume.onClick.AddListener(info.OnClick_CostumeTab);
             }
 
             /// <summary>An animal: what AnimalController, AnimalMovement, AnimalStat, AnimalFXrender, FaceRenderer,
@@ -128,10 +135,12 @@ namespace Start
                 // Bee stings of the invent contest: a bump mark shown per sting, three at most.
                 go.AddComponent<BumpMark>().bumpMark = Enumerable.Range(0, 3)
                     .Select(i => SceneBuilder.Child(body.transform, "bumpMark" + i)).ToArray();
-                // Costumes: a part object per costume part of this type, named after its key, tinted through its sprite.
+                // Costumes: a part object per costume part of this type, named after its key, tinted through its sprite,
+                // hidden until worn.
                 go.AddComponent<CostumeSet>().partObjects = GameDataManager.Instance.gameData.costumePartTable
                     .Where(part => part.Value.animalType == type)
                     .Select(part => SceneBuilder.Child(body.transform, part.Key).AddComponent<SpriteRenderer>().gameObject).ToArray();
+                foreach (GameObject part in go.GetComponent<CostumeSet>().partObjects) part.SetActive(false);
                 return go;
             }
 
@@ -194,6 +203,12 @@ namespace Start
                 SceneBuilder.Child(go.transform, "amount").AddComponent<Text>();
                 go.SetActive(false);
                 return go;
+            }
+
+            static AnimalThumnailSlotUI Thumbnail(AnimalThumnailSlotUI slot)
+            {
+                slot.animalThumnailSpriteList = Sprites(Enum.GetNames(typeof(AnimalType)));
+                return slot;
             }
 
             /// <summary>A child of parent holding T, its fields filled (inside its container field, if named).</summary>
