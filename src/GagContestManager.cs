@@ -92,13 +92,7 @@ public class GagContestManager : MonoBehaviour
 
     IEnumerator ContestSequence()
     {
-        ContestUIController.instance.OpenCounDownUI();
-        for (int i = 3; i > 0; i--)
-        {
-            ContestUIController.instance.SetCountDown(i);
-            yield return new WaitForSeconds(1f);
-        }
-        ContestUIController.instance.OpenImageText(ImageTextType.start);
+        yield return ContestRound.CountDown();
 
         contestState = ContestState.play;
         ContestUIController.instance.SetTeacherTalk(true);
@@ -128,23 +122,9 @@ public class GagContestManager : MonoBehaviour
         foreach (GameObject pet in pets) pet.GetComponent<AnimalMovement>().ToIdle();
         ContestUIController.instance.SetTeacherTalk(false);
 
-        // More points is better; a tie goes to the user.
-        int place = 1;
-        for (int i = 1; i < contestMeters.Length; i++)
-        {
-            if (contestMeters[i].currentPoint > contestMeters[0].currentPoint) place++;
-        }
-        ContestManager.instance.CurrentContestResult = place;
-        ContestManager.instance.winBoss = contestMeters[contestMeters.Length - 1].currentPoint <= contestMeters[0].currentPoint;
-        Debug.Log("gagContest result: " + place + " winBoss: " + ContestManager.instance.winBoss);
-
-        ContestUIController.instance.OpenCounDownUI();
-        ContestUIController.instance.OpenImageText(ImageTextType.finish);
-        yield return new WaitForSeconds(2f);
-        ContestUIController.instance.CloseImageText();
-        ContestUIController.instance.CloseCounDownUI();
-
-        resultText.text = place.ToString();
-        ContestUIController.instance.OpenContestUI();
+        // More points is better.
+        int place = ContestRound.Rank("gagContest", System.Array.ConvertAll(contestMeters, m => m.currentPoint));
+        yield return ContestRound.Finish();
+        ContestRound.ShowResult(resultText, place);
     }
 }

@@ -80,13 +80,7 @@ public class InventContestManager : MonoBehaviour
 
     IEnumerator ContestSequence()
     {
-        ContestUIController.instance.OpenCounDownUI();
-        for (int i = 3; i > 0; i--)
-        {
-            ContestUIController.instance.SetCountDown(i);
-            yield return new WaitForSeconds(1f);
-        }
-        ContestUIController.instance.OpenImageText(ImageTextType.start);
+        yield return ContestRound.CountDown();
 
         ContestUIController.instance.SetTeacherTalk(true);
         foreach (GameObject pet in pets) pet.GetComponent<AnimalMovement>().ToInvent(static_playTime);
@@ -134,24 +128,10 @@ public class InventContestManager : MonoBehaviour
         }
         ContestUIController.instance.SetTeacherTalk(false);
 
-        // More points is better; a tie goes to the user.
-        int place = 1;
-        for (int i = 1; i < contestMeters.Length; i++)
-        {
-            if (contestMeters[i].currentPoint > contestMeters[0].currentPoint) place++;
-        }
-        ContestManager.instance.CurrentContestResult = place;
-        ContestManager.instance.winBoss = contestMeters[contestMeters.Length - 1].currentPoint <= contestMeters[0].currentPoint;
-        Debug.Log("inventContest result: " + place + " winBoss: " + ContestManager.instance.winBoss);
-
-        ContestUIController.instance.OpenCounDownUI();
-        ContestUIController.instance.OpenImageText(ImageTextType.finish);
-        yield return new WaitForSeconds(2f);
-        ContestUIController.instance.CloseImageText();
-        ContestUIController.instance.CloseCounDownUI();
-
-        resultText.text = place.ToString();
-        ContestUIController.instance.OpenContestUI();
+        // More points is better.
+        int place = ContestRound.Rank("inventContest", System.Array.ConvertAll(contestMeters, m => m.currentPoint));
+        yield return ContestRound.Finish();
+        ContestRound.ShowResult(resultText, place);
     }
 
     int CountBumps(BumpMark bumpMark)

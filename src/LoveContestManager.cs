@@ -87,13 +87,7 @@ public class LoveContestManager : MonoBehaviour
 
     IEnumerator ContestSequence()
     {
-        ContestUIController.instance.OpenCounDownUI();
-        for (int i = 3; i > 0; i--)
-        {
-            ContestUIController.instance.SetCountDown(i);
-            yield return new WaitForSeconds(1f);
-        }
-        ContestUIController.instance.OpenImageText(ImageTextType.start);
+        yield return ContestRound.CountDown();
 
         contestState = ContestState.play;
         ContestUIController.instance.SetTeacherTalk(true);
@@ -106,31 +100,16 @@ public class LoveContestManager : MonoBehaviour
         // ResumeContestSequence ends the play: a pet reached the goal, or the music ended.
         yield return new WaitWhile(() => contestState == ContestState.play);
 
-        // Ranked the moment play ends, so answers landing later do not change it. More points is
-        // better; a tie goes to the user.
-        LoveContestMover user = movers[0];
-        int place = 1;
-        for (int i = 1; i < movers.Count; i++)
-        {
-            if (movers[i].point_current > user.point_current) place++;
-        }
-        ContestManager.instance.CurrentContestResult = place;
-        ContestManager.instance.winBoss = movers[movers.Count - 1].point_current <= user.point_current;
-        Debug.Log("loveContest result: " + place + " winBoss: " + ContestManager.instance.winBoss);
+        // Ranked the moment play ends, so answers landing later do not change it. More points is better.
+        int place = ContestRound.Rank("loveContest", movers.ConvertAll(m => m.point_current));
 
         caltaRen.EndMusicAndBit();
         problemImage.enabled = false;
         LoveContestBtnUIController.instance.SetBtnsInteractable(false);
         ContestUIController.instance.SetTeacherTalk(false);
 
-        ContestUIController.instance.OpenCounDownUI();
-        ContestUIController.instance.OpenImageText(ImageTextType.finish);
-        yield return new WaitForSeconds(2f);
-        ContestUIController.instance.CloseImageText();
-        ContestUIController.instance.CloseCounDownUI();
-
-        resultText.text = place.ToString();
-        ContestUIController.instance.OpenContestUI();
+        yield return ContestRound.Finish();
+        ContestRound.ShowResult(resultText, place);
     }
 
     /// <summary>Every beat the pets dance; every static_bitsPerProblem beats a new sign is asked.</summary>

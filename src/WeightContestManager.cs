@@ -82,13 +82,7 @@ public class WeightContestManager : MonoBehaviour
     IEnumerator PlaySequence()
     {
         started = true;
-        ContestUIController.instance.OpenCounDownUI();
-        for (int i = 3; i > 0; i--)
-        {
-            ContestUIController.instance.SetCountDown(i);
-            yield return new WaitForSeconds(1f);
-        }
-        ContestUIController.instance.OpenImageText(ImageTextType.start);
+        yield return ContestRound.CountDown();
 
         constestState = ContestState.play;
         ContestUIController.instance.SetTeacherTalk(true);
@@ -124,23 +118,10 @@ public class WeightContestManager : MonoBehaviour
         }
         ContestUIController.instance.SetTeacherTalk(false);
 
-        ContestUIController.instance.OpenCounDownUI();
-        ContestUIController.instance.OpenImageText(ImageTextType.finish);
-        yield return new WaitForSeconds(2f);
-        ContestUIController.instance.CloseImageText();
-        ContestUIController.instance.CloseCounDownUI();
+        yield return ContestRound.Finish();
 
-        // Heavier is better; a tie goes to the user.
-        int place = 1;
-        for (int i = 1; i < scales.Length; i++)
-        {
-            if (scales[i].weightSum > scales[0].weightSum) place++;
-        }
-        ContestManager.instance.CurrentContestResult = place;
-        ContestManager.instance.winBoss = scales[scales.Length - 1].weightSum <= scales[0].weightSum;
-        Debug.Log("weightContest result: " + place + " winBoss: " + ContestManager.instance.winBoss);
-
-        resultText.text = place.ToString();
-        ContestUIController.instance.OpenContestUI();
+        // Heavier is better.
+        int place = ContestRound.Rank("weightContest", System.Array.ConvertAll(scales, s => s.weightSum));
+        ContestRound.ShowResult(resultText, place);
     }
 }
