@@ -138,6 +138,20 @@ namespace Start
             bee.AddComponent<BeeController>().beeGameObject = SceneBuilder.Child(bee.transform, "beeSprite");
             bee.AddComponent<BoxCollider>(); // a tap on it (OnMouseDown) drives it away
             bees.beePrefab = bee;
+
+            // The hive rolled out before the contest, with bees flying about it for show.
+            DisplayBeeSpawner display = Ui<DisplayBeeSpawner>(root.transform, "displayBeeSpawner");
+            display.beeHiveObject = SceneBuilder.Child(display.transform, "beeHive");
+            display.beePathParents = SceneBuilder.Child(display.transform, "displayBeePaths").transform;
+            Transform loop = SceneBuilder.Child(display.beePathParents, "loop").transform;
+            foreach (var (x, y) in new[] { (-2f, 3f), (2f, 4f), (-1f, 5f) })
+                SceneBuilder.Child(loop, "p" + x).transform.localPosition = new Vector3(x, y, 0);
+            display.beePrefab = Engine.Asset(() =>
+            {
+                var displayBee = new GameObject("displayBee");
+                displayBee.AddComponent<DisplayBeeController>().beeGameObject = SceneBuilder.Child(displayBee.transform, "beeSprite");
+                return displayBee;
+            });
             return root;
         }
 

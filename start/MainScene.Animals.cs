@@ -46,13 +46,23 @@ namespace Start
                     slot.itemSpriteList = Sprites(meals.Concat(snacks).Concat(new[] { "activitiesCandy" }).Concat(Enum.GetNames(typeof(AnimalType))));
                     slot.animalStatBonusList = Sprites(Enum.GetNames(typeof(AnimalStatBonusType)));
                     slot.itemImage.gameObject.AddComponent<GrayImageUI>();
+                    // The item's picture is dragged onto an animal: it, the slot and the toggle are RectTransforms.
+                    slot.gameObject.AddComponent<RectTransform>();
+                    slot.dragableItemImage.gameObject.AddComponent<RectTransform>();
+                    slot.dragableItemImage.gameObject.AddComponent<DragDrapItem>();
                     return go;
                 });
                 Panel(items, "itemSelectDropUI");
+                items.gameObject.AddComponent<Canvas>();
+                items.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1280f, 720f);
+                // The candy button: candy left, greyed at none; it opens the candy picker.
+                var activities = Part<ActivitiesSlotUI>(items.transform, "activitiesSlot");
+                activities.btn.onClick.AddListener(() => items.open(ItemType.candy));
 
                 var select = scene.Get<SelectAnimalUIController>();
                 select.animalSlotPrefab = Engine.Asset(() => Thumbnail(Prefab<AnimalThumnailSlotUI>("animalSlot")).gameObject);
                 Panel(select, "selectAnimalUI");
+                Part<SimpleAnimalThumnail>(select.selectAnimalUI.transform, "simpleAnimalThumnail").animalThumnailList = Sprites(Enum.GetNames(typeof(AnimalType)));
                 Panel(scene.Get<LetterUIController>(), "letterUI");
                 var drag = scene.Get<DragDropUIController>();
                 drag.buttonsTransform = SceneBuilder.Child(drag.transform, "buttons").AddComponent<RectTransform>();
@@ -61,6 +71,7 @@ namespace Start
                 var info = scene.Get<AnimalInfoUIController>();
                 info.animalInfoUI = SceneBuilder.Child(info.transform, "animalInfoUI");
                 info.animalInfoUI.SetActive(false);
+                info.animalInfoUI.AddComponent<FocusingEffect>();
                 info.SelectGardenPopup = SceneBuilder.Child(info.transform, "SelectGardenPopup");
                 info.SelectGardenPopup.SetActive(false);
                 info.SelectCostumeSetPopup = SceneBuilder.Child(info.transform, "SelectCostumeSetPopup");
@@ -94,6 +105,8 @@ namespace Start
                 info.costumeSetShopSlotPrefab = info.animalInfo_costumeSetPrefab = Engine.Asset(() => Prefab<CostumeSetSlotUI>("costumeSetSlot").gameObject);
                 info.costumePartSlotUIPrefab = Engine.Asset(() => Prefab<CostumePartSlotUI>("costumePartSlot").gameObject);
                 Fill(info, info.animalInfoUI.transform);
+                Part<AchievementBadgeUI>(info.pannel_info.transform, "achievementBadge").achievementIcons =
+                    Sprites(new[] { "badge_1", "badge_2", "badge_3" }.Concat(Enum.GetNames(typeof(AnimalCheckType))));
                 Thumbnail(info.animalThunnailSlot);
                 foreach (Button tab in new[] { info.TabBtn_happiness, info.TabBtn_info, info.TabBtn_costume })
                     tab.gameObject.AddComponent<Image>();
@@ -140,7 +153,14 @@ namespace Start
                 go.AddComponent<CostumeSet>().partObjects = GameDataManager.Instance.gameData.costumePartTable
                     .Where(part => part.Value.animalType == type)
                     .Select(part => SceneBuilder.Child(body.transform, part.Key).AddComponent<SpriteRenderer>().gameObject).ToArray();
-                foreach (GameObject part in go.GetComponent<CostumeSet>().partObjects) part.SetActive(false);
+                foreach (GameObject part in go.GetComponent<CostumeSet>().partObjects)
+                {
+                    part.SetActive(false);
+                    // A worn part raises the animal's top effect point to its own.
+                    AnimalFxPosition fx = part.AddComponent<AnimalFxPosition>();
+                    fx.fx_top = SceneBuilder.Child(part.transform, "fx_top").transform;
+                    fx.fx_top.localPosition = new Vector3(0f, 2.5f, 0f);
+                }
                 return go;
             }
 

@@ -28,6 +28,7 @@ namespace Start
             Camera camera = Camera.main;
             camera.gameObject.AddComponent<CameraFovAdjust>();
             camera.gameObject.AddComponent<CameraOrthSort>();
+            camera.gameObject.AddComponent<CameraMovement>();
             CameraController cameraController = scene.Get<CameraController>();
             cameraController.mainCamera = camera;
             cameraController.desatuation_Lerp = camera.gameObject.AddComponent<Desatuation_Lerp>();
@@ -40,11 +41,13 @@ namespace Start
             lockUI.messageBox = GardenUi("messageBox", lockUI.lockConditionUI.transform).transform;
             lockUI.conditionText = GardenUi("conditionText", lockUI.messageBox, typeof(Text)).GetComponent<Text>();
 
-            EditModeUIController editMode = scene.Get<EditModeUIController>();
-            editMode.editModeUI = GardenPanel(editMode.transform, "editModeUI");
-
             var guide = new GameObject("cageMoveBtn").AddComponent<CageMoveBtnGuide>();
             guide.noticeFX = SceneBuilder.Child(guide.transform, "noticeFX");
+
+            // Edit mode hides the garden-move button while it is open.
+            EditModeUIController editMode = scene.Get<EditModeUIController>();
+            editMode.editModeUI = GardenPanel(editMode.transform, "editModeUI");
+            editMode.editModeUI.AddComponent<ObjectSwitch>().switchObjects = new[] { guide.gameObject };
         }
 
         /// <summary>Garden i, laid out along x as CameraController places the camera.</summary>
@@ -79,12 +82,20 @@ namespace Start
             ground.layer = LayerMask.NameToLayer("ground");
             cage.groundMeshCollider = ground.AddComponent<MeshCollider>();
             cage.groundMeshCollider.sharedMesh = new Mesh { name = "ground", bounds = new Bounds(Vector3.zero, new Vector3(20f, 0f, 20f)) };
+            ground.AddComponent<GroundClickChecker>();
             var renderer = ground.AddComponent<MeshRenderer>();
             AssetChanger seasons = ground.AddComponent<AssetChanger>();
             seasons.materialOrigin = new Material(Shader.Find("Standard")) { name = "ground" };
             seasons.LerpMaterial = new Material(Shader.Find("Standard")) { name = "groundLerp" };
             seasons.textureList = Enum.GetNames(typeof(SeasonType)).Take(4).Select(s => new Texture { name = "ground_" + s }).ToArray();
             renderer.material = seasons.materialOrigin;
+
+            // Grass that sways: its material's wave phase moves each frame.
+            var grassMaterial = new Material(Shader.Find("Standard")) { name = "grass" };
+            grassMaterial.SetVector("_WaveAndDistance", new Vector4(0f, 0f, 0f, 1f));
+            GameObject grass = SceneBuilder.Child(go.transform, "grass");
+            grass.AddComponent<MeshRenderer>().material = grassMaterial;
+            grass.AddComponent<WavingAnimaionScript>();
 
             // The buy button over a locked garden, with its gem price.
             cage.buyCageBtn = SceneBuilder.Child(cage.uiParent, "buyCageBtn");
@@ -184,6 +195,13 @@ namespace Start
             popup.totalEnvPoint = GardenUi("totalEnvPoint", main.transform, typeof(Text)).GetComponent<Text>();
             popup.envPointTexts = new Text[0];
             popup.buyEnvObjSlotAlam = GardenUi("buyEnvObjSlotAlam", main.transform);
+            // The slot for a new env object: empty, a tap opens the object book to buy one; once set, it shows it.
+            EnvObjectSlotUI newEnv = GardenUi("envObjectSlotUI", main.transform, typeof(Button), typeof(EnvObjectSlotUI)).GetComponent<EnvObjectSlotUI>();
+            newEnv.GetComponent<Button>().onClick.AddListener(newEnv.ClickEnvObjectSlot);
+            newEnv.enabledSlot = GardenPanel(newEnv.transform, "enabledSlot");
+            newEnv.envObjectIcon = GardenUi("icon", newEnv.enabledSlot.transform, typeof(Image)).GetComponent<Image>();
+            newEnv.envPoint = GardenUi("envPoint", newEnv.enabledSlot.transform, typeof(Text)).GetComponent<Text>();
+            newEnv.EnvObjectIconSpriteList = GardenSprites(gardenEnvObjects.Select(e => e.key).ToArray());
             popup.leftBtn = GardenUi("leftBtn", ui.transform, typeof(Button));
             popup.rightBtn = GardenUi("rightBtn", ui.transform, typeof(Button));
             popup.mainCamera = camera;
@@ -257,6 +275,7 @@ namespace Start
             drop.rewardObjectSample.AddComponent<DestroyObject>().time = 1.6f;
             GameObject icon = GardenUi("icon", drop.rewardObjectSample.transform, typeof(Image), typeof(Animator));
             icon.AddComponent<ParticleSystem>();
+            icon.AddComponent<ParticleRotater>();
             GardenUi("amount", drop.rewardObjectSample.transform, typeof(Text));
             drop.itemSpriteList = GardenSprites("carrot", "apple");
             drop.resourceSpriteList = GardenSprites(Enum.GetNames(typeof(ResourceType)));

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 namespace Start
@@ -37,6 +38,12 @@ namespace Start
             SettingsBuild.Ui<Button>(test.transform, "after30s").onClick.AddListener(test.ScheduleNotification30000ms);
             SettingsBuild.Ui<Button>(test.transform, "after120s").onClick.AddListener(test.ScheduleNotification120000ms);
             SettingsBuild.Ui<Button>(test.transform, "clear").onClick.AddListener(test.ClearNotification);
+            // A store button whose purchase results the shop logs.
+            PlatformShop shop = new GameObject("PlatformShop").AddComponent<PlatformShop>();
+            IAPButton iap = SettingsBuild.Ui<IAPButton>(shop.transform, "buyBtn");
+            iap.productId = "gem_pack";
+            iap.onPurchaseComplete.AddListener(shop.OnPurchaseComplete);
+            iap.onPurchaseFailed.AddListener(shop.OnPurchaseFailed);
             scene.Fill();
         }
     }

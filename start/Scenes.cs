@@ -49,7 +49,7 @@ namespace Start
             typeof(MusicBoxUIController), typeof(ScheduleUI), typeof(ExploreAndContestSelectUIController),
             typeof(ExploreSelectUIController), typeof(ExplorePopupUIController), typeof(MoveNextUIController),
             typeof(SkipUIController), typeof(CenterTextUIcontroller), typeof(TutorialTextUIcontroller),
-            typeof(AnimalBookUIController), typeof(EnvObjectBookUIController), typeof(GuidBookUIController),
+            typeof(AnimalBookUIController), typeof(EnvObjectBookUIController), typeof(GuidBookUIController), typeof(TestSave),
         };
 
         static void BuildMain()
