@@ -45,16 +45,16 @@ namespace Start
             ui.animalThumnail = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
             ui.animalThumnail.spriteList = new List<Sprite>();
             ui.ContestUI = Hidden(ui.transform, "ContestUI");
-            Ui<Button>(ui.ContestUI.transform, "returnBtn").onClick.AddListener(ui.returnToMain);
+            SceneBuilder.Child<Button>(ui.ContestUI.transform, "returnBtn").onClick.AddListener(ui.returnToMain);
             ui.CounDownUI = Hidden(ui.transform, "CounDownUI");
-            ui.CountDownText = Ui<Text>(ui.CounDownUI.transform, "CountDownText");
-            ui.ImageText = Ui<Image>(ui.CounDownUI.transform, "ImageText");
+            ui.CountDownText = SceneBuilder.Child<Text>(ui.CounDownUI.transform, "CountDownText");
+            ui.ImageText = SceneBuilder.Child<Image>(ui.CounDownUI.transform, "ImageText");
 
             // Taps on the screen go to ContestManager.Touched; the "tap to start" prompt to MoveNextTouched.
             MoveNextUIController moveNext = scene.Get<MoveNextUIController>();
             moveNext.moveNextUI = Hidden(moveNext.transform, "moveNextUI");
-            Ui<Button>(moveNext.moveNextUI.transform, "tapToStart").onClick.AddListener(() => ContestManager.instance.MoveNextTouched());
-            Ui<Button>(scene.Get<ContestManager>().transform, "touchArea").onClick.AddListener(() => ContestManager.instance.Touched());
+            SceneBuilder.Child<Button>(moveNext.moveNextUI.transform, "tapToStart").onClick.AddListener(() => ContestManager.instance.MoveNextTouched());
+            SceneBuilder.Child<Button>(scene.Get<ContestManager>().transform, "touchArea").onClick.AddListener(() => ContestManager.instance.Touched());
             scene.Get<TutorialTextUIcontroller>().tutorialTextUI = Hidden(scene.Get<TutorialTextUIcontroller>().transform, "tutorialTextUI");
             scene.Fill();
         }
@@ -73,13 +73,13 @@ namespace Start
                 scale.LeftAnimalPosition = SceneBuilder.Child(go.transform, "LeftAnimalPosition").transform;
                 scale.RightAnimalPosition = SceneBuilder.Child(go.transform, "RightAnimalPosition").transform;
                 scale.needle = SceneBuilder.Child(go.transform, "needle");
-                scale.weightText = Ui<Text>(go.transform, "weightText");
-                scale.oneRoundWeightText = Ui<Text>(go.transform, "oneRoundWeightText");
-                scale.AnimalAnimator = Ui<Animator>(go.transform, "AnimalAnimator");
+                scale.weightText = SceneBuilder.Child<Text>(go.transform, "weightText");
+                scale.oneRoundWeightText = SceneBuilder.Child<Text>(go.transform, "oneRoundWeightText");
+                scale.AnimalAnimator = SceneBuilder.Child<Animator>(go.transform, "AnimalAnimator");
                 scale.userMark = SceneBuilder.Child(go.transform, "userMark");
-                scale.overWeightBG = Enumerable.Range(0, 3).Select(n => Ui<Image>(go.transform, "overWeightBG" + n)).ToArray();
+                scale.overWeightBG = Enumerable.Range(0, 3).Select(n => SceneBuilder.Child<Image>(go.transform, "overWeightBG" + n)).ToArray();
             }
-            manager.resultText = Ui<Text>(root.transform, "resultText");
+            manager.resultText = SceneBuilder.Child<Text>(root.transform, "resultText");
             return root;
         }
 
@@ -95,14 +95,14 @@ namespace Start
             manager.answerSpriteList = answers.Select(n => Named(new Sprite(), n)).ToArray();
             manager.sprite_O = Named(new Sprite(), "O");
             manager.sprite_X = Named(new Sprite(), "X");
-            manager.problemImage = Ui<Image>(root.transform, "problemImage");
-            manager.resultText = Ui<Text>(root.transform, "resultText");
+            manager.problemImage = SceneBuilder.Child<Image>(root.transform, "problemImage");
+            manager.resultText = SceneBuilder.Child<Text>(root.transform, "resultText");
 
-            LoveContestBtnUIController buttons = Ui<LoveContestBtnUIController>(root.transform, "answerBtns");
-            buttons.answerBtns = answers.Select(n => Ui<Button>(buttons.transform, n)).ToArray();
-            LoveContesPointGuageUIController gauge = Ui<LoveContesPointGuageUIController>(root.transform, "pointGuage");
-            gauge.guageImage = Ui<Image>(gauge.transform, "guageImage");
-            gauge.pointText = Ui<Text>(gauge.transform, "pointText");
+            LoveContestBtnUIController buttons = SceneBuilder.Child<LoveContestBtnUIController>(root.transform, "answerBtns");
+            buttons.answerBtns = answers.Select(n => SceneBuilder.Child<Button>(buttons.transform, n)).ToArray();
+            LoveContesPointGuageUIController gauge = SceneBuilder.Child<LoveContesPointGuageUIController>(root.transform, "pointGuage");
+            gauge.guageImage = SceneBuilder.Child<Image>(gauge.transform, "guageImage");
+            gauge.pointText = SceneBuilder.Child<Text>(gauge.transform, "pointText");
             return root;
         }
 
@@ -112,8 +112,8 @@ namespace Start
             GagContestManager manager = root.AddComponent<GagContestManager>();
             manager.animalPositions = Positions(root.transform, "animalPosition", 0);
             manager.contestMeters = Meters(root.transform);
-            manager.gagBtn = Ui<Button>(root.transform, "gagBtn");
-            manager.resultText = Ui<Text>(root.transform, "resultText");
+            manager.gagBtn = SceneBuilder.Child<Button>(root.transform, "gagBtn");
+            manager.resultText = SceneBuilder.Child<Text>(root.transform, "resultText");
             return root;
         }
 
@@ -123,10 +123,10 @@ namespace Start
             InventContestManager manager = root.AddComponent<InventContestManager>();
             manager.animalPositions = Positions(root.transform, "animalPosition", 0);
             manager.contestMeters = Meters(root.transform);
-            manager.resultText = Ui<Text>(root.transform, "resultText");
+            manager.resultText = SceneBuilder.Child<Text>(root.transform, "resultText");
 
             // Bees fly one of two paths in from the sides, then dive at the user's pet.
-            BeeManager bees = Ui<BeeManager>(root.transform, "beeManager");
+            BeeManager bees = SceneBuilder.Child<BeeManager>(root.transform, "beeManager");
             bees.beePathParents = SceneBuilder.Child(bees.transform, "beePaths").transform;
             foreach (float side in new[] { -1f, 1f })
             {
@@ -140,7 +140,7 @@ namespace Start
             bees.beePrefab = bee;
 
             // The hive rolled out before the contest, with bees flying about it for show.
-            DisplayBeeSpawner display = Ui<DisplayBeeSpawner>(root.transform, "displayBeeSpawner");
+            DisplayBeeSpawner display = SceneBuilder.Child<DisplayBeeSpawner>(root.transform, "displayBeeSpawner");
             display.beeHiveObject = SceneBuilder.Child(display.transform, "beeHive");
             display.beePathParents = SceneBuilder.Child(display.transform, "displayBeePaths").transform;
             Transform loop = SceneBuilder.Child(display.beePathParents, "loop").transform;
@@ -170,9 +170,9 @@ namespace Start
         {
             return Enumerable.Range(0, entrants).Select(i =>
             {
-                ContestMeter meter = Ui<ContestMeter>(parent, "contestMeter" + i);
-                meter.gaugeImage = Ui<Image>(meter.transform, "gaugeImage");
-                meter.pointText = Ui<Text>(meter.transform, "pointText");
+                ContestMeter meter = SceneBuilder.Child<ContestMeter>(parent, "contestMeter" + i);
+                meter.gaugeImage = SceneBuilder.Child<Image>(meter.transform, "gaugeImage");
+                meter.pointText = SceneBuilder.Child<Text>(meter.transform, "pointText");
                 return meter;
             }).ToArray();
         }
@@ -190,11 +190,6 @@ namespace Start
             return asset;
         }
 
-        public static T Ui<T>(Transform parent, string name) where T : Component
-        {
-            return SceneBuilder.Child(parent, name).AddComponent<T>();
-        }
-
         public static GameObject Hidden(Transform parent, string name)
         {
             GameObject go = SceneBuilder.Child(parent, name);
@@ -209,28 +204,16 @@ namespace Start
             var go = new GameObject("contestSlot");
             go.AddComponent<RectTransform>();
             ContestLevelSelectSlot slot = go.AddComponent<ContestLevelSelectSlot>();
-            slot.statSpriteList = Sprites(contestTypes.Select(t => "stat_" + t));
-            slot.selectContestSpriteList = Sprites(contestTypes.Select(t => "selectContest_" + t));
-            slot.badgeImageSprite = Sprites(new[] { "1", "2", "3" });
-            slot.bg = ImageChild(go.transform, "bg");
-            slot.contestIconImage = ImageChild(go.transform, "contestIconImage");
-            slot.contestRecordBadgeImage = ImageChild(go.transform, "contestRecordBadgeImage");
+            slot.statSpriteList = SceneBuilder.Sprites(contestTypes.Select(t => "stat_" + t));
+            slot.selectContestSpriteList = SceneBuilder.Sprites(contestTypes.Select(t => "selectContest_" + t));
+            slot.badgeImageSprite = SceneBuilder.Sprites(new[] { "1", "2", "3" });
+            slot.bg = SceneBuilder.Child<Image>(go.transform, "bg");
+            slot.contestIconImage = SceneBuilder.Child<Image>(go.transform, "contestIconImage");
+            slot.contestRecordBadgeImage = SceneBuilder.Child<Image>(go.transform, "contestRecordBadgeImage");
             slot.disabledGrayImages = new[] { slot.bg.gameObject.AddComponent<GrayImageUI>(), slot.contestIconImage.gameObject.AddComponent<GrayImageUI>() };
-            slot.title = SceneBuilder.Child(go.transform, "title").AddComponent<Text>();
+            slot.title = SceneBuilder.Child<Text>(go.transform, "title");
             slot.btn = go.AddComponent<Button>();
             return go;
-        }
-
-        static Image ImageChild(Transform parent, string name)
-        {
-            return SceneBuilder.Child(parent, name).AddComponent<Image>();
-        }
-
-        static ScriptableObjectSpriteList Sprites(IEnumerable<string> names)
-        {
-            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-            return list;
         }
     }
 }

@@ -34,14 +34,14 @@ namespace Start
             tabs.AddComponent<ToggleGroup>();
             achievements.tabMenuTransform = tabs.transform;
             achievements.tabTypeTabUI = tabs.AddComponent<TabUI>();
-            achievements.achievementTabSpriteList = AchievementSprites(Enum.GetNames(typeof(AchievementTabType)));
+            achievements.achievementTabSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AchievementTabType)));
             achievements.tabMenuPrefab = Engine.Asset(() =>
             {
                 var go = new GameObject("tab");
                 go.AddComponent<RectTransform>();
                 go.AddComponent<Toggle>();
-                SceneBuilder.Child(go.transform, "thumbnail").AddComponent<Image>();
-                SceneBuilder.Child(go.transform, "label").AddComponent<Text>();
+                SceneBuilder.Child<Image>(go.transform, "thumbnail");
+                SceneBuilder.Child<Text>(go.transform, "label");
                 return go;
             });
             achievements.tabNoticeAlamPrefab = Engine.Asset(() =>
@@ -52,20 +52,20 @@ namespace Start
             });
             achievements.AchievementUIPannel = SceneBuilder.Child(achievements.achievementUI.transform, "AchievementUIPannel");
             achievements.achievementSlotParent = SceneBuilder.Child(achievements.AchievementUIPannel.transform, "slots").transform;
-            ScriptableObjectSpriteList rewardIcons = AchievementSprites(Enum.GetNames(typeof(ResourceType)));
+            ScriptableObjectSpriteList rewardIcons = SceneBuilder.Sprites(Enum.GetNames(typeof(ResourceType)));
             achievements.achievementSlotPrefab = Engine.Asset(() =>
             {
                 var go = new GameObject("achievementSlot");
                 go.AddComponent<RectTransform>();
                 var slot = go.AddComponent<achievementSlotUI>();
-                slot.title = SceneBuilder.Child(go.transform, "title").AddComponent<Text>();
-                slot.description = SceneBuilder.Child(go.transform, "description").AddComponent<Text>();
-                slot.progressText = SceneBuilder.Child(go.transform, "progress").AddComponent<Text>();
-                slot.progressGauge = SceneBuilder.Child(go.transform, "gauge").AddComponent<Image>();
-                slot.rewardIcon = SceneBuilder.Child(go.transform, "rewardIcon").AddComponent<Image>();
-                slot.rewardAmount = SceneBuilder.Child(go.transform, "rewardAmount").AddComponent<Text>();
+                slot.title = SceneBuilder.Child<Text>(go.transform, "title");
+                slot.description = SceneBuilder.Child<Text>(go.transform, "description");
+                slot.progressText = SceneBuilder.Child<Text>(go.transform, "progress");
+                slot.progressGauge = SceneBuilder.Child<Image>(go.transform, "gauge");
+                slot.rewardIcon = SceneBuilder.Child<Image>(go.transform, "rewardIcon");
+                slot.rewardAmount = SceneBuilder.Child<Text>(go.transform, "rewardAmount");
                 slot.rewardIconList = rewardIcons;
-                slot.rewardBtn = SceneBuilder.Child(go.transform, "rewardBtn").AddComponent<Button>();
+                slot.rewardBtn = SceneBuilder.Child<Button>(go.transform, "rewardBtn");
                 slot.completeMark = SceneBuilder.Child(go.transform, "completeMark");
                 return go;
             });
@@ -79,12 +79,12 @@ namespace Start
                 var go = new GameObject("namePlate");
                 go.AddComponent<RectTransform>();
                 var tag = go.AddComponent<GraduationTrophyNameTag>();
-                tag.animalName = SceneBuilder.Child(go.transform, "name").AddComponent<Text>();
-                tag.graduateNumText = SceneBuilder.Child(go.transform, "graduateNum").AddComponent<Text>();
+                tag.animalName = SceneBuilder.Child<Text>(go.transform, "name");
+                tag.graduateNumText = SceneBuilder.Child<Text>(go.transform, "graduateNum");
                 return go;
             });
             string[] animals = Enum.GetNames(typeof(AnimalType));
-            ScriptableObjectSpriteList trophies = AchievementSprites(Array.ConvertAll(animals, a => "trophy_" + a));
+            ScriptableObjectSpriteList trophies = SceneBuilder.Sprites(Array.ConvertAll(animals, a => "trophy_" + a));
             achievements.trophyPrefab = Engine.Asset(() =>
             {
                 var go = new GameObject("trophy");
@@ -93,42 +93,42 @@ namespace Start
                 GameObject image = SceneBuilder.Child(go.transform, "trophyImage");
                 slot.trophyImage = image.AddComponent<Image>();
                 slot.trophyGrayImage = image.AddComponent<GrayImageUI>();
-                slot.graduateNumText = SceneBuilder.Child(go.transform, "graduateNum").AddComponent<Text>();
+                slot.graduateNumText = SceneBuilder.Child<Text>(go.transform, "graduateNum");
                 slot.trophySpriteList = trophies;
                 return go;
             });
 
             var quests = scene.Get<MainQuestManager>();
             quests.questUI = AchievementWindow(quests.transform, "questUI");
-            quests.titleText = SceneBuilder.Child(quests.questUI.transform, "title").AddComponent<Text>();
-            quests.goalText = SceneBuilder.Child(quests.questUI.transform, "goal").AddComponent<Text>();
-            quests.messageText = SceneBuilder.Child(quests.questUI.transform, "message").AddComponent<Text>();
-            quests.progressText = SceneBuilder.Child(quests.questUI.transform, "progress").AddComponent<Text>();
+            quests.titleText = SceneBuilder.Child<Text>(quests.questUI.transform, "title");
+            quests.goalText = SceneBuilder.Child<Text>(quests.questUI.transform, "goal");
+            quests.messageText = SceneBuilder.Child<Text>(quests.questUI.transform, "message");
+            quests.progressText = SceneBuilder.Child<Text>(quests.questUI.transform, "progress");
             quests.rewardBtnGO = SceneBuilder.Child(quests.questUI.transform, "rewardBtn");
             quests.rewardBtnGO.AddComponent<Button>().onClick.AddListener(quests.ReceiveReward);
 
             var tutorialText = scene.Get<TutorialTextUIcontroller>();
             tutorialText.tutorialTextUI = AchievementWindow(tutorialText.transform, "tutorialTextUI");
-            tutorialText.tutorialText = SceneBuilder.Child(tutorialText.tutorialTextUI.transform, "text").AddComponent<Text>();
+            tutorialText.tutorialText = SceneBuilder.Child<Text>(tutorialText.tutorialTextUI.transform, "text");
 
             var animalBook = scene.Get<AnimalBookUIController>();
             animalBook.animalBookUI = AchievementWindow(animalBook.transform, "animalBookUI");
             animalBook.slotParent = SceneBuilder.Child(animalBook.animalBookUI.transform, "slots").transform;
-            animalBook.pageText = SceneBuilder.Child(animalBook.animalBookUI.transform, "page").AddComponent<Text>();
+            animalBook.pageText = SceneBuilder.Child<Text>(animalBook.animalBookUI.transform, "page");
             animalBook.leftBtn = SceneBuilder.Child(animalBook.animalBookUI.transform, "leftBtn");
             animalBook.rightBtn = SceneBuilder.Child(animalBook.animalBookUI.transform, "rightBtn");
-            ScriptableObjectSpriteList portraits = AchievementSprites(animals);
+            ScriptableObjectSpriteList portraits = SceneBuilder.Sprites(animals);
             animalBook.animalSlotPrefab = Engine.Asset(() =>
             {
                 var go = new GameObject("animalSlot");
                 var slot = go.AddComponent<AnimalBookThumnailSlot>();
-                slot.portrait = SceneBuilder.Child(go.transform, "portrait").AddComponent<Image>();
+                slot.portrait = SceneBuilder.Child<Image>(go.transform, "portrait");
                 slot.animalPortraitList = portraits;
                 slot.button = slot.portrait.gameObject.AddComponent<Button>();
-                var cards = SceneBuilder.Child(go.transform, "cards").AddComponent<CounterSliderUI>();
-                cards.countNum = SceneBuilder.Child(cards.transform, "count").AddComponent<Text>();
-                cards.gauge_red = SceneBuilder.Child(cards.transform, "gauge_red").AddComponent<Image>();
-                cards.gauge_green = SceneBuilder.Child(cards.transform, "gauge_green").AddComponent<Image>();
+                var cards = SceneBuilder.Child<CounterSliderUI>(go.transform, "cards");
+                cards.countNum = SceneBuilder.Child<Text>(cards.transform, "count");
+                cards.gauge_red = SceneBuilder.Child<Image>(cards.transform, "gauge_red");
+                cards.gauge_green = SceneBuilder.Child<Image>(cards.transform, "gauge_green");
                 go.AddComponent<AnimalBookInviteCardSlot>().counterSliderUI = cards;
                 return go;
             });
@@ -136,20 +136,20 @@ namespace Start
             var envBook = scene.Get<EnvObjectBookUIController>();
             envBook.envObjectBookUI = AchievementWindow(envBook.transform, "envObjectBookUI");
             envBook.slotParent = SceneBuilder.Child(envBook.envObjectBookUI.transform, "slots").transform;
-            envBook.envObjectSpriteList = AchievementSprites(new System.Collections.Generic.List<string>(tables.envObjectTable.Keys).ToArray());
+            envBook.envObjectSpriteList = SceneBuilder.Sprites(tables.envObjectTable.Keys);
             envBook.envObjectSlotPrefab = Engine.Asset(() =>
             {
                 var go = new GameObject("envObjectSlot");
                 go.AddComponent<Image>();
                 go.AddComponent<Button>();
-                SceneBuilder.Child(go.transform, "price").AddComponent<Text>();
+                SceneBuilder.Child<Text>(go.transform, "price");
                 return go;
             });
 
             var guideBook = scene.Get<GuidBookUIController>();
             guideBook.guideBookUI = AchievementWindow(guideBook.transform, "guideBookUI");
-            guideBook.pageText = SceneBuilder.Child(guideBook.guideBookUI.transform, "page").AddComponent<Text>();
-            guideBook.pageNumText = SceneBuilder.Child(guideBook.guideBookUI.transform, "pageNum").AddComponent<Text>();
+            guideBook.pageText = SceneBuilder.Child<Text>(guideBook.guideBookUI.transform, "page");
+            guideBook.pageNumText = SceneBuilder.Child<Text>(guideBook.guideBookUI.transform, "pageNum");
             guideBook.leftBtn = SceneBuilder.Child(guideBook.guideBookUI.transform, "leftBtn");
             guideBook.rightBtn = SceneBuilder.Child(guideBook.guideBookUI.transform, "rightBtn");
         }
@@ -160,16 +160,6 @@ namespace Start
             GameObject window = SceneBuilder.Child(parent, name);
             window.SetActive(false);
             return window;
-        }
-
-        /// <summary>A sprite list holding a blank sprite for each name.</summary>
-        static ScriptableObjectSpriteList AchievementSprites(string[] names)
-        {
-            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-            list.spriteList = new System.Collections.Generic.List<Sprite>();
-            foreach (string name in names)
-                list.spriteList.Add(new Sprite { name = name });
-            return list;
         }
     }
 }

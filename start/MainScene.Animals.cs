@@ -43,8 +43,8 @@ namespace Start
                     go.AddComponent<RectTransform>();
                     go.AddComponent<Toggle>();
                     var slot = Part<ItemSlotUI>(go.transform, "itemSlotUI");
-                    slot.itemSpriteList = Sprites(meals.Concat(snacks).Concat(new[] { "activitiesCandy" }).Concat(Enum.GetNames(typeof(AnimalType))));
-                    slot.animalStatBonusList = Sprites(Enum.GetNames(typeof(AnimalStatBonusType)));
+                    slot.itemSpriteList = SceneBuilder.Sprites(meals.Concat(snacks).Concat(new[] { "activitiesCandy" }).Concat(Enum.GetNames(typeof(AnimalType))));
+                    slot.animalStatBonusList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalStatBonusType)));
                     slot.itemImage.gameObject.AddComponent<GrayImageUI>();
                     // The item's picture is dragged onto an animal: it, the slot and the toggle are RectTransforms.
                     slot.gameObject.AddComponent<RectTransform>();
@@ -62,10 +62,10 @@ namespace Start
                 var select = scene.Get<SelectAnimalUIController>();
                 select.animalSlotPrefab = Engine.Asset(() => Thumbnail(Prefab<AnimalThumnailSlotUI>("animalSlot")).gameObject);
                 Panel(select, "selectAnimalUI");
-                Part<SimpleAnimalThumnail>(select.selectAnimalUI.transform, "simpleAnimalThumnail").animalThumnailList = Sprites(Enum.GetNames(typeof(AnimalType)));
+                Part<SimpleAnimalThumnail>(select.selectAnimalUI.transform, "simpleAnimalThumnail").animalThumnailList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
                 Panel(scene.Get<LetterUIController>(), "letterUI");
                 var drag = scene.Get<DragDropUIController>();
-                drag.buttonsTransform = SceneBuilder.Child(drag.transform, "buttons").AddComponent<RectTransform>();
+                drag.buttonsTransform = SceneBuilder.Child<RectTransform>(drag.transform, "buttons");
                 Panel(drag, "dragDropUI");
 
                 var info = scene.Get<AnimalInfoUIController>();
@@ -78,27 +78,27 @@ namespace Start
                 info.SelectCostumeSetPopup.SetActive(false);
                 foreach (string panel in new[] { "pannel_info", "pannel_info_teacher", "pannel_happiness", "pannel_costume" })
                     typeof(AnimalInfoUIController).GetField(panel).SetValue(info, SceneBuilder.Child(info.animalInfoUI.transform, panel));
-                info.animalStatIconList = info.animalStatSpriteImage = Sprites(Enum.GetNames(typeof(SkillType)).Select(s => "stat_" + s).Concat(Enum.GetNames(typeof(SkillType))));
-                info.ItemIconList = Sprites(snacks);
+                info.animalStatIconList = info.animalStatSpriteImage = SceneBuilder.Sprites(Enum.GetNames(typeof(SkillType)).Select(s => "stat_" + s).Concat(Enum.GetNames(typeof(SkillType))));
+                info.ItemIconList = SceneBuilder.Sprites(snacks);
                 info.gardenSlotPrefab = Engine.Asset(() =>
                 {
                     var slot = Prefab<GardenSelectSlot>("gardenSlot");
-                    slot.gardenImageSprites = Sprites(new[] { "gardenName0", "gardenName1" });
+                    slot.gardenImageSprites = SceneBuilder.Sprites(new[] { "gardenName0", "gardenName1" });
                     return slot.gameObject;
                 });
                 info.animalConditionSlotPrefab = Engine.Asset(() => Prefab<AnimalConditionInfoSlot>("animalConditionSlot").gameObject);
                 info.MoodSlotPrefab = Engine.Asset(() =>
                 {
                     var slot = Prefab<MoodSlotUI>("moodSlot");
-                    slot.moodIconList = Sprites(Enum.GetNames(typeof(MealCondition)).Select(m => "meal_" + m)
+                    slot.moodIconList = SceneBuilder.Sprites(Enum.GetNames(typeof(MealCondition)).Select(m => "meal_" + m)
                         .Concat(new[] { "petWait", "teacherMark" }).Concat(Enum.GetNames(typeof(MoodSlotUI.MoodType))));
-                    slot.envObjectSpriteList = Sprites(favourites);
+                    slot.envObjectSpriteList = SceneBuilder.Sprites(favourites);
                     return slot.gameObject;
                 });
                 info.animalStatSlotPrefab = Engine.Asset(() =>
                 {
                     var slot = Prefab<animalStatSlot>("animalStatSlot");
-                    slot.statSprite = Sprites(Enum.GetNames(typeof(AnimalStatType)).Select(s => "stat_" + s));
+                    slot.statSprite = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalStatType)).Select(s => "stat_" + s));
                     return slot.gameObject;
                 });
                 info.DropUIGO = Engine.Asset(() => Prefab<DropUI>("dropUI").gameObject);
@@ -106,7 +106,7 @@ namespace Start
                 info.costumePartSlotUIPrefab = Engine.Asset(() => Prefab<CostumePartSlotUI>("costumePartSlot").gameObject);
                 Fill(info, info.animalInfoUI.transform);
                 Part<AchievementBadgeUI>(info.pannel_info.transform, "achievementBadge").achievementIcons =
-                    Sprites(new[] { "badge_1", "badge_2", "badge_3" }.Concat(Enum.GetNames(typeof(AnimalCheckType))));
+                    SceneBuilder.Sprites(new[] { "badge_1", "badge_2", "badge_3" }.Concat(Enum.GetNames(typeof(AnimalCheckType))));
                 Thumbnail(info.animalThunnailSlot);
                 foreach (Button tab in new[] { info.TabBtn_happiness, info.TabBtn_info, info.TabBtn_costume })
                     tab.gameObject.AddComponent<Image>();
@@ -138,8 +138,8 @@ namespace Start
                 movement.side = SceneBuilder.Child(body.transform, "side");
                 FaceRenderer face = go.GetComponent<FaceRenderer>();
                 face.faceSpriteRenderers = new[] { movement.front, movement.side }
-                    .Select(view => SceneBuilder.Child(view.transform, "face").AddComponent<SpriteRenderer>()).ToArray();
-                face.faceSpriteList = Sprites(Enum.GetNames(typeof(FaceType)));
+                    .Select(view => SceneBuilder.Child<SpriteRenderer>(view.transform, "face")).ToArray();
+                face.faceSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(FaceType)));
 
                 Transform fxTop = SceneBuilder.Child(SceneBuilder.Child(go.transform, "fx").transform, "fx_top").transform;
                 fxTop.localPosition = new Vector3(0f, 2f, 0f);
@@ -152,7 +152,7 @@ namespace Start
                 // hidden until worn.
                 go.AddComponent<CostumeSet>().partObjects = GameDataManager.Instance.gameData.costumePartTable
                     .Where(part => part.Value.animalType == type)
-                    .Select(part => SceneBuilder.Child(body.transform, part.Key).AddComponent<SpriteRenderer>().gameObject).ToArray();
+                    .Select(part => SceneBuilder.Child<SpriteRenderer>(body.transform, part.Key).gameObject).ToArray();
                 foreach (GameObject part in go.GetComponent<CostumeSet>().partObjects)
                 {
                     part.SetActive(false);
@@ -174,15 +174,15 @@ namespace Start
 
                 holder.emoticonUI = Part<EmoticonUI>(top, "emoticonUI", "emoticonGO");
                 holder.emoticonUI.emoticonList = new List<Emoticon>();
-                holder.emoticonUI.emoticonSpriteList = Sprites(Enum.GetNames(typeof(Emoticon)));
+                holder.emoticonUI.emoticonSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(Emoticon)));
                 holder.talkBalloonUI = Part<TalkballoonUI>(top, "talkBalloonUI", "TalkBalloonUI");
                 SnackBalloonUI snack = holder.snackBalloonUI = holder.talkBalloonUI.gameObject.AddComponent<SnackBalloonUI>();
                 snack.snackBalloonUI = SceneBuilder.Child(snack.transform, "snackBalloonUI");
-                snack.itemIcon = new[] { 0, 1 }.Select(i => SceneBuilder.Child(snack.snackBalloonUI.transform, "itemIcon" + i).AddComponent<Image>()).ToArray();
-                snack.checkMark = new[] { 0, 1 }.Select(i => SceneBuilder.Child(snack.snackBalloonUI.transform, "checkMark" + i).AddComponent<Image>()).ToArray();
-                snack.itemIconList = Sprites(snacks);
+                snack.itemIcon = new[] { 0, 1 }.Select(i => SceneBuilder.Child<Image>(snack.snackBalloonUI.transform, "itemIcon" + i)).ToArray();
+                snack.checkMark = new[] { 0, 1 }.Select(i => SceneBuilder.Child<Image>(snack.snackBalloonUI.transform, "checkMark" + i)).ToArray();
+                snack.itemIconList = SceneBuilder.Sprites(snacks);
 
-                WorldRewardUI reward = holder.worldRewardUI = SceneBuilder.Child(top, "worldRewardUI").AddComponent<WorldRewardUI>();
+                WorldRewardUI reward = holder.worldRewardUI = SceneBuilder.Child<WorldRewardUI>(top, "worldRewardUI");
                 reward.rewardUI = RewardTemplate(reward.transform, "rewardUI");
                 reward.bigSizeRewardUI = RewardTemplate(reward.transform, "bigSizeRewardUI");
                 Fill(reward);
@@ -192,7 +192,7 @@ namespace Start
                 holder.animalGuageUI = Part<AnimalGuageUI>(top, "animalGuageUI", "ui_gauge");
                 holder.animalGuageUI.ui_gauge.SetActive(false);
                 holder.dropFoodUI = Part<DropFoodUI>(top, "dropFoodUI", "foodDropUI");
-                holder.dropFoodUI.foodSpriteList = Sprites(meals.Concat(snacks).Concat(new[] { "activitiesCandy", "letter" }).Concat(Enum.GetNames(typeof(AnimalType))));
+                holder.dropFoodUI.foodSpriteList = SceneBuilder.Sprites(meals.Concat(snacks).Concat(new[] { "activitiesCandy", "letter" }).Concat(Enum.GetNames(typeof(AnimalType))));
                 holder.petTutorial = Part<PetTutorial>(top, "petTutorial");
                 holder.selectedCircleUI = Part<SelectedCircleUI>(holder.UI_Bottom, "selectedCircleUI", "selectedCircleUI");
                 holder.animalEventTutorial = Part<AnimalEventTutorial>(holder.UI_Bottom, "animalEventTutorial");
@@ -207,7 +207,7 @@ namespace Start
                 holder.floatingUIList = GameObjects(new[] { "You", "Great", "Good", "Timeout" }.Select(name => Engine.Asset(() =>
                 {
                     var ui = new GameObject(name);
-                    SceneBuilder.Child(ui.transform, "text").AddComponent<Text>();
+                    SceneBuilder.Child<Text>(ui.transform, "text");
                     ui.AddComponent<DestroyObject>().time = 1.5f;
                     return ui;
                 })));
@@ -220,21 +220,21 @@ namespace Start
                 GameObject go = SceneBuilder.Child(parent, name);
                 go.AddComponent<Image>();
                 go.AddComponent<DestroyObject>().time = 1.5f;
-                SceneBuilder.Child(go.transform, "amount").AddComponent<Text>();
+                SceneBuilder.Child<Text>(go.transform, "amount");
                 go.SetActive(false);
                 return go;
             }
 
             static AnimalThumnailSlotUI Thumbnail(AnimalThumnailSlotUI slot)
             {
-                slot.animalThumnailSpriteList = Sprites(Enum.GetNames(typeof(AnimalType)));
+                slot.animalThumnailSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
                 return slot;
             }
 
             /// <summary>A child of parent holding T, its fields filled (inside its container field, if named).</summary>
             static T Part<T>(Transform parent, string name, string container = null) where T : Component
             {
-                T part = SceneBuilder.Child(parent, name).AddComponent<T>();
+                T part = SceneBuilder.Child<T>(parent, name);
                 if (container != null) Panel(part, container);
                 else Fill(part);
                 return part;
@@ -272,7 +272,7 @@ namespace Start
                         Transform parent = under ?? c.transform;
                         if (type == typeof(GameObject)) field.SetValue(c, SceneBuilder.Child(parent, field.Name));
                         else if (type == typeof(Transform)) field.SetValue(c, SceneBuilder.Child(parent, field.Name).transform);
-                        else if (type == typeof(ScriptableObjectSpriteList)) field.SetValue(c, Sprites(new string[0]));
+                        else if (type == typeof(ScriptableObjectSpriteList)) field.SetValue(c, SceneBuilder.Sprites(new string[0]));
                         else if (typeof(Component).IsAssignableFrom(type) && (type.Assembly == engine || typeof(MonoBehaviour).IsAssignableFrom(type)))
                         {
                             GameObject go = SceneBuilder.Child(parent, field.Name);
@@ -282,13 +282,6 @@ namespace Start
                             if (type.Assembly != engine) Fill(part);
                         }
                     }
-            }
-
-            static ScriptableObjectSpriteList Sprites(IEnumerable<string> names)
-            {
-                var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-                list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-                return list;
             }
 
             static ScriptableObjectGameObjectList GameObjects(IEnumerable<GameObject> prefabs)

@@ -17,11 +17,11 @@ namespace Start
             if (select.SelectSlotParent == null) select.SelectSlotParent = SceneBuilder.Child(select.SelectWindowUI.transform, "SelectSlotParent").transform;
             select.ContestSlotPrefab = Engine.Asset(ContestBuild.ContestSlot);
             // The window's title: the contest's icon and name.
-            ContestScheduleSlotSmall title = SceneBuilder.Child(select.SelectWindowUI.transform, "contestTitle").AddComponent<ContestScheduleSlotSmall>();
+            ContestScheduleSlotSmall title = SceneBuilder.Child<ContestScheduleSlotSmall>(select.SelectWindowUI.transform, "contestTitle");
             title.statSpriteList = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
             title.statSpriteList.spriteList = System.Enum.GetNames(typeof(ContestType)).Select(c => new Sprite { name = "stat_" + c }).ToList();
-            title.contestIconImage = SceneBuilder.Child(title.transform, "contestIconImage").AddComponent<UnityEngine.UI.Image>();
-            title.title = SceneBuilder.Child(title.transform, "title").AddComponent<UnityEngine.UI.Text>();
+            title.contestIconImage = SceneBuilder.Child<UnityEngine.UI.Image>(title.transform, "contestIconImage");
+            title.title = SceneBuilder.Child<UnityEngine.UI.Text>(title.transform, "title");
         }
     }
 }

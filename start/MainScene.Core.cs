@@ -28,8 +28,8 @@ namespace Start
             msgPopupUIController popup = scene.Get<msgPopupUIController>();
             // The price (icon and amount) shows and hides with resourceUI.
             popup.resourceUI = SceneBuilder.Child(popup.transform, "resourceUI");
-            popup.resourceTypeIcon = SceneBuilder.Child(popup.resourceUI.transform, "resourceTypeIcon").AddComponent<UnityEngine.UI.Image>();
-            popup.priceText = SceneBuilder.Child(popup.resourceUI.transform, "priceText").AddComponent<UnityEngine.UI.Text>();
+            popup.resourceTypeIcon = SceneBuilder.Child<UnityEngine.UI.Image>(popup.resourceUI.transform, "resourceTypeIcon");
+            popup.priceText = SceneBuilder.Child<UnityEngine.UI.Text>(popup.resourceUI.transform, "priceText");
             popup.resourceIconList = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
             popup.resourceIconList.spriteList = Enum.GetNames(typeof(ResourceType)).Select(n => new Sprite { name = n }).ToList();
             FillSounds(scene.Get<SoundManager>());

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +21,7 @@ namespace Start
                 // The popups start closed, their texts, images and marks on them.
                 Popup(scene.Get<MusicBoxUIController>(), "MusicBoxUI");
                 var questUI = Popup(scene.Get<AnimalQuestUIController>(), "AnimalQuestUI");
-                questUI.resourceSpriteList = SpriteList(Enum.GetNames(typeof(ResourceType)));
+                questUI.resourceSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(ResourceType)));
 
                 scene.Get<AnimalQuestManager>().AnimalQuestSlotPrefab = Engine.Asset(QuestSlot);
 
@@ -69,24 +68,17 @@ namespace Start
                 return controller;
             }
 
-            static ScriptableObjectSpriteList SpriteList(string[] names)
-            {
-                var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-                list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-                return list;
-            }
-
             /// <summary>The on-screen slot of one animal quest.</summary>
             static GameObject QuestSlot()
             {
                 var go = new GameObject("AnimalQuestSlot");
                 go.AddComponent<RectTransform>();
                 var slot = go.AddComponent<AnimalQuestSlotUI>();
-                slot.animalThumnail = SceneBuilder.Child(go.transform, "animalThumnail").AddComponent<Image>();
-                slot.animalThumnailSpriteList = SpriteList(Enum.GetNames(typeof(AnimalType)));
-                slot.animalNameText = SceneBuilder.Child(go.transform, "animalNameText").AddComponent<Text>();
-                slot.remainTimeText = SceneBuilder.Child(go.transform, "remainTimeText").AddComponent<Text>();
-                slot.remainTimeGauge = SceneBuilder.Child(go.transform, "remainTimeGauge").AddComponent<Image>();
+                slot.animalThumnail = SceneBuilder.Child<Image>(go.transform, "animalThumnail");
+                slot.animalThumnailSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
+                slot.animalNameText = SceneBuilder.Child<Text>(go.transform, "animalNameText");
+                slot.remainTimeText = SceneBuilder.Child<Text>(go.transform, "remainTimeText");
+                slot.remainTimeGauge = SceneBuilder.Child<Image>(go.transform, "remainTimeGauge");
                 slot.readyMark = SceneBuilder.Child(go.transform, "readyMark");
                 slot.openMark = SceneBuilder.Child(go.transform, "openMark");
                 slot.achievedGoalMark = SceneBuilder.Child(go.transform, "achievedGoalMark");

@@ -158,7 +158,7 @@ namespace Start
             holder.harvestTimeGauge = GardenUi("harvestTimeGauge", holder.harvestTimeUI.transform, typeof(Image)).GetComponent<Image>();
             holder.harvestTimeText = GardenUi("harvestTimeText", holder.harvestTimeUI.transform, typeof(Text)).GetComponent<Text>();
 
-            WorldRewardUI reward = SceneBuilder.Child(holder.UI_Top, "worldRewardUI").AddComponent<WorldRewardUI>();
+            WorldRewardUI reward = SceneBuilder.Child<WorldRewardUI>(holder.UI_Top, "worldRewardUI");
             reward.rewardParent = reward.transform;
             reward.rewardUI = GardenUi("reward", reward.transform, typeof(Image));
             reward.rewardUI.AddComponent<DestroyObject>().time = 1.5f;
@@ -178,7 +178,7 @@ namespace Start
             popup.CageInfoPopupUI = ui;
             popup.gardenName = GardenUi("gardenName", ui.transform, typeof(Text)).GetComponent<Text>();
             popup.gardenImage = GardenUi("gardenImage", ui.transform, typeof(Image)).GetComponent<Image>();
-            popup.gardenImageSprites = GardenSprites("gardenName0", "gardenName1");
+            popup.gardenImageSprites = SceneBuilder.Sprites(new[] { "gardenName0", "gardenName1" });
 
             popup.lockedInfoGO = GardenUi("lockedInfo", ui.transform);
             popup.lockedDescription = GardenUi("lockedDescription", popup.lockedInfoGO.transform, typeof(Text)).GetComponent<Text>();
@@ -201,12 +201,12 @@ namespace Start
             newEnv.enabledSlot = GardenPanel(newEnv.transform, "enabledSlot");
             newEnv.envObjectIcon = GardenUi("icon", newEnv.enabledSlot.transform, typeof(Image)).GetComponent<Image>();
             newEnv.envPoint = GardenUi("envPoint", newEnv.enabledSlot.transform, typeof(Text)).GetComponent<Text>();
-            newEnv.EnvObjectIconSpriteList = GardenSprites(gardenEnvObjects.Select(e => e.key).ToArray());
+            newEnv.EnvObjectIconSpriteList = SceneBuilder.Sprites(gardenEnvObjects.Select(e => e.key));
             popup.leftBtn = GardenUi("leftBtn", ui.transform, typeof(Button));
             popup.rightBtn = GardenUi("rightBtn", ui.transform, typeof(Button));
             popup.mainCamera = camera;
 
-            ScriptableObjectSpriteList resourceIcons = GardenSprites(Enum.GetNames(typeof(ResourceType)));
+            ScriptableObjectSpriteList resourceIcons = SceneBuilder.Sprites(Enum.GetNames(typeof(ResourceType)));
             popup.animalThumnailPrefab = Engine.Asset(() => GardenAnimalSlot(resourceIcons));
             popup.envObjectSlotPrefab = Engine.Asset(() => GardenEnvObjectSlot(resourceIcons));
             popup.ui_lockOpenFX_Prefab = Engine.Asset(() => new GameObject("lockOpenFX"));
@@ -225,7 +225,7 @@ namespace Start
             slot.level = GardenUi("level", slot.levelGO.transform, typeof(Text)).GetComponent<Text>();
             slot.animalName = GardenUi("animalName", slot.mainSlot.transform, typeof(Text)).GetComponent<Text>();
             slot.thumnail = GardenUi("thumnail", slot.mainSlot.transform, typeof(Image)).GetComponent<Image>();
-            slot.animalThumnailSpriteList = GardenSprites(Enum.GetNames(typeof(AnimalType)));
+            slot.animalThumnailSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
             slot.emptySlot = GardenUi("emptySlot", go.transform);
             slot.emptyBtn = slot.emptySlot.AddComponent<Button>();
             slot.lockSlot = GardenUi("lockSlot", go.transform);
@@ -242,7 +242,7 @@ namespace Start
             EnvObjectSlot slot = go.AddComponent<EnvObjectSlot>();
             slot.mainSlot = GardenUi("mainSlot", go.transform);
             slot.envObjectIcon = GardenUi("icon", slot.mainSlot.transform, typeof(Image)).GetComponent<Image>();
-            slot.envObjectIconSpriteList = GardenSprites(gardenEnvObjects.Select(e => e.key).ToArray());
+            slot.envObjectIconSpriteList = SceneBuilder.Sprites(gardenEnvObjects.Select(e => e.key));
             slot.envPoint = GardenUi("envPoint", slot.mainSlot.transform, typeof(Text)).GetComponent<Text>();
             slot.level = GardenUi("level", slot.mainSlot.transform, typeof(Text)).GetComponent<Text>();
             slot.moveToInvenBtn = GardenUi("moveToInvenBtn", slot.mainSlot.transform, typeof(Button)).GetComponent<Button>();
@@ -277,9 +277,9 @@ namespace Start
             icon.AddComponent<ParticleSystem>();
             icon.AddComponent<ParticleRotater>();
             GardenUi("amount", drop.rewardObjectSample.transform, typeof(Text));
-            drop.itemSpriteList = GardenSprites("carrot", "apple");
-            drop.resourceSpriteList = GardenSprites(Enum.GetNames(typeof(ResourceType)));
-            drop.envObjectSpriteList = GardenSprites(gardenEnvObjects.Select(e => e.key).ToArray());
+            drop.itemSpriteList = SceneBuilder.Sprites(new[] { "carrot", "apple" });
+            drop.resourceSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(ResourceType)));
+            drop.envObjectSpriteList = SceneBuilder.Sprites(gardenEnvObjects.Select(e => e.key));
             Transform[] Path(string name, float x)
             {
                 Transform end = GardenUi(name, canvas.transform).transform;
@@ -307,13 +307,6 @@ namespace Start
             GameObject go = GardenUi(name, parent);
             go.SetActive(false);
             return go;
-        }
-
-        static ScriptableObjectSpriteList GardenSprites(params string[] names)
-        {
-            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-            return list;
         }
     }
 }

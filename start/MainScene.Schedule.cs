@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,14 +15,14 @@ namespace Start
             ScheduleUI schedule = scene.Get<ScheduleUI>();
             schedule.scheduleUI = SchedulePanel(schedule.transform, "scheduleUI");
             Transform screen = schedule.scheduleUI.transform;
-            schedule.monthText = ScheduleUi<Text>(screen, "monthText");
+            schedule.monthText = SceneBuilder.Child<Text>(screen, "monthText");
             schedule.exploreTicketUI = ScheduleTicketUI(screen, "exploreTicketUI");
             schedule.exploreAdsLink = ScheduleAdsLink(schedule.exploreTicketUI);
             schedule.contestSlots = ScheduleUI.SCHEDULE_CONTESTS.Select(c => ScheduleContestSlot(screen, c.ToString())).ToArray();
             schedule.contestTicketUIs = schedule.contestSlots.Select(s => ScheduleTicketUI(s.transform, "ticketUI")).ToArray();
             schedule.contestAdsLinks = schedule.contestTicketUIs.Select(ScheduleAdsLink).ToArray();
             schedule.moveNextMonthTicketUI = ScheduleTicketUI(screen, "moveNextMonthTicketUI");
-            schedule.graduationBtn = ScheduleUi<Button>(screen, "graduationBtn");
+            schedule.graduationBtn = SceneBuilder.Child<Button>(screen, "graduationBtn");
             Resources.Register("Contest/graduation", ScheduleGraduationCeremony);
             // The reward popup (built by the shop's part) shows the graduate's trophy in TrophyGO.
             ScheduleTrophySlot(scene.Get<RewardBoxRenderUIController>().TrophyGO.transform);
@@ -31,30 +30,30 @@ namespace Start
             CenterTextUIcontroller banner = scene.Get<CenterTextUIcontroller>();
             banner.centerTextUI = SchedulePanel(banner.transform, "centerTextUI");
             banner.centerTextUICanvasGroup = banner.centerTextUI.AddComponent<CanvasGroup>();
-            banner.seasonText = ScheduleUi<Text>(banner.centerTextUI.transform, "seasonText");
-            banner.monthImage = ScheduleUi<Image>(banner.centerTextUI.transform, "monthImage");
-            banner.monthText = ScheduleUi<Text>(banner.centerTextUI.transform, "monthText");
-            banner.seasonSticker = ScheduleSprites(Enum.GetNames(typeof(SeasonType)).Select(s => "seasonSticker_" + s));
+            banner.seasonText = SceneBuilder.Child<Text>(banner.centerTextUI.transform, "seasonText");
+            banner.monthImage = SceneBuilder.Child<Image>(banner.centerTextUI.transform, "monthImage");
+            banner.monthText = SceneBuilder.Child<Text>(banner.centerTextUI.transform, "monthText");
+            banner.seasonSticker = SceneBuilder.Sprites(Enum.GetNames(typeof(SeasonType)).Select(s => "seasonSticker_" + s));
 
             ExploreSelectUIController select = scene.Get<ExploreSelectUIController>();
             select.SelectWindowUI = SchedulePanel(select.transform, "SelectWindowUI");
-            select.ExploreSlotParent = ScheduleUi<RectTransform>(select.SelectWindowUI.transform, "ExploreSlotParent");
-            for (int i = 0; i < 4; i++) ScheduleUi<RectTransform>(select.ExploreSlotParent, "field" + (i + 1));
+            select.ExploreSlotParent = SceneBuilder.Child<RectTransform>(select.SelectWindowUI.transform, "ExploreSlotParent");
+            for (int i = 0; i < 4; i++) SceneBuilder.Child<RectTransform>(select.ExploreSlotParent, "field" + (i + 1));
             select.ExploreSlotPrefab = Engine.Asset(ScheduleExploreSlotPrefab);
             select.LockPopupUI = SchedulePanel(select.transform, "LockPopupUI");
-            select.graduationTier = ScheduleUi<Text>(select.LockPopupUI.transform, "graduationTier");
-            select.descriptionText = ScheduleUi<Text>(select.LockPopupUI.transform, "descriptionText");
-            select.GraduatedAnimalList = ScheduleUi<RectTransform>(select.LockPopupUI.transform, "GraduatedAnimalList");
+            select.graduationTier = SceneBuilder.Child<Text>(select.LockPopupUI.transform, "graduationTier");
+            select.descriptionText = SceneBuilder.Child<Text>(select.LockPopupUI.transform, "descriptionText");
+            select.GraduatedAnimalList = SceneBuilder.Child<RectTransform>(select.LockPopupUI.transform, "GraduatedAnimalList");
             select.GraduatedAnimalPrefab = Engine.Asset(ScheduleGraduatedAnimalPrefab);
 
             // The contests part fills the contest levels of this window.
             ExploreAndContestSelectUIController levels = scene.Get<ExploreAndContestSelectUIController>();
             if (levels.SelectWindowUI == null) levels.SelectWindowUI = SchedulePanel(levels.transform, "SelectWindowUI");
-            if (levels.SelectSlotParent == null) levels.SelectSlotParent = ScheduleUi<RectTransform>(levels.SelectWindowUI.transform, "SelectSlotParent");
+            if (levels.SelectSlotParent == null) levels.SelectSlotParent = SceneBuilder.Child<RectTransform>(levels.SelectWindowUI.transform, "SelectSlotParent");
 
             ExplorePopupUIController explore = scene.Get<ExplorePopupUIController>();
             explore.exploreUI = SchedulePanel(explore.transform, "exploreUI");
-            explore.fieldNameText = ScheduleUi<Text>(explore.exploreUI.transform, "fieldNameText");
+            explore.fieldNameText = SceneBuilder.Child<Text>(explore.exploreUI.transform, "fieldNameText");
             explore.moveNextGuide = SchedulePanel(explore.exploreUI.transform, "moveNextGuide");
             explore.explorerSlot = ScheduleAnimalSlot(explore.exploreUI.transform, "explorerSlot");
             explore.foundAnimalSlot = ScheduleAnimalSlot(explore.exploreUI.transform, "foundAnimalSlot");
@@ -64,24 +63,24 @@ namespace Start
 
             SkipUIController skip = scene.Get<SkipUIController>();
             skip.skipUI = SchedulePanel(skip.transform, "skipUI");
-            skip.skipBtn = ScheduleUi<Button>(skip.skipUI.transform, "skipBtn");
+            skip.skipBtn = SceneBuilder.Child<Button>(skip.skipUI.transform, "skipBtn");
         }
 
         /// <summary>The ceremony that the contest scene shows for a graduation; its button ends it as a contest ends.</summary>
         static GameObject ScheduleGraduationCeremony()
         {
             GameObject go = new GameObject("graduation");
-            ScheduleUi<Button>(go.transform, "endBtn").onClick.AddListener(() => ContestUIController.instance.returnToMain());
+            SceneBuilder.Child<Button>(go.transform, "endBtn").onClick.AddListener(() => ContestUIController.instance.returnToMain());
             return go;
         }
 
         static void ScheduleTrophySlot(Transform parent)
         {
-            TrophySlot trophy = ScheduleUi<TrophySlot>(parent, "trophy");
-            trophy.trophyImage = ScheduleUi<Image>(trophy.transform, "trophyImage");
+            TrophySlot trophy = SceneBuilder.Child<TrophySlot>(parent, "trophy");
+            trophy.trophyImage = SceneBuilder.Child<Image>(trophy.transform, "trophyImage");
             trophy.trophyGrayImage = trophy.trophyImage.gameObject.AddComponent<GrayImageUI>();
-            trophy.graduateNumText = ScheduleUi<Text>(trophy.transform, "graduateNum");
-            trophy.trophySpriteList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)).Select(a => "trophy_" + a));
+            trophy.graduateNumText = SceneBuilder.Child<Text>(trophy.transform, "graduateNum");
+            trophy.trophySpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)).Select(a => "trophy_" + a));
         }
 
         /// <summary>A child of parent that starts hidden (a window or a prompt).</summary>
@@ -92,29 +91,17 @@ namespace Start
             return go;
         }
 
-        static T ScheduleUi<T>(Transform parent, string name) where T : Component
-        {
-            return SceneBuilder.Child(parent, name).AddComponent<T>();
-        }
-
-        static ScriptableObjectSpriteList ScheduleSprites(IEnumerable<string> names)
-        {
-            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-            return list;
-        }
-
         /// <summary>A ticket: its button, count, timer, and the gauge shown while it cannot be used; the icon greys.</summary>
         static TicketUI ScheduleTicketUI(Transform parent, string name)
         {
-            TicketUI ticket = ScheduleUi<TicketUI>(parent, name);
-            ticket.btn = ScheduleUi<Button>(ticket.transform, "btn");
-            ticket.mainIcon = ScheduleUi<Image>(ticket.transform, "mainIcon");
+            TicketUI ticket = SceneBuilder.Child<TicketUI>(parent, name);
+            ticket.btn = SceneBuilder.Child<Button>(ticket.transform, "btn");
+            ticket.mainIcon = SceneBuilder.Child<Image>(ticket.transform, "mainIcon");
             ticket.grayImages = new[] { ticket.mainIcon.gameObject.AddComponent<GrayImageUI>() };
-            ticket.remainTicket = ScheduleUi<Text>(ticket.transform, "remainTicket");
-            ticket.remainTime = ScheduleUi<Text>(ticket.transform, "remainTime");
+            ticket.remainTicket = SceneBuilder.Child<Text>(ticket.transform, "remainTicket");
+            ticket.remainTime = SceneBuilder.Child<Text>(ticket.transform, "remainTime");
             ticket.gaugeObject = SceneBuilder.Child(ticket.transform, "gaugeObject");
-            ticket.remainGauge = ScheduleUi<Image>(ticket.gaugeObject.transform, "remainGauge");
+            ticket.remainGauge = SceneBuilder.Child<Image>(ticket.gaugeObject.transform, "remainGauge");
             return ticket;
         }
 
@@ -130,12 +117,12 @@ namespace Start
 
         static ContestScheduleSlot ScheduleContestSlot(Transform parent, string contest)
         {
-            ContestScheduleSlot slot = ScheduleUi<ContestScheduleSlot>(parent, contest + "Slot");
-            slot.statSpriteList = ScheduleSprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "stat_" + c));
-            slot.contestBGSprightList = ScheduleSprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "Contest_" + c));
+            ContestScheduleSlot slot = SceneBuilder.Child<ContestScheduleSlot>(parent, contest + "Slot");
+            slot.statSpriteList = SceneBuilder.Sprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "stat_" + c));
+            slot.contestBGSprightList = SceneBuilder.Sprites(ScheduleUI.SCHEDULE_CONTESTS.Select(c => "Contest_" + c));
             slot.ContestBG = slot.gameObject.AddComponent<Image>();
-            slot.contestIconImage = ScheduleUi<Image>(slot.transform, "contestIconImage");
-            slot.title = ScheduleUi<Text>(slot.transform, "title");
+            slot.contestIconImage = SceneBuilder.Child<Image>(slot.transform, "contestIconImage");
+            slot.title = SceneBuilder.Child<Text>(slot.transform, "title");
             // Off until Set gives it the contest's menu key.
             slot.tutorialLock = slot.gameObject.AddComponent<TutorialLock>();
             slot.tutorialLock.enabled = false;
@@ -152,13 +139,13 @@ namespace Start
             ExploreSlot slot = go.AddComponent<ExploreSlot>();
             slot.btnImage = go.AddComponent<Image>();
             slot.lockGreyImages = new[] { go.AddComponent<GrayImageUI>() };
-            slot.exploreFieldBtnList = ScheduleSprites(Enumerable.Range(1, 4).Select(i => "exploreField_" + i + "_btn"));
+            slot.exploreFieldBtnList = SceneBuilder.Sprites(Enumerable.Range(1, 4).Select(i => "exploreField_" + i + "_btn"));
             slot.infoGO = SceneBuilder.Child(go.transform, "info");
-            slot.title = ScheduleUi<Text>(slot.infoGO.transform, "title");
-            slot.gold = ScheduleUi<Text>(slot.infoGO.transform, "gold");
-            slot.tier = ScheduleUi<Text>(slot.infoGO.transform, "tier");
-            slot.AnimalThumnailSlotParent = ScheduleUi<RectTransform>(slot.infoGO.transform, "animals");
-            for (int i = 0; i < 3; i++) ScheduleUi<RectTransform>(slot.AnimalThumnailSlotParent, "animal" + i);
+            slot.title = SceneBuilder.Child<Text>(slot.infoGO.transform, "title");
+            slot.gold = SceneBuilder.Child<Text>(slot.infoGO.transform, "gold");
+            slot.tier = SceneBuilder.Child<Text>(slot.infoGO.transform, "tier");
+            slot.AnimalThumnailSlotParent = SceneBuilder.Child<RectTransform>(slot.infoGO.transform, "animals");
+            for (int i = 0; i < 3; i++) SceneBuilder.Child<RectTransform>(slot.AnimalThumnailSlotParent, "animal" + i);
             slot.AnimalThumnailSlotPrefab = Engine.Asset(() =>
             {
                 GameObject thumb = new GameObject("AnimalThumnail");
@@ -166,7 +153,7 @@ namespace Start
                 AnimalBookThumnailSlot t = thumb.AddComponent<AnimalBookThumnailSlot>();
                 t.portrait = thumb.AddComponent<Image>();
                 t.button = thumb.AddComponent<Button>();
-                t.animalPortraitList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)));
+                t.animalPortraitList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
                 return thumb;
             });
             slot.comingSoon = SceneBuilder.Child(go.transform, "comingSoon");
@@ -180,10 +167,10 @@ namespace Start
             go.AddComponent<RectTransform>();
             ExploreLockAnimalSlot slot = go.AddComponent<ExploreLockAnimalSlot>();
             slot.mainSlot = SceneBuilder.Child(go.transform, "main");
-            slot.level = ScheduleUi<Text>(slot.mainSlot.transform, "level");
-            slot.animalName = ScheduleUi<Text>(slot.mainSlot.transform, "animalName");
-            slot.thumnail = ScheduleUi<Image>(slot.mainSlot.transform, "thumnail");
-            slot.animalThumnailSpriteList = ScheduleSprites(Enum.GetNames(typeof(AnimalType)));
+            slot.level = SceneBuilder.Child<Text>(slot.mainSlot.transform, "level");
+            slot.animalName = SceneBuilder.Child<Text>(slot.mainSlot.transform, "animalName");
+            slot.thumnail = SceneBuilder.Child<Image>(slot.mainSlot.transform, "thumnail");
+            slot.animalThumnailSpriteList = SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
             slot.emptySlot = SceneBuilder.Child(go.transform, "empty");
             return go;
         }
@@ -191,10 +178,10 @@ namespace Start
         /// <summary>Where an animal of the exploring popup stands, with its talk balloon.</summary>
         static ExploreAnimalSlot ScheduleAnimalSlot(Transform parent, string name)
         {
-            ExploreAnimalSlot slot = ScheduleUi<ExploreAnimalSlot>(parent, name);
+            ExploreAnimalSlot slot = SceneBuilder.Child<ExploreAnimalSlot>(parent, name);
             slot.animalSpawnTransform = SceneBuilder.Child(slot.transform, "animalSpawn").transform;
             slot.animalTalkBalloon = SceneBuilder.Child(slot.transform, "animalTalkBalloon");
-            slot.animalTalkBalloonText = ScheduleUi<Text>(slot.animalTalkBalloon.transform, "text");
+            slot.animalTalkBalloonText = SceneBuilder.Child<Text>(slot.animalTalkBalloon.transform, "text");
             return slot;
         }
     }

@@ -12,16 +12,16 @@ namespace Start
             SettingsBuild.Menu(scene.Get<SettingMenuUIController>());
             NoticeUIController notice = scene.Get<NoticeUIController>();
             notice.noticeUI = SettingsBuild.Panel(notice.transform, "noticeUI");
-            notice.noticeText = SettingsBuild.Ui<Text>(notice.noticeUI.transform, "noticeText");
-            notice.noMoreNoticeTodayToggle = SettingsBuild.Ui<Toggle>(notice.noticeUI.transform, "noMoreNoticeTodayToggle");
-            SettingsBuild.Ui<Button>(notice.noticeUI.transform, "closeBtn").onClick.AddListener(notice.Close);
+            notice.noticeText = SceneBuilder.Child<Text>(notice.noticeUI.transform, "noticeText");
+            notice.noMoreNoticeTodayToggle = SceneBuilder.Child<Toggle>(notice.noticeUI.transform, "noMoreNoticeTodayToggle");
+            SceneBuilder.Child<Button>(notice.noticeUI.transform, "closeBtn").onClick.AddListener(notice.Close);
             CreditUIController credit = scene.Get<CreditUIController>();
             credit.creditUI = SettingsBuild.Panel(credit.transform, "creditUI");
-            credit.scrollRect = SettingsBuild.Ui<ScrollRect>(credit.creditUI.transform, "scrollRect");
+            credit.scrollRect = SceneBuilder.Child<ScrollRect>(credit.creditUI.transform, "scrollRect");
             SettingsBuild.SystemMessage(scene.Get<CentralSystemMessageUIcontroller>());
             HoldDownUIController hold = scene.Get<HoldDownUIController>();
             hold.holdDownUI = SettingsBuild.Panel(hold.transform, "holdDownUI");
-            hold.circleImage = SettingsBuild.Ui<Image>(hold.holdDownUI.transform, "circleImage");
+            hold.circleImage = SceneBuilder.Child<Image>(hold.holdDownUI.transform, "circleImage");
             hold.lockIcon = SceneBuilder.Child(hold.holdDownUI.transform, "lockIcon");
             new GameObject("SRDebug").AddComponent<SRDebugger.OptionsPanel>().options = SROptions.Current;
         }
@@ -30,11 +30,6 @@ namespace Start
     /// <summary>Builders for the settings part's objects, shared with the platform scene.</summary>
     static class SettingsBuild
     {
-        public static T Ui<T>(Transform parent, string name) where T : Component
-        {
-            return SceneBuilder.Child(parent, name).AddComponent<T>();
-        }
-
         /// <summary>A hidden panel that its controller opens.</summary>
         public static GameObject Panel(Transform parent, string name)
         {
@@ -46,8 +41,8 @@ namespace Start
         public static void SystemMessage(CentralSystemMessageUIcontroller c)
         {
             c.centralSystemMessageUI = Panel(c.transform, "centralSystemMessageUI");
-            c.messageText = Ui<Text>(c.centralSystemMessageUI.transform, "messageText");
-            c.closeBtn = Ui<Button>(c.centralSystemMessageUI.transform, "closeBtn");
+            c.messageText = SceneBuilder.Child<Text>(c.centralSystemMessageUI.transform, "messageText");
+            c.closeBtn = SceneBuilder.Child<Button>(c.centralSystemMessageUI.transform, "closeBtn");
         }
 
         /// <summary>The settings menu: every control under its panel; a language slot is a toggle with a label.</summary>
@@ -55,36 +50,36 @@ namespace Start
         {
             s.SettingMenuUI = Panel(s.transform, "SettingMenuUI");
             Transform ui = s.SettingMenuUI.transform;
-            s.version = Ui<Text>(ui, "version");
-            s.bgmToggle = Ui<Toggle>(ui, "bgmToggle");
-            s.fxSoundToggle = Ui<Toggle>(ui, "fxSoundToggle");
-            s.alamToggle = Ui<Toggle>(ui, "alamToggle");
-            s.alamToggle_morning = Ui<Toggle>(ui, "alamToggle_morning");
-            s.preventLeftUIHideToggle = Ui<Toggle>(ui, "preventLeftUIHideToggle");
-            s.batterySaveModeToggle = Ui<Toggle>(ui, "batterySaveModeToggle");
-            s.giveMealOnPlayToggle = Ui<Toggle>(ui, "giveMealOnPlayToggle");
-            s.languageToggleGroup = Ui<ToggleGroup>(ui, "languageSelectList");
+            s.version = SceneBuilder.Child<Text>(ui, "version");
+            s.bgmToggle = SceneBuilder.Child<Toggle>(ui, "bgmToggle");
+            s.fxSoundToggle = SceneBuilder.Child<Toggle>(ui, "fxSoundToggle");
+            s.alamToggle = SceneBuilder.Child<Toggle>(ui, "alamToggle");
+            s.alamToggle_morning = SceneBuilder.Child<Toggle>(ui, "alamToggle_morning");
+            s.preventLeftUIHideToggle = SceneBuilder.Child<Toggle>(ui, "preventLeftUIHideToggle");
+            s.batterySaveModeToggle = SceneBuilder.Child<Toggle>(ui, "batterySaveModeToggle");
+            s.giveMealOnPlayToggle = SceneBuilder.Child<Toggle>(ui, "giveMealOnPlayToggle");
+            s.languageToggleGroup = SceneBuilder.Child<ToggleGroup>(ui, "languageSelectList");
             s.languageSelectList = s.languageToggleGroup.transform;
             s.languageSlot = Engine.Asset(() =>
             {
                 var slot = new GameObject("languageSlot");
                 slot.AddComponent<RectTransform>();
                 slot.AddComponent<Toggle>();
-                Ui<Text>(slot.transform, "label");
+                SceneBuilder.Child<Text>(slot.transform, "label");
                 return slot;
             });
-            s.cloudSave = Ui<Button>(ui, "cloudSave");
-            s.cloudLoad = Ui<Button>(ui, "cloudLoad");
-            s.couponBtn = Ui<Button>(ui, "couponBtn");
-            s.cafeBtn = Ui<Button>(ui, "cafeBtn");
-            s.faceBookBtn = Ui<Button>(ui, "faceBookBtn");
-            s.reviewBtn = Ui<Button>(ui, "reviewBtn");
-            s.creditBtn = Ui<Button>(ui, "creditBtn");
-            s.loadStringSheetBtn = Ui<Button>(ui, "loadStringSheetBtn");
+            s.cloudSave = SceneBuilder.Child<Button>(ui, "cloudSave");
+            s.cloudLoad = SceneBuilder.Child<Button>(ui, "cloudLoad");
+            s.couponBtn = SceneBuilder.Child<Button>(ui, "couponBtn");
+            s.cafeBtn = SceneBuilder.Child<Button>(ui, "cafeBtn");
+            s.faceBookBtn = SceneBuilder.Child<Button>(ui, "faceBookBtn");
+            s.reviewBtn = SceneBuilder.Child<Button>(ui, "reviewBtn");
+            s.creditBtn = SceneBuilder.Child<Button>(ui, "creditBtn");
+            s.loadStringSheetBtn = SceneBuilder.Child<Button>(ui, "loadStringSheetBtn");
             s.loadStringSheetBtn.onClick.AddListener(s.StartLoadingStringSheetFromWeb);
-            s.surveyBtn = Ui<Button>(ui, "surveyBtn");
-            s.loadStringSheetMSG = Ui<Text>(ui, "loadStringSheetMSG");
-            Ui<Button>(ui, "closeBtn").onClick.AddListener(s.Close);
+            s.surveyBtn = SceneBuilder.Child<Button>(ui, "surveyBtn");
+            s.loadStringSheetMSG = SceneBuilder.Child<Text>(ui, "loadStringSheetMSG");
+            SceneBuilder.Child<Button>(ui, "closeBtn").onClick.AddListener(s.Close);
         }
     }
 }

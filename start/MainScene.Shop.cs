@@ -53,9 +53,10 @@ namespace Start
             return go;
         }
 
-        public static T Comp<T>(Transform parent, string name, bool active = true) where T : Component
+        /// <summary>As Child, holding a new T too.</summary>
+        public static T Comp<T>(Transform parent, string name) where T : Component
         {
-            return Child(parent, name, active).AddComponent<T>();
+            return Child(parent, name).AddComponent<T>();
         }
 
         /// <summary>A prefab holding a T: setup sets what the code needs beyond blanks, then its other empty fields get
@@ -74,16 +75,9 @@ namespace Start
             });
         }
 
-        static ScriptableObjectSpriteList Sprites(IEnumerable<string> names)
-        {
-            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
-            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
-            return list;
-        }
-
         static ScriptableObjectSpriteList Portraits()
         {
-            return Sprites(Enum.GetNames(typeof(AnimalType)));
+            return SceneBuilder.Sprites(Enum.GetNames(typeof(AnimalType)));
         }
 
         /// <summary>One prefab per costume part, named after it, whose CostumePartUI tints one image.</summary>
@@ -121,9 +115,9 @@ namespace Start
             r.descriptionText = Comp<Text>(ui, "descriptionText");
             r.amount = Comp<Text>(ui, "amount");
             r.animalPortraitList = Portraits();
-            r.envObjectSpriteList = Sprites(new string[0]);
-            r.itemSpriteList = Sprites(new string[0]);
-            r.shopItemList = Sprites(shopItems);
+            r.envObjectSpriteList = SceneBuilder.Sprites(new string[0]);
+            r.itemSpriteList = SceneBuilder.Sprites(new string[0]);
+            r.shopItemList = SceneBuilder.Sprites(shopItems);
             r.costumePartsGOList = CostumePartList();
         }
 
@@ -145,9 +139,9 @@ namespace Start
                 p.iapButton.enabled = false;
                 p.itemIcon = Comp<Image>(p.transform, "itemIcon");
                 p.itemIcon.gameObject.AddComponent<GrayImageUI>();
-                p.itemIconList = Sprites(shopItems);
-                p.specialOfferIconList = Sprites(shopItems);
-                p.resourceIconList = Sprites(Enum.GetNames(typeof(ResourceType)));
+                p.itemIconList = SceneBuilder.Sprites(shopItems);
+                p.specialOfferIconList = SceneBuilder.Sprites(shopItems);
+                p.resourceIconList = SceneBuilder.Sprites(Enum.GetNames(typeof(ResourceType)));
                 p.cardParents = Child(p.transform, "cardParents");
                 p.cardParent_0 = Child(p.cardParents.transform, "cardParent_0").transform;
                 p.cardParent_1 = Child(p.cardParents.transform, "cardParent_1").transform;
@@ -173,7 +167,7 @@ namespace Start
             return Prefab<CostumePartSlotUI>("costumePartSlot", c =>
             {
                 c.costumePartsGOList = CostumePartList();
-                c.statIconList = Sprites(Enum.GetNames(typeof(SkillType)));
+                c.statIconList = SceneBuilder.Sprites(Enum.GetNames(typeof(SkillType)));
                 c.statBonusGO = Child(c.transform, "statBonus");
                 c.statImage = Comp<Image>(c.statBonusGO.transform, "statImage");
                 c.bonusStatText = Comp<Text>(c.statBonusGO.transform, "bonusStatText");
@@ -187,7 +181,7 @@ namespace Start
             return Prefab<CostumeSetSlotUI>("costumeSetSlot", c =>
             {
                 c.costumePartSlotUIPrefab = CostumePartSlot();
-                c.costumeSetImageSpriteList = Sprites(new[] { "pirateSet", "flowerSet" });
+                c.costumeSetImageSpriteList = SceneBuilder.Sprites(new[] { "pirateSet", "flowerSet" });
                 c.actionBtn = Comp<Button>(c.transform, "actionBtn");
                 c.actionBtnGO = c.actionBtn.gameObject;
             });
@@ -279,7 +273,7 @@ namespace Start
                 Comp<Text>(tab.transform, "label");
                 return tab;
             });
-            c.costuemTabTypeSpriteDic = Sprites(Enum.GetNames(typeof(CostumeShopTabType)));
+            c.costuemTabTypeSpriteDic = SceneBuilder.Sprites(Enum.GetNames(typeof(CostumeShopTabType)));
             c.tabNoticeAlamPrefab = Engine.Asset(() => Child(null, "tabNoticeAlam"));
             c.dialogText = Comp<Text>(c.npcDialogUI.transform, "dialogText");
             c.NPC_root = Child(c.npcDialogUI.transform, "NPC_root").transform;

@@ -25,22 +25,22 @@ namespace Start
             SettingsBuild.SystemMessage(scene.Get<CentralSystemMessageUIcontroller>());
 
             PlatformMenuUIController menu = scene.Get<PlatformMenuUIController>();
-            menu.platformImage = SettingsBuild.Ui<Image>(menu.transform, "platformBtn");
+            menu.platformImage = SceneBuilder.Child<Image>(menu.transform, "platformBtn");
             menu.platformImage.gameObject.AddComponent<Button>().onClick.AddListener(menu.Open);
             menu.platformSubMenuUI = SceneBuilder.Child(menu.transform, "platformSubMenuUI");
             Transform sub = menu.platformSubMenuUI.transform;
-            SettingsBuild.Ui<Button>(sub, "achievementBtn").onClick.AddListener(menu.Onclick_achievement);
-            SettingsBuild.Ui<Button>(sub, "leaderboardBtn").onClick.AddListener(menu.Onclick_leaderboard);
-            SettingsBuild.Ui<Button>(sub, "closeBtn").onClick.AddListener(menu.Onclick_close);
+            SceneBuilder.Child<Button>(sub, "achievementBtn").onClick.AddListener(menu.Onclick_achievement);
+            SceneBuilder.Child<Button>(sub, "leaderboardBtn").onClick.AddListener(menu.Onclick_leaderboard);
+            SceneBuilder.Child<Button>(sub, "closeBtn").onClick.AddListener(menu.Onclick_close);
 
             PlatformTestLocalNotification test = scene.Get<PlatformTestLocalNotification>();
-            SettingsBuild.Ui<Button>(test.transform, "after5s").onClick.AddListener(test.ScheduleNotification5000ms);
-            SettingsBuild.Ui<Button>(test.transform, "after30s").onClick.AddListener(test.ScheduleNotification30000ms);
-            SettingsBuild.Ui<Button>(test.transform, "after120s").onClick.AddListener(test.ScheduleNotification120000ms);
-            SettingsBuild.Ui<Button>(test.transform, "clear").onClick.AddListener(test.ClearNotification);
+            SceneBuilder.Child<Button>(test.transform, "after5s").onClick.AddListener(test.ScheduleNotification5000ms);
+            SceneBuilder.Child<Button>(test.transform, "after30s").onClick.AddListener(test.ScheduleNotification30000ms);
+            SceneBuilder.Child<Button>(test.transform, "after120s").onClick.AddListener(test.ScheduleNotification120000ms);
+            SceneBuilder.Child<Button>(test.transform, "clear").onClick.AddListener(test.ClearNotification);
             // A store button whose purchase results the shop logs.
             PlatformShop shop = new GameObject("PlatformShop").AddComponent<PlatformShop>();
-            IAPButton iap = SettingsBuild.Ui<IAPButton>(shop.transform, "buyBtn");
+            IAPButton iap = SceneBuilder.Child<IAPButton>(shop.transform, "buyBtn");
             iap.productId = "gem_pack";
             iap.onPurchaseComplete.AddListener(shop.OnPurchaseComplete);
             iap.onPurchaseFailed.AddListener(shop.OnPurchaseFailed);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -62,6 +63,20 @@ namespace Start
             var go = new GameObject(name);
             go.transform.SetParent(parent);
             return go;
+        }
+
+        /// <summary>A new child object of parent, named name, holding a new T.</summary>
+        public static T Child<T>(Transform parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        /// <summary>A sprite list holding a blank sprite for each name, in order.</summary>
+        public static ScriptableObjectSpriteList Sprites(IEnumerable<string> names)
+        {
+            var list = ScriptableObject.CreateInstance<ScriptableObjectSpriteList>();
+            list.spriteList = names.Select(n => new Sprite { name = n }).ToList();
+            return list;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Start
         {
             var scene = new SceneBuilder().Add(typeof(GameDataManager), typeof(Platform), typeof(Splash)).Fill();
             foreach (SystemLanguage language in logoLanguages)
-                SceneBuilder.Child(scene.Get<Splash>().logoTitleParent, language.ToString()).AddComponent<UnityEngine.UI.Image>();
+                SceneBuilder.Child<UnityEngine.UI.Image>(scene.Get<Splash>().logoTitleParent, language.ToString());
         }
 
         /// <summary>The behaviours of the main scene, in the order their objects are made (and so woken and started):
