@@ -6,6 +6,26 @@ using UnityEngine.UI;
 /// <summary>The round flow the contest managers share: the countdown at the start; the place, the finish and the result at the end.</summary>
 public static class ContestRound
 {
+    /// <summary>
+    /// One pet a lane: the user's chosen pet at the first position, then NPCs from the contest's tables, a random
+    /// class below the boss's in each lane but the last, which is the boss's.
+    /// </summary>
+    public static List<GameObject> SpawnLanes(ContestType contestType, Transform[] positions, int bossClassLevel)
+    {
+        ContestManager cm = ContestManager.instance;
+        cm.InitContestNpcData(contestType, cm.CurrentContestLevel);
+        cm.userRewardSelectAnimal = cm.contestAnimalDatas[0].animalType;
+
+        List<GameObject> pets = new List<GameObject>();
+        pets.Add(cm.SpawnUserAnimal(cm.contestAnimalDatas[0], positions[0].position));
+        for (int i = 1; i < positions.Length; i++)
+        {
+            int classLevel = i == positions.Length - 1 ? bossClassLevel : Random.Range(0, bossClassLevel);
+            pets.Add(cm.SpawnNPCAnimal(classLevel, positions[i].position));
+        }
+        return pets;
+    }
+
     /// <summary>3-2-1 countdown, then the "start" image (the contest closes both a second later).</summary>
     public static IEnumerator CountDown()
     {

@@ -31,7 +31,7 @@ public class GagContestManager : MonoBehaviour
     static float[] auto_tapTime = { 0.3f, 0.45f };
     static float[] auto_tapTime_teacher = { 0.2f, 0.3f };
 
-    List<GameObject> pets = new List<GameObject>();
+    List<GameObject> pets;
 
     void Awake()
     {
@@ -41,16 +41,7 @@ public class GagContestManager : MonoBehaviour
 
     void Start()
     {
-        ContestManager cm = ContestManager.instance;
-        cm.InitContestNpcData(ContestType.gag, cm.CurrentContestLevel);
-        cm.userRewardSelectAnimal = cm.contestAnimalDatas[0].animalType;
-
-        pets.Add(cm.SpawnUserAnimal(cm.contestAnimalDatas[0], animalPositions[0].position));
-        for (int i = 1; i < animalPositions.Length; i++)
-        {
-            int classLevel = i == animalPositions.Length - 1 ? static_bossClassLevel : Random.Range(0, static_bossClassLevel);
-            pets.Add(cm.SpawnNPCAnimal(classLevel, animalPositions[i].position));
-        }
+        pets = ContestRound.SpawnLanes(ContestType.gag, animalPositions, static_bossClassLevel);
 
         // The gauge is full when the best gagster is laughed at every beat and tapped 5 times a second.
         float maxGagScore = 0;

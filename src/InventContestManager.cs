@@ -27,7 +27,7 @@ public class InventContestManager : MonoBehaviour
     static float[] static_beeSpawnTime = { 2.0f, 1.7f, 1.4f, 1.2f };
     static float[] static_beeSpeed = { 1.0f, 1.15f, 1.3f, 1.45f };
 
-    List<GameObject> pets = new List<GameObject>();
+    List<GameObject> pets;
     bool beesSpawned;
 
     void Awake()
@@ -37,16 +37,7 @@ public class InventContestManager : MonoBehaviour
 
     void Start()
     {
-        ContestManager cm = ContestManager.instance;
-        cm.InitContestNpcData(ContestType.invent, cm.CurrentContestLevel);
-        cm.userRewardSelectAnimal = cm.contestAnimalDatas[0].animalType;
-
-        pets.Add(cm.SpawnUserAnimal(cm.contestAnimalDatas[0], animalPositions[0].position));
-        for (int i = 1; i < animalPositions.Length; i++)
-        {
-            int classLevel = i == animalPositions.Length - 1 ? static_bossClassLevel : Random.Range(0, static_bossClassLevel);
-            pets.Add(cm.SpawnNPCAnimal(classLevel, animalPositions[i].position));
-        }
+        pets = ContestRound.SpawnLanes(ContestType.invent, animalPositions, static_bossClassLevel);
 
         // The gauge is full when the best inventor earns for the whole time without a sting.
         float maxInventScore = 0;

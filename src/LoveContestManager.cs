@@ -52,17 +52,7 @@ public class LoveContestManager : MonoBehaviour
 
     void Start()
     {
-        ContestManager cm = ContestManager.instance;
-        cm.InitContestNpcData(ContestType.love, cm.CurrentContestLevel);
-        cm.userRewardSelectAnimal = cm.contestAnimalDatas[0].animalType;
-
-        List<GameObject> pets = new List<GameObject>();
-        pets.Add(cm.SpawnUserAnimal(cm.contestAnimalDatas[0], startPositions[0].position));
-        for (int i = 1; i < startPositions.Length; i++)
-        {
-            int classLevel = i == startPositions.Length - 1 ? static_bossClassLevel : Random.Range(0, static_bossClassLevel);
-            pets.Add(cm.SpawnNPCAnimal(classLevel, startPositions[i].position));
-        }
+        List<GameObject> pets = ContestRound.SpawnLanes(ContestType.love, startPositions, static_bossClassLevel);
 
         float loveScoreSum = 0;
         foreach (GameObject pet in pets) loveScoreSum += pet.GetComponent<AnimalStat>().data.loveScore;
