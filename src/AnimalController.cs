@@ -453,10 +453,10 @@ public class AnimalController : MonoBehaviour
            
         }
         Myturn = 3f;
-        // Every running coroutine on this animal is stopped here, including eating, gift or
-        // favourite-object sequences. Their cleanup, such as clearing OnGoingSequence and
-        // unlocking drag, is skipped.
-        StopAllCoroutines();
+        // A running sequence (level-up, eating, gift, favourite object) is left to finish its
+        // cleanup; only with none running are this animal's coroutines stopped.
+        if(!OnGoingSequence)
+            StopAllCoroutines();
         SimpleTouchSequence();
 	}
     public void SimpleTouchSequence()
@@ -609,9 +609,9 @@ public class AnimalController : MonoBehaviour
     {
         Myturn = 50f;
         animalMovement.ToIdle();
-        // 80 is passed to the letter UI, and GiveLetter and EndGiftWait are passed as its two
+        // 80 is passed to the letter UI, and LetterCheck and EndGiftWait are passed as its two
         // callbacks.
-        LetterUIController.instance.Open(80, GiveLetter, EndGiftWait);
+        LetterUIController.instance.Open(80, LetterCheck, EndGiftWait);
     }
     private void LetterCheck()
     {

@@ -97,6 +97,24 @@ public class KitchenManager : MonoBehaviour {
             msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_gold"));
     }
 
+    /// <summary>The kitchen's meal button: one meal for its price in gold, once the kitchen makes it.</summary>
+    public void OnClicked_BuyMeal(string mealKey)
+    {
+        MealData mealData = GameDataManager.Instance.gameData.mealTable[mealKey];
+        if (!CheckKitchenLevel(mealData.kitchenLevel))
+        {
+            LockConditionUIController.instance.OpenLockMode(CheckCondition.GetConditionText(CheckType.kitchenLevel, mealData.kitchenLevel.ToString()));
+        }
+        else if (ResourceManager.instance.spendGold(mealData.price))
+        {
+            ResourceManager.instance.AddMeal(mealKey, 1);
+        }
+        else
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("NotEnough_gold"));
+        }
+    }
+
     void Start () {
 	
 	}

@@ -216,6 +216,11 @@ public class ResourceManager : MonoBehaviour
         AddItem(FoodInventory, key, num);
     }
 
+    public void AddMeal(string key, int num)
+    {
+        AddItem(MealInventory, key, num);
+    }
+
     public bool MinusMeal(string key, int num)
     {
         return MinusItem(MealInventory, key, num);

@@ -19,7 +19,7 @@ namespace Start
         static class AnimalsBuild
         {
             static readonly Assembly engine = typeof(GameObject).Assembly;
-            static readonly string[] meals = { "meal_carrot", "meal_pumpkin" };
+            static readonly string[] meals = { "meal_carrot", "meal_pumpkin", "meal_stew" };
             static readonly string[] snacks = { "snack_apple", "snack_cookie", "snack_berry" };
             /// <summary>The env objects that animals favour (base-stat rows).</summary>
             static readonly string[] favourites = { "carrotField", "appleTree", "flowerBed", "fountain" };

@@ -53,11 +53,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MealIsEatenFromStockAndRefusedWithoutStockOrByATeacher()
+        public void KitchenMealIsEatenFromStockAndRefusedWithoutStockOrByATeacher()
         {
             AnimalStat a = NewGame();
             var controller = a.GetComponent<AnimalController>();
-            Res.MealInventory["meal_carrot"] = 1;
+            Res.addMoney(10);
+            KitchenManager.instance.OnClicked_BuyMeal("meal_carrot");
+            Assert.Equal(0, (int)Res.gold);
             Pick(ItemType.meal, "meal_carrot");
             controller.OnTouchedEat();
             Assert.Equal(0, (int)Res.MealInventory["meal_carrot"]);
@@ -149,6 +151,11 @@ namespace Game.Tests
 
             var letter = LetterUIController.instance;
             a.GetComponent<AnimalTouchAction>().OpenLetter();
+            letter.inputField.text = "Hi";
+            letter.sendBtn.onClick.Invoke();
+            Assert.Equal(TextHelper.GetText("Too_short_letter"), Popup.msgText.text);
+            Assert.Empty(a.data.animalRecord.letters);
+            a.GetComponent<AnimalTouchAction>().OpenLetter();
             letter.inputField.text = "Hello friend";
             letter.sendBtn.onClick.Invoke();
             Engine.Run(2f);
@@ -158,6 +165,21 @@ namespace Game.Tests
             a.GetComponent<AnimalTouchAction>().OpenLetter();
             Assert.False(letter.letterUI.activeSelf);
             Assert.Equal(TextHelper.GetText("letter_alreadyToday"), Ui(a).talkBalloonUI.message.text);
+        }
+
+        [Fact]
+        public void TapDuringALevelUpLetsItFinishAndPayItsUserExp()
+        {
+            AnimalStat a = NewGame();
+            var controller = a.GetComponent<AnimalController>();
+            controller.OnSimpleTouch(); // the first tap takes the animal's interaction
+            a.AddAnimalExp(150);
+            Engine.Run(0.5f);
+            System.Threading.Thread.Sleep(310); // taps 0.3 s apart on the real clock count
+            controller.OnSimpleTouch();
+            Engine.Run(6f);
+            Assert.False(controller.OnGoingSequence);
+            Assert.Equal(a.GetLevelUpSuccessUserEXP(), (int)Res.accountLevelExp);
         }
 
         [Fact]

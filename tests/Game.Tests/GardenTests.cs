@@ -195,6 +195,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void KitchenSellsOnlyTheMealsItsLevelMakesAndOnlyForTheirGold()
+        {
+            NewGame();
+            KitchenManager.instance.OnClicked_BuyMeal("meal_stew");
+            Assert.Equal("Unlocks at kitchen level 1.", LockConditionUIController.instance.conditionText.text);
+            KitchenManager.instance.OnClicked_BuyMeal("meal_pumpkin");
+            Assert.Equal("Not enough gold.", Message);
+            Assert.Equal(0, (int)ResourceManager.instance.MealInventory["meal_stew"] + ResourceManager.instance.MealInventory["meal_pumpkin"]);
+        }
+
+        [Fact]
         public void EditModeHidesAnimalsAndTheBackKeyLeavesIt()
         {
             NewGame();

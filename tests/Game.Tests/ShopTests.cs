@@ -145,6 +145,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FoodAdPaysASnackTheNewKitchenMakes()
+        {
+            StartMain();
+            ShopUIController.instance.open();
+            ShopUIController.instance.RenderTab(ShopTabType.resourceBuy);
+            Click(ShopSlot("food", "btn"));
+            Engine.Run(1);
+            Assert.Equal(TextHelper.GetText("getSnackNarration", TextHelper.GetText("snack_apple")), Reward.descriptionText.text);
+            Assert.Equal(ShopManager.ADS_SNACK_NUM, (int)ResourceManager.instance.SnackInventory["snack_apple"]);
+        }
+
+        [Fact]
         public void CostumeBoxIsBoughtWithGoldAndTenPartsMakeANewPart()
         {
             StartMain();
