@@ -30,9 +30,11 @@ namespace Start
                         break;
                     case "click":
                         GameObject clicked = Find(words[1]);
-                        // A Button's onClick; else a tap on the object's collider, which Unity reports as OnMouseDown.
-                        if (clicked.GetComponent<Button>() == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
-                        else clicked.GetComponent<Button>().onClick.Invoke();
+                        Button button = clicked.GetComponent<Button>();
+                        // A tap on a Button (its OnPointerClick); else on the object's collider, which Unity reports as OnMouseDown.
+                        if (button == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
+                        else if (!button.IsActive() || !button.IsInteractable()) throw new InvalidOperationException("not interactable");
+                        else button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
                         break;
                     case "drag":
                         Drag(Find(words[1]), new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
