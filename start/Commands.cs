@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    /// <summary>The typed commands: wait, call, click, drag, set, key, show, quit.</summary>
+    /// <summary>The typed commands: wait, call, click, drag, set, key, pause, resume, show, quit.</summary>
     public static class Commands
     {
         /// <summary>Runs one command line; false once the command was quit.</summary>
@@ -45,6 +45,14 @@ namespace Start
                     case "key":
                         Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                         Engine.Frame();
+                        break;
+                    case "pause": // the app goes to the background
+                        Engine.Broadcast("OnApplicationFocus", false);
+                        Engine.Broadcast("OnApplicationPause", true);
+                        break;
+                    case "resume": // and comes back
+                        Engine.Broadcast("OnApplicationPause", false);
+                        Engine.Broadcast("OnApplicationFocus", true);
                         break;
                     case "show":
                         Show(words.Length > 1 ? Find(words[1]) : null, output);
