@@ -123,10 +123,11 @@ namespace Start
             slot.ContestBG = slot.gameObject.AddComponent<Image>();
             slot.contestIconImage = SceneBuilder.Child<Image>(slot.transform, "contestIconImage");
             slot.title = SceneBuilder.Child<Text>(slot.transform, "title");
-            // Off until Set gives it the contest's menu key.
+            // Off until Set gives it the contest's menu key; a tap on its cover tells the player why.
             slot.tutorialLock = slot.gameObject.AddComponent<TutorialLock>();
             slot.tutorialLock.enabled = false;
             slot.tutorialLock.lockGO = SceneBuilder.Child(slot.transform, "lock");
+            slot.tutorialLock.lockGO.AddComponent<Button>().onClick.AddListener(slot.tutorialLock.OnClickLocked);
             return slot;
         }
 
