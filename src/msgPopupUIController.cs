@@ -89,6 +89,8 @@ public class msgPopupUIController : Popup
         resourceUI.SetActive(price);
         inputField.gameObject.SetActive(input);
 
+        // Opening cancels a close still pending (the back key's Close hides the popup 0.25 s later).
+        StopAllCoroutines();
         gameObject.SetActive(true);
     }
 

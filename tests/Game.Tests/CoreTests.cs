@@ -153,5 +153,20 @@ namespace Game.Tests
             Assert.False(popup.gameObject.activeSelf);
             Assert.Equal(0, PopupManager.instance.GetPopupCount());
         }
+
+        [Fact]
+        public void PopupOpenedRightAfterABackKeyCloseStaysOpen()
+        {
+            SplashTests.Fresh();
+            StartMain();
+            msgPopupUIController popup = msgPopupUIController.instance;
+            popup.open("Hello");
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+            popup.openYesNoPopup("Send a report?", null);
+            Engine.Run(0.5f);
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.Equal(1, PopupManager.instance.GetPopupCount());
+        }
     }
 }
