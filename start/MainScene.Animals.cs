@@ -105,6 +105,8 @@ namespace Start
                 info.costumeSetShopSlotPrefab = info.animalInfo_costumeSetPrefab = Engine.Asset(() => Prefab<CostumeSetSlotUI>("costumeSetSlot").gameObject);
                 info.costumePartSlotUIPrefab = Engine.Asset(() => Prefab<CostumePartSlotUI>("costumePartSlot").gameObject);
                 Fill(info, info.animalInfoUI.transform);
+                // The garden list shows in the garden-select popup, which hides the info panel when it opens.
+                info.gardenListParentTransform.SetParent(info.SelectGardenPopup.transform);
                 Part<AchievementBadgeUI>(info.pannel_info.transform, "achievementBadge").achievementIcons =
                     SceneBuilder.Sprites(new[] { "badge_1", "badge_2", "badge_3" }.Concat(Enum.GetNames(typeof(AnimalCheckType))));
                 Thumbnail(info.animalThunnailSlot);
