@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    /// <summary>The typed commands: wait, call, click, drag, set, key, show, quit.</summary>
+    /// <summary>The typed commands: wait, call, click, drag, set, key, pause, resume, show, quit.</summary>
     public static class Commands
     {
         /// <summary>Runs one command line; false once the command was quit.</summary>
@@ -30,9 +30,11 @@ namespace Start
                         break;
                     case "click":
                         GameObject clicked = Find(words[1]);
-                        // A Button's onClick; else a tap on the object's collider, which Unity reports as OnMouseDown.
-                        if (clicked.GetComponent<Button>() == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
-                        else clicked.GetComponent<Button>().onClick.Invoke();
+                        Button button = clicked.GetComponent<Button>();
+                        // A tap on a Button (its OnPointerClick); else on the object's collider, which Unity reports as OnMouseDown.
+                        if (button == null && clicked.GetComponent<Collider>() != null) clicked.SendMessage("OnMouseDown");
+                        else if (!button.IsActive() || !button.IsInteractable()) throw new InvalidOperationException("not interactable");
+                        else button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
                         break;
                     case "drag":
                         Drag(Find(words[1]), new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
@@ -43,6 +45,14 @@ namespace Start
                     case "key":
                         Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                         Engine.Frame();
+                        break;
+                    case "pause": // the app goes to the background
+                        Engine.Broadcast("OnApplicationFocus", false);
+                        Engine.Broadcast("OnApplicationPause", true);
+                        break;
+                    case "resume": // and comes back
+                        Engine.Broadcast("OnApplicationPause", false);
+                        Engine.Broadcast("OnApplicationFocus", true);
                         break;
                     case "show":
                         Show(words.Length > 1 ? Find(words[1]) : null, output);
