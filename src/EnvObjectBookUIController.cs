@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The catalogue of garden objects. An unlocked object is bought for its price: from a garden's
-/// empty slot it is placed in that garden, otherwise it goes to the inventory.
+/// The catalogue of garden objects. An unlocked object is bought for its price and placed in the
+/// garden it was opened for (the current one unless given), while that garden has a free slot of its type.
 /// </summary>
 public class EnvObjectBookUIController : MonoBehaviour
 {
@@ -27,8 +27,7 @@ public class EnvObjectBookUIController : MonoBehaviour
 
     public void open()
     {
-        targetCage = null;
-        Render();
+        openFromCage(CageManager.instance.GetCurrentCage());
     }
 
     public void openFromCage(Cage cage)
@@ -61,7 +60,7 @@ public class EnvObjectBookUIController : MonoBehaviour
 
     void ConfirmBuy(string key)
     {
-        msgPopupUIController.instance.openYesNoPopup(TextHelper.GetText("confirmBuyEnvObject", TextHelper.GetText(key)), () => Buy(key));
+        msgPopupUIController.instance.openYesNoPopup(TextHelper.GetText("confirmBuyEnvObject", TextHelper.GetText(key), (int)GameDataManager.Instance.gameData.envObjectTable[key].priceValue), () => Buy(key));
     }
 
     public void Buy(string key)
@@ -69,6 +68,11 @@ public class EnvObjectBookUIController : MonoBehaviour
         EnvObjData data = GameDataManager.Instance.gameData.envObjectTable[key];
         if (!CheckCondition.Check(data.checkType, data.checkValue1, data.checkValue2))
             return;
+        if (targetCage.GetEnvObjectNum(data.objType) >= targetCage.GetCurrentAllowedEnvSlot(data.objType))
+        {
+            msgPopupUIController.instance.open(TextHelper.GetText("BuyEnvObjectSlot"));
+            return;
+        }
         if (!ResourceManager.instance.IsEnoughResource(data.priceType, data.priceValue))
         {
             msgPopupUIController.instance.open(TextHelper.GetText("notEnoughResource"));
@@ -79,10 +83,7 @@ public class EnvObjectBookUIController : MonoBehaviour
         else
             ResourceManager.instance.spendGold(data.priceValue);
 
-        if (targetCage != null)
-            targetCage.BuyEnvObject(key, targetCage.transform.position);
-        else
-            ResourceManager.instance.Add_new_ETC_EnvObject(key, 1);
+        targetCage.BuyEnvObject(key, targetCage.transform.position);
         Debug.Log("EnvObject bought: " + key);
         close();
     }

@@ -112,6 +112,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEmptyHarvestSlotOfThePopupBuysAFieldIntoItsGarden()
+        {
+            NewGame();
+            ResourceManager.instance.addMoney(100);
+            CageInfoPopupUIController.instance.open();
+            CageInfoPopupUIController.instance.envHarvestListTransform.GetChild(0).GetComponent<EnvObjectSlot>().emptyBtn.onClick.Invoke();
+            EnvObjectBookUIController.instance.slotParent.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal("Buy Carrot field for 100?", Message);
+            Yes();
+            Engine.Frame();
+            Assert.Equal(new[] { "carrotField" }, Garden0.GetAllEnvObjects().Select(e => (string)e.data.key).ToArray());
+            Assert.Empty(ResourceManager.instance.ETC_EnvObject_Inventory);
+        }
+
+        [Fact]
+        public void AFieldBeyondTheHarvestSlotsIsRefusedUnpaidUntilASlotIsBought()
+        {
+            NewGame();
+            ResourceManager.instance.addMoney(400);
+            for (int i = 0; i < 3; i++) Place("carrotField");
+            Place("carrotField");
+            Assert.Equal("Buy one more object slot in this garden?", Message);
+            Assert.Equal(100L, (long)ResourceManager.instance.gold);
+            Assert.Equal(3, Garden0.GetEnvObjectNum(EnvObjType.harvest));
+
+            ResourceManager.instance.AddGem(110);
+            CageInfoPopupUIController.instance.OnClickedEnvHavestSlotBuyButton(3);
+            Yes();
+            Place("carrotField");
+            Assert.Equal(4, Garden0.GetEnvObjectNum(EnvObjType.harvest));
+            Assert.Equal(0L, (long)ResourceManager.instance.gold);
+        }
+
+        [Fact]
         public void PlacedObjectPleasesItsFanAndComesBackAfterARestart()
         {
             NewGame();
