@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// One reward a day over a seven-day week: the reward of the day is rewardBoxTable
 /// "dailyReward_1".."dailyReward_7"; the next day starts at the 6 AM alarm once today's reward was
-/// taken.
+/// taken. The screen opens when the main scene starts while today's reward waits, and at the 6 AM alarm.
 /// </summary>
 public class DailyRewardManager : MonoBehaviour
 {
@@ -40,18 +40,25 @@ public class DailyRewardManager : MonoBehaviour
         TimeChecker.am6Event -= OnNewDay;
     }
 
-    void OnNewDay()
+    void Start()
     {
         if (!recievedDailyReward)
-            return;
-        recievedDailyReward = false;
-        currentDay++;
-        if (currentDay >= DAYS_IN_WEEK)
+            open();
+    }
+
+    void OnNewDay()
+    {
+        if (recievedDailyReward)
         {
-            currentDay = 0;
-            currentWeek++;
+            recievedDailyReward = false;
+            currentDay++;
+            if (currentDay >= DAYS_IN_WEEK)
+            {
+                currentDay = 0;
+                currentWeek++;
+            }
         }
-        Render();
+        open();
     }
 
     public void open()

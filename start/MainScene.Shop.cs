@@ -23,7 +23,9 @@ namespace Start
             DailyRewardManager daily = scene.Get<DailyRewardManager>();
             daily.dailyRewardUI = ShopBuild.Child(daily.transform, "dailyRewardUI", false);
             daily.dayText = ShopBuild.Comp<Text>(daily.dailyRewardUI.transform, "dayText");
-            daily.receiveBtnGO = ShopBuild.Comp<Button>(daily.dailyRewardUI.transform, "receiveBtn").gameObject;
+            Button receive = ShopBuild.Comp<Button>(daily.dailyRewardUI.transform, "receiveBtn");
+            receive.onClick.AddListener(daily.ReceiveDailyReward);
+            daily.receiveBtnGO = receive.gameObject;
             AnimalInfoUIController info = scene.Get<AnimalInfoUIController>();
             // The costume slots of the animal info are the shop's: its part prefabs, set sprites and buttons.
             info.costumePartSlotUIPrefab = ShopBuild.CostumePartSlot();
