@@ -168,6 +168,7 @@ public class CostumeShopUIController : MonoBehaviour
                 // OnToggleValueChanged and later Minus_CostumePart.
                 slotUi.SetCostumePartsData(item.Key, 1);
                 itemObj.name = item.Key;
+                itemObj.GetComponent<Toggle>().onValueChanged.AddListener(isOn => multyTabUI.OnValueChangedString(itemObj.name, isOn));
             }
         }
 

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Covers a menu button with lockGO while the menu named menuKey is still locked by the
-/// tutorial; a tap on the cover tells the player so.
+/// tutorial; a tap on the cover tells the player what it waits for: the tutorial, or once that is
+/// finished (only the costume menus stay locked) the day after it.
 /// </summary>
 public class TutorialLock : MonoBehaviour
 {
@@ -32,6 +33,6 @@ public class TutorialLock : MonoBehaviour
 
     public void OnClickLocked()
     {
-        LockConditionUIController.instance.OpenLockMode(TextHelper.GetText("tutorialLockedMenuMsg"));
+        LockConditionUIController.instance.OpenLockMode(TextHelper.GetText(TutorialManager.instance.finished_costumeOpenQuest ? "costumeShopWillOpenLaterMsg" : "tutorialLockedMenuMsg"));
     }
 }

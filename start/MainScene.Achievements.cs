@@ -25,6 +25,8 @@ namespace Start
                 tutorialLock.lockGO.AddComponent<Button>().onClick.AddListener(tutorialLock.OnClickLocked);
             }
 
+            mainMenu.transform.Find("costumeShopMenu").GetComponent<Button>().onClick.AddListener(scene.Get<CostumeShopUIController>().open);
+
             var achievements = scene.Get<AchievementUIController>();
             Transform achievementButton = mainMenu.transform.Find("achievement");
             achievementButton.GetComponent<Button>().onClick.AddListener(achievements.Open);

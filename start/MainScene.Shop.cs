@@ -292,7 +292,11 @@ namespace Start
             c.SelectFinishBtn.button = c.SelectFinishBtn.gameObject.AddComponent<Button>();
             c.SelectFinishBtn.grayImages = new[] { c.SelectFinishBtn.gameObject.AddComponent<GrayImageUI>() };
             c.SelectFinishBtn.gameObject.AddComponent<Image>();
-            c.customCostume_InvenPopup_itemSlot_Prefab = Prefab<InventoryItemSlotUI>("costumePartItem", i => i.costumePartsGOList = CostumePartList());
+            c.customCostume_InvenPopup_itemSlot_Prefab = Prefab<InventoryItemSlotUI>("costumePartItem", i =>
+            {
+                i.costumePartsGOList = CostumePartList();
+                i.gameObject.AddComponent<Toggle>();
+            });
             c.customCostume_SelectPopup = Child(c.transform, "customCostume_SelectPopup", false);
             c.customCostume_SelectPopup_list = Child(c.customCostume_SelectPopup.transform, "list").transform;
         }

@@ -169,7 +169,7 @@ namespace Game.Tests
             Assert.Equal(10, list.transform.childCount);
             Assert.False(shop.SelectFinishBtn.interactable);
             for (int i = 0; i < 10; i++)
-                list.OnValueChangedString(list.transform.GetChild(i).name, true);
+                list.transform.GetChild(i).GetComponent<Toggle>().isOn = true;
             Assert.Equal("10 / 10", shop.currentSelectedCostumeNum.text);
             Click(shop.SelectFinishBtn.gameObject);
             CostumePartSlotUI part = shop.customCostume_SelectPopup_list.GetComponentsInChildren<CostumePartSlotUI>()
