@@ -29,8 +29,9 @@ namespace UnityEngine.Purchasing
             onPurchaseFailed.Invoke(new Product(productId), PurchaseFailureReason.PaymentDeclined);
         }
 
-        /// <summary>Test hook only: completes a purchase of this button's product as if it were paid.</summary>
-        public void CompleteForTest()
+        /// <summary>Test hook only (internal, seen by the tests' assembly alone): completes a purchase of this
+        /// button's product as if it were paid.</summary>
+        internal void CompleteForTest()
         {
             Debug.Log("IAP: purchase of " + productId + " completed by a test");
             onPurchaseComplete.Invoke(new Product(productId));
