@@ -137,14 +137,13 @@ public static class CheckCondition
             int tier;
             if (int.TryParse(checkValue1, out tier) == false)
             {
-                // The log text names graduate01Tier even though this branch is graduate02Tier.
-                Debug.LogError("graduate01Tier  value1 잘못되었습니다. " + checkValue1);
+                Debug.LogError("graduate02Tier  value1 잘못되었습니다. " + checkValue1);
                 return false;
             }
             int level;
             if (int.TryParse(checkValue2, out level) == false)
             {
-                Debug.LogError("graduate01Tier  value2 잘못되었습니다." + checkValue2);
+                Debug.LogError("graduate02Tier  value2 잘못되었습니다." + checkValue2);
                 return false;
             }
 
