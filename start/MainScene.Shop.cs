@@ -23,7 +23,9 @@ namespace Start
             DailyRewardManager daily = scene.Get<DailyRewardManager>();
             daily.dailyRewardUI = ShopBuild.Child(daily.transform, "dailyRewardUI", false);
             daily.dayText = ShopBuild.Comp<Text>(daily.dailyRewardUI.transform, "dayText");
-            daily.receiveBtnGO = ShopBuild.Comp<Button>(daily.dailyRewardUI.transform, "receiveBtn").gameObject;
+            Button receive = ShopBuild.Comp<Button>(daily.dailyRewardUI.transform, "receiveBtn");
+            receive.onClick.AddListener(daily.ReceiveDailyReward);
+            daily.receiveBtnGO = receive.gameObject;
             AnimalInfoUIController info = scene.Get<AnimalInfoUIController>();
             // The costume slots of the animal info are the shop's: its part prefabs, set sprites and buttons.
             info.costumePartSlotUIPrefab = ShopBuild.CostumePartSlot();
@@ -290,7 +292,11 @@ namespace Start
             c.SelectFinishBtn.button = c.SelectFinishBtn.gameObject.AddComponent<Button>();
             c.SelectFinishBtn.grayImages = new[] { c.SelectFinishBtn.gameObject.AddComponent<GrayImageUI>() };
             c.SelectFinishBtn.gameObject.AddComponent<Image>();
-            c.customCostume_InvenPopup_itemSlot_Prefab = Prefab<InventoryItemSlotUI>("costumePartItem", i => i.costumePartsGOList = CostumePartList());
+            c.customCostume_InvenPopup_itemSlot_Prefab = Prefab<InventoryItemSlotUI>("costumePartItem", i =>
+            {
+                i.costumePartsGOList = CostumePartList();
+                i.gameObject.AddComponent<Toggle>();
+            });
             c.customCostume_SelectPopup = Child(c.transform, "customCostume_SelectPopup", false);
             c.customCostume_SelectPopup_list = Child(c.customCostume_SelectPopup.transform, "list").transform;
         }
