@@ -16,6 +16,7 @@ public class AssetChanger : MonoBehaviour
     public Material LerpMaterial;
 
     IEnumerator alphaLerpCoroutine;
+    GameObject duplicateInstance;
     [HideInInspector]
     public bool onChange = false;
     /// <summary>
@@ -35,6 +36,13 @@ public class AssetChanger : MonoBehaviour
     private void OnDisable()
     {
         ScheduleManager.seasonChangeEvent -= OnSeasonChange;
+        // Deactivation stops a running fade midway: its copy is released and later changes are
+        // accepted again.
+        onChange = false;
+        if (duplicateInstance != null)
+        {
+            Destroy(duplicateInstance);
+        }
     }
     private void SetSprite(SeasonType season)
     {
@@ -101,7 +109,7 @@ public class AssetChanger : MonoBehaviour
         {
             // The copy keeps the old sprite and fades out while the original, already switched,
             // fades in.
-            GameObject duplicateInstance = Instantiate(gameObject, transform.position, transform.rotation);
+            duplicateInstance = Instantiate(gameObject, transform.position, transform.rotation);
             // Disabling runs OnDisable, which unsubscribes the copy so it never starts its own
             // fade.
             duplicateInstance.GetComponent<AssetChanger>().enabled = false;

@@ -270,6 +270,16 @@ namespace Game.Tests
             Engine.Run(1.5f);
             Renderer ground = Garden0.groundMeshCollider.GetComponent<MeshRenderer>();
             Assert.Equal("ground_autumn", ground.material.GetTexture("_MainTex").name);
+
+            // A fade cut short by hiding the ground does not block the next change.
+            ScheduleManager.instance.SetSeason(SeasonType.none, 1f);
+            Engine.Run(0.5f);
+            ground.gameObject.SetActive(false);
+            Engine.Frame();
+            ground.gameObject.SetActive(true);
+            ScheduleManager.instance.SetSeason(SeasonType.spring, 1f);
+            Engine.Run(1.5f);
+            Assert.Equal("ground_spring", ground.material.GetTexture("_MainTex").name);
         }
 
         [Fact]
