@@ -35,6 +35,11 @@ public class ContestLevelSelectSlot : MonoBehaviour {
         // Listeners are cleared first so a reused slot calls BtnClicked only once per click.
         btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(BtnClicked);
+        // A reused slot starts unlocked; the checks below lock it again if needed.
+        isLock = false;
+        foreach (GrayImageUI grayImage in disabledGrayImages) {
+            grayImage.setNormal();
+        }
         //계정 레벨 체크
         if (level > 0) {
             // The account-level check runs first. When it fails, the win check is skipped and only
@@ -53,6 +58,7 @@ public class ContestLevelSelectSlot : MonoBehaviour {
         int num = (int)ContestManager.instance.contestResultDataArray[(int)contestType, level].bestScore;
         if (num <= 3) {
             contestRecordBadgeImage.sprite = badgeImageSprite.get(num.ToString());
+            contestRecordBadgeImage.enabled = true;
         } else contestRecordBadgeImage.enabled = false;
     }
 

@@ -73,6 +73,13 @@ namespace Game.Tests
             LevelSlot(ContestType.love, 1).onClick.Invoke();
             Assert.True(SelectAnimalUIController.instance.selectAnimalUI.activeSelf);
             Assert.Equal("0/1", SelectAnimalUIController.instance.selectCountText.text);
+
+            // A locked slot set again for the open level leaves its lock behind.
+            SelectAnimalUIController.instance.close();
+            Button reused = LevelSlot(ContestType.love, 2);
+            reused.GetComponent<ContestLevelSelectSlot>().Set(ContestType.love, 1);
+            reused.onClick.Invoke();
+            Assert.True(SelectAnimalUIController.instance.selectAnimalUI.activeSelf);
         }
 
         [Fact]
