@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using System.Linq;
 /// <summary>
 /// One exploration field showing its name, price and tier, plus thumbnails of every pet whose base
-/// tier equals the field's tier.
+/// tier equals the field's tier, as many as there are containers.
 /// </summary>
 public class ExploreSlot : MonoBehaviour {
     public GameObject infoGO;
@@ -52,6 +52,8 @@ public class ExploreSlot : MonoBehaviour {
                 go.transform.SetParent(AnimalThumnailSlotParent.GetChild(slotIndex));
             } else {
                 Debug.Log(data.tier + " tier의 동물이 3개보다 많아 UI자리가 모자릅니다.");
+                Destroy(go);
+                continue;
             }
             
             go.GetComponent<RectTransform>().localScale = new Vector3(0.68f, 0.68f, 0.68f);
@@ -66,6 +68,12 @@ public class ExploreSlot : MonoBehaviour {
         //체크조건 확인
         if (!CheckCondition.Check(data.checkType, (string)data.checkValue1, (string)data.checkValue2)) {
             SetLock();
+        } else {
+            // A reused slot drops the lock and grey of the field it showed before.
+            isLock = false;
+            foreach (GrayImageUI grayImage in lockGreyImages) {
+                grayImage.setNormal();
+            }
         }
     }
 

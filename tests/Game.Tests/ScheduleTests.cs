@@ -149,6 +149,12 @@ namespace Game.Tests
             fields.GetChild(1).GetComponentInChildren<ExploreSlot>().BtnClicked();
             Assert.Equal(TextHelper.GetText("checkCondition_graduate01Tier", "1", "5"), ExploreSelectUIController.instance.descriptionText.text);
 
+            // The locked slot set again for the open field leaves its lock behind.
+            ExploreSlot reused = fields.GetChild(1).GetComponentInChildren<ExploreSlot>();
+            reused.Set(GameDataManager.Instance.gameData.fieldDataTable["exploreField_1"]);
+            reused.BtnClicked();
+            Assert.True(SelectAnimalUIController.instance.selectAnimalUI.activeSelf);
+
             fields.GetChild(0).GetComponentInChildren<ExploreSlot>().BtnClicked();
             SelectAnimalUIController select = SelectAnimalUIController.instance;
             select.animalSlotParent.GetChild(0).GetComponent<AnimalThumnailSlotUI>().thumnailBtn.onClick.Invoke();
