@@ -146,9 +146,11 @@ public class EnvObject : MonoBehaviour
     /// </summary>
     public void CheckTimeElapsed()
     {
-        // Offline catch-up: the time away since the last harvest moment is added to the progress
-        // already made, then converted into whole harvests while the level cap allows.
-        productProcessedTime += (float)(currentTime - lastHarvestTime).TotalSeconds; //수확 생산후 즈음 지난 시간
+        // Offline catch-up: the progress is the time since the last harvest moment, which already
+        // holds the ticks counted before (so they are not added again; the larger of the two is
+        // kept), then converted into whole harvests while the level cap allows; each harvest moves
+        // that moment on by its interval, so a later resume does not count it again.
+        productProcessedTime = Mathf.Max(productProcessedTime, (float)(currentTime - lastHarvestTime).TotalSeconds); //수확 생산후 즈음 지난 시간
 
         // The check uses the interval for the current count, but the subtraction runs after the
         // increment and so uses the next count's interval. With zero per-count constants every
@@ -157,6 +159,7 @@ public class EnvObject : MonoBehaviour
         {
             currentHarvestNum++;
             productProcessedTime -= GetNextHarvestInterval(currentHarvestNum);
+            lastHarvestTime = lastHarvestTime.AddSeconds(GetNextHarvestInterval(currentHarvestNum));
         }
 
         // The loop already stops at the cap; this clamp also pulls down a saved count above the

@@ -186,6 +186,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PausingAndResumingCreditNoHarvestBeforeItsTime()
+        {
+            NewGame();
+            ResourceManager.instance.addMoney(100);
+            EnvObject field = Place("carrotField");
+            Engine.Run(50);
+            // The clock agrees with the 50 s played.
+            field.lastHarvestTime = DateTime.Now.AddSeconds(-50);
+            for (int i = 0; i < 2; i++)
+            {
+                Engine.Broadcast("OnApplicationPause", true);
+                Engine.Broadcast("OnApplicationPause", false);
+            }
+            Assert.Equal(0, (int)field.currentHarvestNum);
+            Engine.Run(12);
+            Assert.Equal(1, (int)field.currentHarvestNum);
+        }
+
+        [Fact]
         public void LevelUpCostsGemsAndShowsTheGainJustEarned()
         {
             NewGame();
