@@ -103,11 +103,13 @@ public class ScaleController : MonoBehaviour
         }
         else if (BGcount == 3)
         {
+            overWeightBG[0].fillAmount = 1;
             overWeightBG[1].fillAmount = 1;
             overWeightBG[2].fillAmount = 1 - (needle.transform.localEulerAngles.z / 360);
         }
         else if (BGcount >= 4)
         {
+            overWeightBG[0].fillAmount = 1;
             overWeightBG[1].fillAmount = 1;
             overWeightBG[2].fillAmount = 1;
         }
