@@ -799,185 +799,186 @@ public class ContestManager : MonoBehaviour
     {
 
         string dataPath = "contestManager.gd";
-        using (ES2Writer writer = ES2Writer.Create(dataPath))
+        using ES2Writer writer = ES2Writer.Create(dataPath);
+
+        writer.Write(userRewardSelectAnimal, "userRewardSelectAnimal");
+
+        writer.Write(loadContestPrefab, "loadContestPrefab");
+        writer.Write(justFinishedContest, "justFinishedContest");
+        writer.Write(CurrentContest, "CurrentContest");
+        writer.Write(CurrentContestLevel, "CurrentContestLevel");
+        writer.Write(CurrentContestResult, "CurrentContestResult");
+        writer.Write(winBoss, "winBoss");
+        writer.Write(currentYear, "currentYear");
+        writer.Write(currentMonthIndex, "currentMonthIndex");
+        writer.Write(currentSeason, "currentSeason");
+
+        int isCageAnimalNum;
+        if (contestAnimalDatas != null)
+            isCageAnimalNum = contestAnimalDatas.Length;
+        else
+            isCageAnimalNum = 0;
+        // The number of animals saved is written so that the loader knows how many indexed
+        // "AnimalSaveData.i.*" tags to read.
+        writer.Write(isCageAnimalNum, "animalNum");
+
+        //ES2 Writer의 Write 과정에서 ES2Type.Get(value.GetType()).Write(value, settings.Tag, this)라는 코드의 사용으로 인해
+        //석세스 스위치를 확실히 기입해두어야 한다.
+        //animalSaveData는 함부로 변경하지 않기 때문에 강제적으로 변경하도록 함.
+        string animalSaveDataTag = "AnimalSaveData.";
+
+        for (int i = 0; i < isCageAnimalNum; i++)
         {
-            writer.Write(userRewardSelectAnimal, "userRewardSelectAnimal");
-
-            writer.Write(loadContestPrefab, "loadContestPrefab");
-            writer.Write(justFinishedContest, "justFinishedContest");
-            writer.Write(CurrentContest, "CurrentContest");
-            writer.Write(CurrentContestLevel, "CurrentContestLevel");
-            writer.Write(CurrentContestResult, "CurrentContestResult");
-            writer.Write(winBoss, "winBoss");
-            writer.Write(currentYear, "currentYear");
-            writer.Write(currentMonthIndex, "currentMonthIndex");
-            writer.Write(currentSeason, "currentSeason");
-
-            int isCageAnimalNum;
-            if (contestAnimalDatas != null)
-                isCageAnimalNum = contestAnimalDatas.Length;
-            else
-                isCageAnimalNum = 0;
-            // The number of animals saved is written so that the loader knows how many indexed
-            // "AnimalSaveData.i.*" tags to read.
-            writer.Write(isCageAnimalNum, "animalNum");
-
-            //ES2 Writer의 Write 과정에서 ES2Type.Get(value.GetType()).Write(value, settings.Tag, this)라는 코드의 사용으로 인해
-            //석세스 스위치를 확실히 기입해두어야 한다.
-            //animalSaveData는 함부로 변경하지 않기 때문에 강제적으로 변경하도록 함.
-            string animalSaveDataTag = "AnimalSaveData.";
-
-            for (int i = 0; i < isCageAnimalNum; i++)
-            {
-                AnimalSaveData data = contestAnimalDatas[i];
-                writer.Write(data.animalType, animalSaveDataTag + i + ".animalType");
-                writer.Write(data.totalSmilePoint,animalSaveDataTag + i + ".totalSmilePoint" );
-                writer.Write(data.animalName, animalSaveDataTag + i + ".animalName");
-                writer.Write(data.animalLevel,animalSaveDataTag + i + ".animalLevel" );
-                writer.Write(data.animalExp,animalSaveDataTag + i + ".animalExp" );
-                writer.Write(data.weight,animalSaveDataTag + i + ".weight" );
-                writer.Write(data.gagScore,animalSaveDataTag + i + ".gagScore" );
-                writer.Write(data.loveScore,animalSaveDataTag + i + ".loveScore" );
-                writer.Write(data.inventScore,animalSaveDataTag + i + ".inventScore" );
-                writer.Write(data.animalRecord,animalSaveDataTag + i + ".animalRecord" );
-                writer.Write(data.petRemainTime,animalSaveDataTag + i + ".petRemainTime" );
-                writer.Write(data.remainSnackTime,animalSaveDataTag + i + ".remainSnackTime" );
-                writer.Write(data.lastMealTime,animalSaveDataTag + i + ".lastMealTime" );
-                writer.Write(data.bSnackEat, animalSaveDataTag + i + ".bSnackEat");
-                writer.Write(data.currentSnackSetIndex,animalSaveDataTag + i + ".currentSnackSetIndex" );
-                writer.Write(data.petGuageAmount,animalSaveDataTag + i + ".petGuageAmount" );
-                writer.Write(data.remainExpTime,animalSaveDataTag + i + ".remainExpTime" );
-                writer.Write(data.getLetterToday,animalSaveDataTag + i + ".getLetterToday" );
-                writer.Write(data.remainHappyTime,animalSaveDataTag + i + ".remainHappyTime" );
-                writer.Write(data.remainUnHappyTime,animalSaveDataTag + i + ".remainUnHappyTime" );
-                writer.Write(data.remainInviteTime,animalSaveDataTag + i + ".remainInviteTime" );               
-                writer.Write(data.costumeSetName, animalSaveDataTag + i + ".costumeSetName");
-                writer.Write(data.costumeParts,animalSaveDataTag + i + ".costumeParts" );
-            }
-
-
-            // These are written last. The loader reads them only if their tags exist.
-            writer.Write(autoMode, "autoMode");
-            writer.Write(hasTeacher, "hasTeacher");
-            writer.Write(teacherType, "teacherType");
-
-            writer.Save(false);
-
-            Debug.Log("contestResult Saved");
+            AnimalSaveData data = contestAnimalDatas[i];
+            writer.Write(data.animalType, animalSaveDataTag + i + ".animalType");
+            writer.Write(data.totalSmilePoint,animalSaveDataTag + i + ".totalSmilePoint" );
+            writer.Write(data.animalName, animalSaveDataTag + i + ".animalName");
+            writer.Write(data.animalLevel,animalSaveDataTag + i + ".animalLevel" );
+            writer.Write(data.animalExp,animalSaveDataTag + i + ".animalExp" );
+            writer.Write(data.weight,animalSaveDataTag + i + ".weight" );
+            writer.Write(data.gagScore,animalSaveDataTag + i + ".gagScore" );
+            writer.Write(data.loveScore,animalSaveDataTag + i + ".loveScore" );
+            writer.Write(data.inventScore,animalSaveDataTag + i + ".inventScore" );
+            writer.Write(data.animalRecord,animalSaveDataTag + i + ".animalRecord" );
+            writer.Write(data.petRemainTime,animalSaveDataTag + i + ".petRemainTime" );
+            writer.Write(data.remainSnackTime,animalSaveDataTag + i + ".remainSnackTime" );
+            writer.Write(data.lastMealTime,animalSaveDataTag + i + ".lastMealTime" );
+            writer.Write(data.bSnackEat, animalSaveDataTag + i + ".bSnackEat");
+            writer.Write(data.currentSnackSetIndex,animalSaveDataTag + i + ".currentSnackSetIndex" );
+            writer.Write(data.petGuageAmount,animalSaveDataTag + i + ".petGuageAmount" );
+            writer.Write(data.remainExpTime,animalSaveDataTag + i + ".remainExpTime" );
+            writer.Write(data.getLetterToday,animalSaveDataTag + i + ".getLetterToday" );
+            writer.Write(data.remainHappyTime,animalSaveDataTag + i + ".remainHappyTime" );
+            writer.Write(data.remainUnHappyTime,animalSaveDataTag + i + ".remainUnHappyTime" );
+            writer.Write(data.remainInviteTime,animalSaveDataTag + i + ".remainInviteTime" );               
+            writer.Write(data.costumeSetName, animalSaveDataTag + i + ".costumeSetName");
+            writer.Write(data.costumeParts,animalSaveDataTag + i + ".costumeParts" );
         }
+
+
+        // These are written last. The loader reads them only if their tags exist.
+        writer.Write(autoMode, "autoMode");
+        writer.Write(hasTeacher, "hasTeacher");
+        writer.Write(teacherType, "teacherType");
+
+        writer.Save(false);
+
+        Debug.Log("contestResult Saved");
+
     }
 
     public void LoadFromLocal()
     {
         String festivalStatsPath = "contestManager.gd";
 
-        using (ES2Reader reader = ES2Reader.Create(festivalStatsPath))
+        using ES2Reader reader = ES2Reader.Create(festivalStatsPath);
+
+        // Read only when the tag is present, otherwise the current value is kept.
+        if (ES2.Exists(festivalStatsPath+"?tag=userRewardSelectAnimal"))
         {
-            // Read only when the tag is present, otherwise the current value is kept.
-            if (ES2.Exists(festivalStatsPath+"?tag=userRewardSelectAnimal"))
-            {
-                userRewardSelectAnimal = reader.Read<AnimalType>("userRewardSelectAnimal");
-            }
+            userRewardSelectAnimal = reader.Read<AnimalType>("userRewardSelectAnimal");
+        }
 
 
-            loadContestPrefab = reader.Read<bool>("loadContestPrefab");
-            justFinishedContest = reader.Read<bool>("justFinishedContest");
-            CurrentContest = reader.Read<ContestType>("CurrentContest");
-            CurrentContestLevel = reader.Read<ScInt>("CurrentContestLevel");
-            CurrentContestResult = reader.Read<ScInt>("CurrentContestResult");
-            winBoss = reader.Read<bool>("winBoss");
-            currentYear = reader.Read<ScInt>("currentYear");
-            currentMonthIndex = reader.Read<ScInt>("currentMonthIndex");
-            currentSeason = reader.Read<SeasonType>("currentSeason");
+        loadContestPrefab = reader.Read<bool>("loadContestPrefab");
+        justFinishedContest = reader.Read<bool>("justFinishedContest");
+        CurrentContest = reader.Read<ContestType>("CurrentContest");
+        CurrentContestLevel = reader.Read<ScInt>("CurrentContestLevel");
+        CurrentContestResult = reader.Read<ScInt>("CurrentContestResult");
+        winBoss = reader.Read<bool>("winBoss");
+        currentYear = reader.Read<ScInt>("currentYear");
+        currentMonthIndex = reader.Read<ScInt>("currentMonthIndex");
+        currentSeason = reader.Read<SeasonType>("currentSeason");
 
-            // A count of zero means no contest is pending, and contestAnimalDatas ends up null.
-            int isCageAnimalNum = reader.Read<int>("animalNum");
+        // A count of zero means no contest is pending, and contestAnimalDatas ends up null.
+        int isCageAnimalNum = reader.Read<int>("animalNum");
 
-            if (isCageAnimalNum > 0)
-            {
+        if (isCageAnimalNum > 0)
+        {
 
-                string animalSaveDataTag = "AnimalSaveData.";
+            string animalSaveDataTag = "AnimalSaveData.";
         
-                contestAnimalDatas = new AnimalSaveData[isCageAnimalNum];
+            contestAnimalDatas = new AnimalSaveData[isCageAnimalNum];
 
-                for (int i = 0; i < isCageAnimalNum; i++)
+            for (int i = 0; i < isCageAnimalNum; i++)
+            {
+                AnimalSaveData data = new AnimalSaveData();
+
+                data.animalType = reader.Read<AnimalType>(("AnimalSaveData."+i+".animalType"));
+                data.totalSmilePoint = reader.Read<ScInt>(("AnimalSaveData.")+ i + ".totalSmilePoint");
+                data.animalName = reader.Read<string>(("AnimalSaveData.") + i + ".animalName");
+                data.animalLevel = reader.Read<ScInt>(("AnimalSaveData.") + i + ".animalLevel");
+                data.animalExp = reader.Read<ScInt>(("AnimalSaveData.") + i + ".animalExp");
+                data.weight = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".weight");
+                data.gagScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".gagScore");
+                data.loveScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".loveScore");
+                data.inventScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".inventScore");
+                data.animalRecord = reader.Read<AnimalRecord>(("AnimalSaveData.") + i + ".animalRecord");
+                data.petRemainTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".petRemainTime");
+                data.remainSnackTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainSnackTime");
+                data.lastMealTime = reader.Read<DateTime>(("AnimalSaveData.") + i + ".lastMealTime");
+                data.bSnackEat = reader.ReadArray<bool>(("AnimalSaveData.") + i + ".bSnackEat");
+                data.currentSnackSetIndex = reader.Read<ScInt>(("AnimalSaveData.") + i + ".currentSnackSetIndex");
+                data.petGuageAmount = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".petGuageAmount");
+                data.remainExpTime = reader.Read<ScInt>(("AnimalSaveData.") + i + ".remainExpTime");
+
+                // The fields from here on are read only when their tags exist. A missing tag
+                // leaves the default from the new AnimalSaveData.
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".getLetterToday"))
                 {
-                    AnimalSaveData data = new AnimalSaveData();
+                    data.getLetterToday = reader.Read<bool>(("AnimalSaveData.") + i + ".getLetterToday");
+                }
 
-                    data.animalType = reader.Read<AnimalType>(("AnimalSaveData."+i+".animalType"));
-                    data.totalSmilePoint = reader.Read<ScInt>(("AnimalSaveData.")+ i + ".totalSmilePoint");
-                    data.animalName = reader.Read<string>(("AnimalSaveData.") + i + ".animalName");
-                    data.animalLevel = reader.Read<ScInt>(("AnimalSaveData.") + i + ".animalLevel");
-                    data.animalExp = reader.Read<ScInt>(("AnimalSaveData.") + i + ".animalExp");
-                    data.weight = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".weight");
-                    data.gagScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".gagScore");
-                    data.loveScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".loveScore");
-                    data.inventScore = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".inventScore");
-                    data.animalRecord = reader.Read<AnimalRecord>(("AnimalSaveData.") + i + ".animalRecord");
-                    data.petRemainTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".petRemainTime");
-                    data.remainSnackTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainSnackTime");
-                    data.lastMealTime = reader.Read<DateTime>(("AnimalSaveData.") + i + ".lastMealTime");
-                    data.bSnackEat = reader.ReadArray<bool>(("AnimalSaveData.") + i + ".bSnackEat");
-                    data.currentSnackSetIndex = reader.Read<ScInt>(("AnimalSaveData.") + i + ".currentSnackSetIndex");
-                    data.petGuageAmount = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".petGuageAmount");
-                    data.remainExpTime = reader.Read<ScInt>(("AnimalSaveData.") + i + ".remainExpTime");
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainHappyTime"))
+                {
+                    data.remainHappyTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainHappyTime");
+                }
 
-                    // The fields from here on are read only when their tags exist. A missing tag
-                    // leaves the default from the new AnimalSaveData.
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".getLetterToday"))
-                    {
-                        data.getLetterToday = reader.Read<bool>(("AnimalSaveData.") + i + ".getLetterToday");
-                    }
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainUnHappyTime"))
+                {
+                    data.remainUnHappyTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainUnHappyTime");
+                }
 
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainHappyTime"))
-                    {
-                        data.remainHappyTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainHappyTime");
-                    }
-
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainUnHappyTime"))
-                    {
-                        data.remainUnHappyTime = reader.Read<ScFloat>(("AnimalSaveData.") + i + ".remainUnHappyTime");
-                    }
-
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainInviteTime"))
-                    {
-                        data.remainInviteTime = reader.Read<float>(("AnimalSaveData.") + i + ".remainInviteTime");
-                    }
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".remainInviteTime"))
+                {
+                    data.remainInviteTime = reader.Read<float>(("AnimalSaveData.") + i + ".remainInviteTime");
+                }
 
 
                 
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".costumeSetName"))
-                    {
-                        data.costumeSetName = reader.Read<ScString>(animalSaveDataTag + i + ".costumeSetName");
-                    }
-                    if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".costumeParts"))
-                    {
-                        data.costumeParts = reader.ReadList<CostumePartSaveData>(animalSaveDataTag + i + ".costumeParts");
-                    }
-                    contestAnimalDatas[i] = data;
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".costumeSetName"))
+                {
+                    data.costumeSetName = reader.Read<ScString>(animalSaveDataTag + i + ".costumeSetName");
                 }
-            }
-            else
-            {
-                contestAnimalDatas = null;
-            }
-
-
-            if (ES2.Exists(festivalStatsPath + "?tag=autoMode"))
-            {
-                autoMode = reader.Read<bool>("autoMode");
-            }
-
-            if (ES2.Exists(festivalStatsPath + "?tag=hasTeacher"))
-            {
-                hasTeacher = reader.Read<bool>("hasTeacher");
-            }
-
-            if (ES2.Exists(festivalStatsPath + "?tag=teacherType"))
-            {
-                teacherType = reader.Read<AnimalType>("teacherType"); ;
+                if (ES2.Exists(festivalStatsPath + "?tag=" + ("AnimalSaveData.") + i + ".costumeParts"))
+                {
+                    data.costumeParts = reader.ReadList<CostumePartSaveData>(animalSaveDataTag + i + ".costumeParts");
+                }
+                contestAnimalDatas[i] = data;
             }
         }
+        else
+        {
+            contestAnimalDatas = null;
+        }
+
+
+        if (ES2.Exists(festivalStatsPath + "?tag=autoMode"))
+        {
+            autoMode = reader.Read<bool>("autoMode");
+        }
+
+        if (ES2.Exists(festivalStatsPath + "?tag=hasTeacher"))
+        {
+            hasTeacher = reader.Read<bool>("hasTeacher");
+        }
+
+        if (ES2.Exists(festivalStatsPath + "?tag=teacherType"))
+        {
+            teacherType = reader.Read<AnimalType>("teacherType"); ;
+        }
+
+
     }
     /// <summary>
     /// Replaces the result table with the saved 2D array if that tag exists, otherwise with a fresh
@@ -987,22 +988,22 @@ public class ContestManager : MonoBehaviour
     {
         String festivalStatsPath = "contestManager.gd";
 
-        using (ES2Reader reader = ES2Reader.Create(festivalStatsPath))
-        {
-            if (ES2.Exists(festivalStatsPath + "?tag=contestResultDataArray"))
-            {
-                contestResultDataArray = reader.Read2DArray<ContestResultData>("contestResultDataArray");
-            }
-            else
-            {
-                contestResultDataArray = new ContestResultData[Enum.GetNames(typeof(ContestType)).Length, maxContestLevel];
-                for (int i = 0; i < Enum.GetNames(typeof(ContestType)).Length; i++)
-                {
-                    for (int j = 0; j < maxContestLevel; j++)
-                    {
-                        contestResultDataArray[i, j] = new ContestResultData();
+        using ES2Reader reader = ES2Reader.Create(festivalStatsPath);
 
-                    }
+
+        if (ES2.Exists(festivalStatsPath + "?tag=contestResultDataArray"))
+        {
+            contestResultDataArray = reader.Read2DArray<ContestResultData>("contestResultDataArray");
+        }
+        else
+        {
+            contestResultDataArray = new ContestResultData[Enum.GetNames(typeof(ContestType)).Length, maxContestLevel];
+            for (int i = 0; i < Enum.GetNames(typeof(ContestType)).Length; i++)
+            {
+                for (int j = 0; j < maxContestLevel; j++)
+                {
+                    contestResultDataArray[i, j] = new ContestResultData();
+
                 }
             }
         }

@@ -91,50 +91,48 @@ public class GraduationDataManager : MonoBehaviour
     public void LoadFromLocal()
     {
         graduationDataList.Clear();
-        using (ES2Reader reader = ES2Reader.Create(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME))
+        using ES2Reader reader = ES2Reader.Create(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME);
+        // Keys must match the save layout exactly. List entries are keyed by index x, and animal
+        // entries use the prefix "<x>AnimalSaveData.<i>".
+        int grads = reader.Read<int>("graduationDataList.Count");
+        for (int x = 0; x < grads; x++)
         {
-            // Keys must match the save layout exactly. List entries are keyed by index x, and animal
-            // entries use the prefix "<x>AnimalSaveData.<i>".
-            int grads = reader.Read<int>("graduationDataList.Count");
-            for (int x = 0; x < grads; x++)
+            GraduationData gd = new GraduationData();
+            gd.graduationYear = reader.Read<int>("graduationDataList." + x + ".graduationYear");
+            gd.graduationMonth = reader.Read<int>("graduationDataList." + x + ".graduationMonth");
+            int animalsSaveCounts = reader.Read<int>("graduationDataList." + x + ".graduationAnimalDataList.Count");
+            for (int i = 0; i < animalsSaveCounts; i++)
             {
-                GraduationData gd = new GraduationData();
-                gd.graduationYear = reader.Read<int>("graduationDataList." + x + ".graduationYear");
-                gd.graduationMonth = reader.Read<int>("graduationDataList." + x + ".graduationMonth");
-                int animalsSaveCounts = reader.Read<int>("graduationDataList." + x + ".graduationAnimalDataList.Count");
-                for (int i = 0; i < animalsSaveCounts; i++)
-                {
-                    AnimalSaveData animalSavedata = new AnimalSaveData();
-                    animalSavedata.animalType = reader.Read<AnimalType>(x + "AnimalSaveData." + i + ".animalType");
-                    animalSavedata.totalSmilePoint = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".totalSmilePoint");
+                AnimalSaveData animalSavedata = new AnimalSaveData();
+                animalSavedata.animalType = reader.Read<AnimalType>(x + "AnimalSaveData." + i + ".animalType");
+                animalSavedata.totalSmilePoint = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".totalSmilePoint");
 
-                    animalSavedata.animalName = reader.Read<string>(x + "AnimalSaveData." + i + ".animalName");
-                    animalSavedata.animalLevel = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".animalLevel");
-                    animalSavedata.animalExp = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".animalExp");
-                    animalSavedata.weight = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".weight");
-                    animalSavedata.gagScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".gagScore");
-                    animalSavedata.loveScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".loveScore");
-                    animalSavedata.inventScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".inventScore");
-                    animalSavedata.animalRecord = reader.Read<AnimalRecord>(x + "AnimalSaveData." + i + ".animalRecord");
-                    animalSavedata.petRemainTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".petRemainTime");
-                    animalSavedata.remainSnackTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainSnackTime");
+                animalSavedata.animalName = reader.Read<string>(x + "AnimalSaveData." + i + ".animalName");
+                animalSavedata.animalLevel = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".animalLevel");
+                animalSavedata.animalExp = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".animalExp");
+                animalSavedata.weight = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".weight");
+                animalSavedata.gagScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".gagScore");
+                animalSavedata.loveScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".loveScore");
+                animalSavedata.inventScore = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".inventScore");
+                animalSavedata.animalRecord = reader.Read<AnimalRecord>(x + "AnimalSaveData." + i + ".animalRecord");
+                animalSavedata.petRemainTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".petRemainTime");
+                animalSavedata.remainSnackTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainSnackTime");
                 
-                    animalSavedata.lastMealTime = reader.Read<DateTime>(x + "AnimalSaveData." + i + ".lastMealTime");
-                    animalSavedata.bSnackEat = reader.ReadArray<bool>(x + "AnimalSaveData." + i + ".bSnackEat");
-                    animalSavedata.currentSnackSetIndex = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".currentSnackSetIndex");
-                    animalSavedata.petGuageAmount = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".petGuageAmount");
-                    animalSavedata.remainExpTime = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".remainExpTime");
-                    animalSavedata.remainHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainHappyTime");
-                    animalSavedata.remainUnHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainUnHappyTime");
-                    // Optional field.
-                    if (ES2.Exists(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME + "?tag=" + x + "AnimalSaveData." + i + ".getLetterToday"))
-                    {
-                        animalSavedata.getLetterToday = reader.Read<bool>(x + "AnimalSaveData." + i + ".getLetterToday");
-                    }
-                    gd.graduationAnimalDataList.Add(animalSavedata);
+                animalSavedata.lastMealTime = reader.Read<DateTime>(x + "AnimalSaveData." + i + ".lastMealTime");
+                animalSavedata.bSnackEat = reader.ReadArray<bool>(x + "AnimalSaveData." + i + ".bSnackEat");
+                animalSavedata.currentSnackSetIndex = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".currentSnackSetIndex");
+                animalSavedata.petGuageAmount = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".petGuageAmount");
+                animalSavedata.remainExpTime = reader.Read<ScInt>(x + "AnimalSaveData." + i + ".remainExpTime");
+                animalSavedata.remainHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainHappyTime");
+                animalSavedata.remainUnHappyTime = reader.Read<ScFloat>(x + "AnimalSaveData." + i + ".remainUnHappyTime");
+                // Optional field.
+                if (ES2.Exists(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME + "?tag=" + x + "AnimalSaveData." + i + ".getLetterToday"))
+                {
+                    animalSavedata.getLetterToday = reader.Read<bool>(x + "AnimalSaveData." + i + ".getLetterToday");
                 }
-                graduationDataList.Add(gd);
+                gd.graduationAnimalDataList.Add(animalSavedata);
             }
+            graduationDataList.Add(gd);
         }
     }
 
