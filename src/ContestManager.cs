@@ -711,6 +711,7 @@ public class ContestManager : MonoBehaviour
         
         rewardBox.gold += originRewardBox.gold;
         rewardBox.sandglass += originRewardBox.sandglass;
+        rewardBox.gem += originRewardBox.gem;
 
         //보스 승리 보너스
         if (winBoss)
@@ -798,7 +799,7 @@ public class ContestManager : MonoBehaviour
     {
 
         string dataPath = "contestManager.gd";
-        ES2Writer writer = ES2Writer.Create(dataPath);
+        using ES2Writer writer = ES2Writer.Create(dataPath);
 
         writer.Write(userRewardSelectAnimal, "userRewardSelectAnimal");
 
@@ -870,7 +871,7 @@ public class ContestManager : MonoBehaviour
     {
         String festivalStatsPath = "contestManager.gd";
 
-        ES2Reader reader = ES2Reader.Create(festivalStatsPath);
+        using ES2Reader reader = ES2Reader.Create(festivalStatsPath);
 
         // Read only when the tag is present, otherwise the current value is kept.
         if (ES2.Exists(festivalStatsPath+"?tag=userRewardSelectAnimal"))
@@ -987,7 +988,7 @@ public class ContestManager : MonoBehaviour
     {
         String festivalStatsPath = "contestManager.gd";
 
-        ES2Reader reader = ES2Reader.Create(festivalStatsPath);
+        using ES2Reader reader = ES2Reader.Create(festivalStatsPath);
 
 
         if (ES2.Exists(festivalStatsPath + "?tag=contestResultDataArray"))

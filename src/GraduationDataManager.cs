@@ -91,7 +91,7 @@ public class GraduationDataManager : MonoBehaviour
     public void LoadFromLocal()
     {
         graduationDataList.Clear();
-        ES2Reader reader = ES2Reader.Create(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME);
+        using ES2Reader reader = ES2Reader.Create(SettingManager.GRADUATION_ANIMAL_SAVE_DATA_FILENAME);
         // Keys must match the save layout exactly. List entries are keyed by index x, and animal
         // entries use the prefix "<x>AnimalSaveData.<i>".
         int grads = reader.Read<int>("graduationDataList.Count");

@@ -186,6 +186,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PausingAndResumingCreditNoHarvestBeforeItsTime()
+        {
+            NewGame();
+            ResourceManager.instance.addMoney(100);
+            EnvObject field = Place("carrotField");
+            Engine.Run(50);
+            // The clock agrees with the 50 s played.
+            field.lastHarvestTime = DateTime.Now.AddSeconds(-50);
+            for (int i = 0; i < 2; i++)
+            {
+                Engine.Broadcast("OnApplicationPause", true);
+                Engine.Broadcast("OnApplicationPause", false);
+            }
+            Assert.Equal(0, (int)field.currentHarvestNum);
+            Engine.Run(12);
+            Assert.Equal(1, (int)field.currentHarvestNum);
+        }
+
+        [Fact]
         public void LevelUpCostsGemsAndShowsTheGainJustEarned()
         {
             NewGame();
@@ -270,6 +289,16 @@ namespace Game.Tests
             Engine.Run(1.5f);
             Renderer ground = Garden0.groundMeshCollider.GetComponent<MeshRenderer>();
             Assert.Equal("ground_autumn", ground.material.GetTexture("_MainTex").name);
+
+            // A fade cut short by hiding the ground does not block the next change.
+            ScheduleManager.instance.SetSeason(SeasonType.none, 1f);
+            Engine.Run(0.5f);
+            ground.gameObject.SetActive(false);
+            Engine.Frame();
+            ground.gameObject.SetActive(true);
+            ScheduleManager.instance.SetSeason(SeasonType.spring, 1f);
+            Engine.Run(1.5f);
+            Assert.Equal("ground_spring", ground.material.GetTexture("_MainTex").name);
         }
 
         [Fact]
