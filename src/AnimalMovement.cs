@@ -111,9 +111,10 @@ public class AnimalMovement : MonoBehaviour
     public void ToHoldUp()
     {
         SafeStopCoroutine(smoothMove);
-        // Started by name so it can only be stopped by name; SafeStopCoroutine(smoothMove) does
-        // not stop it.
-        StartCoroutine("HoldupAndDragAnimSequence");
+        // Kept in smoothMove, so the next state's SafeStopCoroutine(smoothMove) stops it before
+        // it plays happy over that state.
+        smoothMove = HoldupAndDragAnimSequence();
+        StartCoroutine(smoothMove);
     }
 
     IEnumerator HoldupAndDragAnimSequence()
@@ -237,8 +238,8 @@ public class AnimalMovement : MonoBehaviour
             }
             // Speed during each hop is set so the hops cover the whole distance, e.g. 4 units, 1 s
             // clip, speed 1 gives 4 hops; with a 0.5 s jump window that is 2 units/s. A distance
-            // under half a hop rounds to 0 hops and gives infinite speed.
-            int jumpCount = Mathf.RoundToInt(direction.magnitude / (AC_move.length * speed));
+            // under half a hop still takes one hop.
+            int jumpCount = Mathf.Max(1, Mathf.RoundToInt(direction.magnitude / (AC_move.length * speed)));
             moveSpeedJump = direction.magnitude / (jumpCount * jumpTime);
             return direction.magnitude / speed;
         }

@@ -183,6 +183,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DropSoonAfterAPickUpKeepsItsOwnClip()
+        {
+            AnimalStat a = NewGame();
+            var controller = a.GetComponent<AnimalController>();
+            controller.OnHoldUp();
+            Engine.Run(0.2f);
+            controller.OnHoldDown();
+            Engine.Run(0.5f); // past the pick-up's pop clip, before the drop's ends
+            Assert.True(a.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("pop"));
+        }
+
+        [Fact]
         public void ExpPastTheLevelsNeedLevelsUpWithStatRewards()
         {
             AnimalStat a = NewGame();
