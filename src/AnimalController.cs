@@ -453,9 +453,10 @@ public class AnimalController : MonoBehaviour
            
         }
         Myturn = 3f;
-        // A running sequence (level-up, eating, gift, favourite object) is left to finish its
-        // cleanup; only with none running are this animal's coroutines stopped.
-        if(!OnGoingSequence)
+        // A running sequence (level-up, eating, gift, favourite object) or event (a love, sad or
+        // gag buff, an invent result) is left to finish its cleanup; only with none running are
+        // this animal's coroutines stopped.
+        if(!OnGoingSequence && animalEventMaker.animalEventState == AnimalEventState.none)
             StopAllCoroutines();
         SimpleTouchSequence();
 	}

@@ -106,6 +106,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TapsDuringTheLoveBuffLetItEndAndFreeBothForDragging()
+        {
+            AnimalStat[] a = TwoAnimals(SkillType.love);
+            GiveCandy(a[0]);
+            Engine.Run(3f);
+            WithRatio(ref AnimalEventMaker.loveSucessRatio, 1f, () =>
+            {
+                DropOnto(a[0], a[1]);
+                Engine.Run(12f);
+            });
+            a[0].GetComponent<AnimalController>().OnSimpleTouch(); // the first tap takes the animal's interaction
+            a[0].GetComponent<AnimalController>().OnSimpleTouch();
+            Engine.Run(30f);
+            Assert.Equal(AnimalEventState.none, Maker(a[0]).animalEventState);
+            Assert.False(a[0].GetComponentInChildren<CommonTouchInput>().lockDrag);
+            Assert.False(a[1].GetComponentInChildren<CommonTouchInput>().lockDrag);
+        }
+
+        [Fact]
         public void UnansweredLoveTimesOutAndTheCooldownGatesTheNextCandy()
         {
             AnimalStat[] a = TwoAnimals(SkillType.love);
