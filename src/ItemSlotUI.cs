@@ -55,6 +55,9 @@ public class ItemSlotUI : MonoBehaviour
         itemName.text = TextHelper.GetText(itemKey);
         itemImage.sprite = itemSpriteList.get(currentItemKey);
         dragableItemImage.sprite = itemImage.sprite;
+        // Each redraw starts owned-looking; a zero count below greys it again.
+        itemImage.GetComponent<GrayImageUI>().setNormal();
+        dragableItemImage.enabled = true;
 
         if (itemType == ItemType.food)
         {
@@ -92,8 +95,6 @@ public class ItemSlotUI : MonoBehaviour
                 }
                 else
                 {
-                    // Gray and drag-disabled state is never reversed here, so a slot reused after
-                    // its count rises stays gray unless something else restores it.
                     this.itemImage.GetComponent<GrayImageUI>().setGray();
                     this.dragableItemImage.enabled = false;
                 }

@@ -80,6 +80,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MealSlotShownEmptyIsDraggableAgainOnceMealsAreBought()
+        {
+            AnimalStat a = NewGame();
+            Pick(ItemType.meal, "meal_carrot");
+            ItemSlotUI slot = ItemSelectDropUIController.instance.selectedItemSlotUI;
+            Assert.False(slot.dragableItemImage.enabled);
+            Res.addMoney(20);
+            KitchenManager.instance.OnClicked_BuyMeal("meal_carrot");
+            KitchenManager.instance.OnClicked_BuyMeal("meal_carrot");
+            a.GetComponent<AnimalController>().OnTouchedEat();
+            Assert.Equal("x1", slot.remainText.text);
+            Assert.True(slot.dragableItemImage.enabled);
+        }
+
+        [Fact]
         public void WantedSnackSetPaysItsRewardAndNextSetWaits()
         {
             AnimalStat a = NewGame();
