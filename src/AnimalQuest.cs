@@ -167,6 +167,9 @@ public class AnimalQuest : MonoBehaviour
 
     public void AchievedCurrentQuest()
     {
+        // Only an accepted (open) quest reaches its goal.
+        if (questPhase != QuestPhase.open)
+            return;
         questPhase = QuestPhase.achievedGoal;
         animalQuestSlotUI.SetAchievedGoal();
     }
@@ -202,8 +205,6 @@ public class AnimalQuest : MonoBehaviour
 
     private void Check_EatSnackSet(AnimalStat stat, string key)
     {
-        // The phase is not checked, so an action taken during ready also marks the goal as
-        // achieved.
         if (currentQuestData.questGoalType == AnimalQuestGoalType.eatSnackSet && stat == animalStat)
             AchievedCurrentQuest();
     }

@@ -211,6 +211,8 @@ namespace Game.Tests
             AnimalStat[] a = TwoAnimals(SkillType.gag);
             AnimalQuest quest = Quest(a[0], AnimalQuestGoalType.pet);
             Assert.Equal(QuestPhase.ready, quest.questPhase);
+            for (int i = 0; i < 10; i++) a[0].GetComponent<AnimalController>().PetSuccess();
+            Assert.Equal(QuestPhase.ready, quest.questPhase); // petting before accepting does not count
             Accept();
             Assert.Equal(QuestPhase.open, quest.questPhase);
             Assert.True(AnimalQuestUIController.instance.AnimalQuestUI.activeSelf);
@@ -236,6 +238,7 @@ namespace Game.Tests
             AnimalQuest pet = Quest(a[0], AnimalQuestGoalType.pet);
             Accept();
             AnimalQuest music = Quest(a[1], AnimalQuestGoalType.music);
+            Accept();
             a[1].data.petRemainTime = 0;
             for (int i = 0; i < 10; i++) a[1].GetComponent<AnimalController>().PetSuccess();
             Assert.Equal(QuestPhase.open, pet.questPhase);
@@ -246,7 +249,7 @@ namespace Game.Tests
             box.open();
             while (box.musicTitleText.text == goal) box.OnClicked_Right();
             box.OnClicked_Play();
-            Assert.Equal(QuestPhase.ready, music.questPhase);
+            Assert.Equal(QuestPhase.open, music.questPhase);
             while (box.musicTitleText.text != goal) box.OnClicked_Right();
             box.OnClicked_Play();
             Assert.Equal(QuestPhase.achievedGoal, music.questPhase);
