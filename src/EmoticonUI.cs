@@ -215,6 +215,10 @@ public class EmoticonUI : MonoBehaviour
 
     public void StartDisplayTimeCoroutine(float time)
     {
+        if (timerCoroutine != null)
+        {
+            StopCoroutine(timerCoroutine);
+        }
         timerCoroutine = Timer(time);
         StartCoroutine(timerCoroutine);
     }
