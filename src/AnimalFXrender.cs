@@ -36,6 +36,10 @@ public class AnimalFXrender : MonoBehaviour {
         EditModeUIController.EditModeEvent -= OnEditModeEvent;
     }
 
+    void OnDestroy() {
+        Destroy(animalMaterial);
+    }
+
     public void SetAnimalCommonObjectHolder(AnimalCommonObjectHolder commonObjectHolder) {
         animalCommonObjectHolder = commonObjectHolder;
         animalCommonObjectHolder.Init(this);
@@ -61,7 +65,7 @@ public class AnimalFXrender : MonoBehaviour {
         animalMaterial = new Material(Shader.Find("Custom/Diffuse_ColorAdd"));
 
         foreach (SpriteRenderer renderer in spriteRenderers) {
-            if (renderer.material.shader.name == animalMaterial.shader.name) {
+            if (renderer.sharedMaterial.shader.name == animalMaterial.shader.name) {
                 renderer.material = animalMaterial;
             }
         }

@@ -99,6 +99,22 @@ namespace UnityEngine
 
         public bool enabled = true;
 
+        /// <summary>A renderer given no material has the default one.</summary>
+        void GiveDefault()
+        {
+            if (shared.Length == 0) shared = new[] { new Material(Shader.Find(this is SpriteRenderer ? "Sprites/Default" : "Standard")) { name = "Default-Material" } };
+        }
+
+        /// <summary>The material as given, shared with other renderers: reading it makes no copy.</summary>
+        public Material sharedMaterial
+        {
+            get
+            {
+                GiveDefault();
+                return shared[0];
+            }
+        }
+
         Material Own(int i)
         {
             if (shared[i] != null && shared[i].instanceOf != this) shared[i] = new Material(shared[i]) { instanceOf = this };
@@ -109,7 +125,7 @@ namespace UnityEngine
         {
             get
             {
-                if (shared.Length == 0) shared = new[] { new Material(Shader.Find(this is SpriteRenderer ? "Sprites/Default" : "Standard")) { name = "Default-Material" } };
+                GiveDefault();
                 return Own(0);
             }
             set
