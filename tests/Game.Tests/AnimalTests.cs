@@ -80,6 +80,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MealSlotShownEmptyIsDraggableAgainOnceMealsAreBought()
+        {
+            AnimalStat a = NewGame();
+            Pick(ItemType.meal, "meal_carrot");
+            ItemSlotUI slot = ItemSelectDropUIController.instance.selectedItemSlotUI;
+            Assert.False(slot.dragableItemImage.enabled);
+            Res.addMoney(20);
+            KitchenManager.instance.OnClicked_BuyMeal("meal_carrot");
+            KitchenManager.instance.OnClicked_BuyMeal("meal_carrot");
+            a.GetComponent<AnimalController>().OnTouchedEat();
+            Assert.Equal("x1", slot.remainText.text);
+            Assert.True(slot.dragableItemImage.enabled);
+        }
+
+        [Fact]
         public void WantedSnackSetPaysItsRewardAndNextSetWaits()
         {
             AnimalStat a = NewGame();
@@ -180,6 +195,18 @@ namespace Game.Tests
             Engine.Run(6f);
             Assert.False(controller.OnGoingSequence);
             Assert.Equal(a.GetLevelUpSuccessUserEXP(), (int)Res.accountLevelExp);
+        }
+
+        [Fact]
+        public void DropSoonAfterAPickUpKeepsItsOwnClip()
+        {
+            AnimalStat a = NewGame();
+            var controller = a.GetComponent<AnimalController>();
+            controller.OnHoldUp();
+            Engine.Run(0.2f);
+            controller.OnHoldDown();
+            Engine.Run(0.5f); // past the pick-up's pop clip, before the drop's ends
+            Assert.True(a.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("pop"));
         }
 
         [Fact]

@@ -106,6 +106,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TapsDuringTheLoveBuffLetItEndAndFreeBothForDragging()
+        {
+            AnimalStat[] a = TwoAnimals(SkillType.love);
+            GiveCandy(a[0]);
+            Engine.Run(3f);
+            WithRatio(ref AnimalEventMaker.loveSucessRatio, 1f, () =>
+            {
+                DropOnto(a[0], a[1]);
+                Engine.Run(12f);
+            });
+            a[0].GetComponent<AnimalController>().OnSimpleTouch(); // the first tap takes the animal's interaction
+            a[0].GetComponent<AnimalController>().OnSimpleTouch();
+            Engine.Run(30f);
+            Assert.Equal(AnimalEventState.none, Maker(a[0]).animalEventState);
+            Assert.False(a[0].GetComponentInChildren<CommonTouchInput>().lockDrag);
+            Assert.False(a[1].GetComponentInChildren<CommonTouchInput>().lockDrag);
+        }
+
+        [Fact]
         public void UnansweredLoveTimesOutAndTheCooldownGatesTheNextCandy()
         {
             AnimalStat[] a = TwoAnimals(SkillType.love);
@@ -192,6 +211,8 @@ namespace Game.Tests
             AnimalStat[] a = TwoAnimals(SkillType.gag);
             AnimalQuest quest = Quest(a[0], AnimalQuestGoalType.pet);
             Assert.Equal(QuestPhase.ready, quest.questPhase);
+            for (int i = 0; i < 10; i++) a[0].GetComponent<AnimalController>().PetSuccess();
+            Assert.Equal(QuestPhase.ready, quest.questPhase); // petting before accepting does not count
             Accept();
             Assert.Equal(QuestPhase.open, quest.questPhase);
             Assert.True(AnimalQuestUIController.instance.AnimalQuestUI.activeSelf);
@@ -217,6 +238,7 @@ namespace Game.Tests
             AnimalQuest pet = Quest(a[0], AnimalQuestGoalType.pet);
             Accept();
             AnimalQuest music = Quest(a[1], AnimalQuestGoalType.music);
+            Accept();
             a[1].data.petRemainTime = 0;
             for (int i = 0; i < 10; i++) a[1].GetComponent<AnimalController>().PetSuccess();
             Assert.Equal(QuestPhase.open, pet.questPhase);
@@ -227,7 +249,7 @@ namespace Game.Tests
             box.open();
             while (box.musicTitleText.text == goal) box.OnClicked_Right();
             box.OnClicked_Play();
-            Assert.Equal(QuestPhase.ready, music.questPhase);
+            Assert.Equal(QuestPhase.open, music.questPhase);
             while (box.musicTitleText.text != goal) box.OnClicked_Right();
             box.OnClicked_Play();
             Assert.Equal(QuestPhase.achievedGoal, music.questPhase);
