@@ -59,8 +59,8 @@ public class Popup : MonoBehaviour
         {
             SubMenuUIController.instance.Close();
         }
-        // Each enable pushes once and each disable pops once, keeping the manager's stack in step
-        // with active popups.
+        // Each enable pushes once and each disable removes this popup, keeping the manager's
+        // stack in step with active popups.
         PopupManager.instance.Push(this);
     }
 
@@ -86,7 +86,7 @@ public class Popup : MonoBehaviour
                 }
             }
         }
-        PopupManager.instance.Pop();
+        PopupManager.instance.Pop(this);
     }
 
     public void ClosedByBackKeyInput()

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class PopupManager : MonoBehaviour
@@ -28,10 +29,10 @@ public class PopupManager : MonoBehaviour
         popupStack.Push(popup);
     }
 
-    public void Pop()
+    public void Pop(Popup popup)
     {
-        // Stack.Pop throws when the stack is empty.
-        Popup popup = popupStack.Pop();
+        // Removes that popup wherever it sits, so closing a lower popup leaves the top one in place.
+        popupStack = new Stack<Popup>(popupStack.Where(p => p != popup).Reverse());
     }
 
     public void CloseTopPopup()

@@ -155,6 +155,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingTheLowerPopupLeavesTheBackKeyToTheTopOne()
+        {
+            SplashTests.Fresh();
+            StartMain();
+            msgPopupUIController.instance.ClosePanel();
+            CageInfoPopupUIController.instance.open();
+            CageInfoPopupUIController.instance.OnClickedAnimalSlotBuyButton(1);
+            CageInfoPopupUIController.instance.Close();
+            Input.PressKey(KeyCode.Escape);
+            Engine.Run(0.5f);
+            Assert.False(msgPopupUIController.instance.gameObject.activeSelf);
+            Assert.Equal(0, PopupManager.instance.GetPopupCount());
+        }
+
+        [Fact]
         public void PopupOpenedRightAfterABackKeyCloseStaysOpen()
         {
             SplashTests.Fresh();
