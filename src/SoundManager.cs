@@ -92,9 +92,10 @@ public class SoundManager : MonoBehaviour {
     }
 
     public void LoadFromLocal() {
-        ES2Reader reader = ES2Reader.Create("soundManager.gd");
-        bgmOn = reader.Read<bool>("bgmOn");
-        fxOn = reader.Read<bool>("fxOn");
+        using (ES2Reader reader = ES2Reader.Create("soundManager.gd")) {
+            bgmOn = reader.Read<bool>("bgmOn");
+            fxOn = reader.Read<bool>("fxOn");
+        }
     }
 
     public void SaveToLocal() {
@@ -126,8 +127,8 @@ public class SoundManager : MonoBehaviour {
 
     // music sound
     public void PlayMusic(string bgmName, StartMode startMode) {
-        // Only the fade held in this field can be stopped; StopMusic and SetBGM_volume overwrite
-        // it without stopping the old fade, so two fades can overlap.
+        // Only the fade held in this field can be stopped; SetBGM_volume overwrites it without
+        // stopping the old fade, so two fades can overlap.
         if (VolumeFadeCoroutine != null) { 
             StopCoroutine(VolumeFadeCoroutine);
         }
@@ -184,6 +185,9 @@ public class SoundManager : MonoBehaviour {
     }
 
     public void StopMusic(float fadeTime) {
+        if (VolumeFadeCoroutine != null) {
+            StopCoroutine(VolumeFadeCoroutine);
+        }
         VolumeFadeCoroutine = VolumeFade(musicSource, 0, fadeTime, null);
         StartCoroutine(VolumeFadeCoroutine);
     }

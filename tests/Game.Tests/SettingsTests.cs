@@ -72,6 +72,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MusicStoppedDuringItsFadeInStaysStopped()
+        {
+            StartMain();
+            MusicBoxManager.instance.PlayBGM();
+            Engine.Run(0.5f);
+            SoundManager.instance.StopMusic(0.5f);
+            Assert.DoesNotContain("Sound: BGM_", Log(() => Engine.Run(2)));
+            Assert.Equal(0f, SoundManager.instance.musicSource.volume);
+        }
+
+        [Fact]
         public void SettingTogglesAreSavedAndLoaded()
         {
             StartMain();
