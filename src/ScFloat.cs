@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 
 /// <summary>
 /// A float of the tables and saves, held plainly in value. It converts to and from float
@@ -40,6 +41,6 @@ public struct ScFloat
 
 	public override string ToString()
 	{
-		return value.ToString();
+		return value.ToString(CultureInfo.InvariantCulture);
 	}
 }

@@ -15,8 +15,9 @@ public class ScFloatConverter : TypeConverter
 
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
-        // Malformed or empty text throws FormatException, null throws ArgumentNullException.
-        return (ScFloat)float.Parse(value as string);
+        // Table and save text uses a dot, whatever the device's locale. Malformed or empty text
+        // throws FormatException, null throws ArgumentNullException.
+        return (ScFloat)float.Parse(value as string, CultureInfo.InvariantCulture);
     }
 }
 

@@ -1,6 +1,7 @@
 // The test edits the game's binary save with the game's own formatter.
 #pragma warning disable SYSLIB0011
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Start;
@@ -117,6 +118,22 @@ namespace Game.Tests
             resources.AddETC_Item(ResourceManager.etc_item_type.sandglass, 2);
             Assert.True(resources.MinusETC_Item(ResourceManager.etc_item_type.sandglass, 2));
             Assert.Equal(0, resources.GetETC_ItemNum(ResourceManager.etc_item_type.sandglass));
+        }
+
+        [Fact]
+        public void ContestSaveReadsBackTheSameNumbersUnderACommaDecimalLocale()
+        {
+            SplashTests.Fresh();
+            StartMain();
+            AnimalSaveData data = Animals()[0].data;
+            data.weight = 2.5f;
+            ContestManager.instance.contestAnimalDatas = new[] { data };
+            ContestManager.instance.SaveToLocal();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { ContestManager.instance.LoadFromLocal(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(2.5f, (float)ContestManager.instance.contestAnimalDatas[0].weight);
         }
 
         [Fact]
