@@ -290,7 +290,9 @@ public class AchievementManager : MonoBehaviour
 	    string platformLeaderboardId = string.Empty;
 	    bool hasLeaderboard = achievementLeaderboardRecordAndroid.ContainsKey(goalType);
 	    if (hasLeaderboard) {
-		    platformLeaderboardId = achievementLeaderboardRecordAndroid[goalType];
+		    // iOS reads its own table; every other platform uses the Android ids.
+		    platformLeaderboardId = Application.platform == RuntimePlatform.IPhonePlayer
+			    ? achievementLeaderboardRecordIos[goalType] : achievementLeaderboardRecordAndroid[goalType];
 		    if (Social.localUser.authenticated) {
 			    Social.ReportScore((int)scInt, platformLeaderboardId, (success) => {
 				    if (success) {

@@ -76,8 +76,9 @@ public class AchievementUIController : MonoBehaviour
     public void Open()
     {
         currentPage = 0;
-        // Integer division: 32 stat entries give 32 / 15 = 2, so pages 0 to 2.
-        lastPage = Mathf.FloorToInt(GameDataManager.Instance.gameData.animalBaseStatTable.Count / MAX_VIEW_NUM);
+        // Only Normal animals are paged, 15 a page: 30 of them give (30 - 1) / 15 = 1, so pages 0 to 1.
+        int normalNum = GameDataManager.Instance.gameData.animalBaseStatTable.Values.Count(a => a.animalInviteType == AnimalInviteType.Normal);
+        lastPage = Mathf.FloorToInt(Mathf.Max(0, normalNum - 1) / MAX_VIEW_NUM);
 
         achievementUI.SetActive(true);
 
