@@ -34,7 +34,8 @@ public static class RandomHelper
         }
         //여기까지 도달하지 않아야 정상
         Debug.LogError("WeightedRandom. 여기까지 도달하지 않아야 정상 randomPoint:" + randomPoint + "    total:" + total + " key:" + ratio.GetEnumerator().Current.Key);
-        return ratio.GetEnumerator().Current.Key;
+        // Rounding or a value of exactly 1 ends the walk past the last weight, which that key owns.
+        return ratio.Keys.LastOrDefault();
     }
 
     /// <summary>
@@ -62,7 +63,7 @@ public static class RandomHelper
         }
         //여기까지 도달하지 않아야 정상
         Debug.LogError("WeightedRandom. 여기까지 도달하지 않아야 정상 randomPoint:" + randomPoint + "    total:" + total + " key:" + costumeParts.GetEnumerator().Current.Key);
-        return costumeParts.GetEnumerator().Current.Key;
+        return costumeParts.Keys.LastOrDefault();
     }
 
     public static T GetRandomFromEnum<T>()

@@ -368,7 +368,9 @@ public class RewardBoxRenderUIController : MonoBehaviour
             }
         }
 
-        if (rewardBox.specialInvitecard.Count > 0)
+        // A scene without the special invite view skips showing these cards; they are granted
+        // all the same.
+        if (rewardBox.specialInvitecard.Count > 0 && SpecialInviteGO)
         {
             CloseAllRewardObject();
             SpecialInviteGO.SetActive(true);
