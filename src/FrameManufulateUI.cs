@@ -129,8 +129,9 @@ public class FrameManufulateUI : MonoBehaviour
     {
         Vector2 ScaledPosition = new Vector2(((data.position.x * expandedUIresolution.x) / Screen.width),
                                                 (data.position.y * expandedUIresolution.y) / Screen.height);
-        Vector2 ScreenPosition = new Vector2((ScaledPosition.x - scaler.referenceResolution.x / 2) / mainCam.rect.width,
-                                     (ScaledPosition.y - scaler.referenceResolution.y / 2) / mainCam.rect.height);
+        // The screen's centre lies at half the expanded resolution, which ScaledPosition is in.
+        Vector2 ScreenPosition = new Vector2((ScaledPosition.x - expandedUIresolution.x / 2) / mainCam.rect.width,
+                                     (ScaledPosition.y - expandedUIresolution.y / 2) / mainCam.rect.height);
         
       
         // Size is twice the distance from centre, so the frame grows symmetrically; it never goes

@@ -136,8 +136,8 @@ public class ManufulateUI : MonoBehaviour
         Vector2 ScreenPosition = new Vector2((ScaledPosition.x - scaler.referenceResolution.x / 2) / mainCam.rect.width + scaler.referenceResolution.x / 2,
                                      (ScaledPosition.y - scaler.referenceResolution.y / 2) / mainCam.rect.height + scaler.referenceResolution.y / 2);
         float angle = Mathf.Atan2(targetRectTrasfrom.anchoredPosition.y - ScreenPosition.y, targetRectTrasfrom.anchoredPosition.x - ScreenPosition.x) * 180 / Mathf.PI;
-        // Adds defaultAngle to the current angle, as stored in Start.
-        targetRectTrasfrom.rotation = Quaternion.Euler(0, 0, angle + defaultAngle);
+        // Subtracts defaultAngle, stored in Start, so the handle at its resting place gives no turn.
+        targetRectTrasfrom.rotation = Quaternion.Euler(0, 0, angle - defaultAngle);
 
         fadeUI.WaitAndFadeOut(2.0f);
     }
@@ -146,8 +146,10 @@ public class ManufulateUI : MonoBehaviour
     {
         Vector2 ScaledPosition = new Vector2(((data.position.x * expandedUIresolution.x) / Screen.width),
                                             (data.position.y * expandedUIresolution.y) / Screen.height);
+        Vector2 ScreenPosition = new Vector2((ScaledPosition.x - scaler.referenceResolution.x / 2) / mainCam.rect.width + scaler.referenceResolution.x / 2,
+                                     (ScaledPosition.y - scaler.referenceResolution.y / 2) / mainCam.rect.height + scaler.referenceResolution.y / 2);
 
-        Vector2 vec = ScaledPosition - targetRectTrasfrom.anchoredPosition;
+        Vector2 vec = ScreenPosition - targetRectTrasfrom.anchoredPosition;
         // Unrotates the finger vector so width and height follow the target's own axes.
         Vector2 relativePosition = (Vector2)(Quaternion.Euler(0, 0, -targetRectTrasfrom.localEulerAngles.z) * vec);
       
