@@ -98,12 +98,14 @@ public class GoogleAdsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// OnEnable runs after Awake, so rewardBasedVideo is already set here on the first instance.
-    /// Handlers are removed in OnDisable so they are never subscribed twice.
+    /// OnEnable runs after Awake, so rewardBasedVideo is already set here on the first instance; a
+    /// duplicate has none and subscribes nothing. Handlers are removed in OnDisable so they are
+    /// never subscribed twice.
     /// </summary>
     private void OnEnable()
     {
         Debug.Log("GoogleAdsManager OnEnable");
+        if (rewardBasedVideo == null) return;
         rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
         rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
         rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
@@ -118,6 +120,7 @@ public class GoogleAdsManager : MonoBehaviour
     private void OnDisable()
     {
         Debug.Log("GoogleAdsManager OnDisable");
+        if (rewardBasedVideo == null) return;
         rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
         rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
         rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;

@@ -233,7 +233,8 @@ public static class SaveLoadManager
     }
     public static bool Load_easySaveFormat(string filename)
     {
-        ES2Reader reader = ES2Reader.Create(filename);
+        // Disposed when the method returns or throws, on every path.
+        using ES2Reader reader = ES2Reader.Create(filename);
 
         if (!ES2.Exists(filename + "?tag=ResourceManager.gold"))
         {

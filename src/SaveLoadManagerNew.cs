@@ -193,9 +193,11 @@ public static class SaveLoadManagerNew{
 
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream fs = File.Create(filePath);
-        bf.Serialize(fs, sd);
-        fs.Close();
+        using (FileStream fs = File.Create(filePath))
+        {
+            bf.Serialize(fs, sd);
+            fs.Close();
+        }
 
         Debug.LogFormat("Binary Gamedata Saved: (reason:{0})", saveReason);
     }
