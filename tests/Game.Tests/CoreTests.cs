@@ -1,6 +1,7 @@
 // The test edits the game's binary save with the game's own formatter.
 #pragma warning disable SYSLIB0011
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Start;
@@ -120,6 +121,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ContestSaveReadsBackTheSameNumbersUnderACommaDecimalLocale()
+        {
+            SplashTests.Fresh();
+            StartMain();
+            AnimalSaveData data = Animals()[0].data;
+            data.weight = 2.5f;
+            ContestManager.instance.contestAnimalDatas = new[] { data };
+            ContestManager.instance.SaveToLocal();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { ContestManager.instance.LoadFromLocal(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(2.5f, (float)ContestManager.instance.contestAnimalDatas[0].weight);
+        }
+
+        [Fact]
         public void AccountExpRaisesTheLevelByStepsOfLevelTimes100()
         {
             SplashTests.Fresh();
@@ -151,6 +168,21 @@ namespace Game.Tests
             Input.PressKey(KeyCode.Escape);
             Engine.Run(0.5f);
             Assert.False(popup.gameObject.activeSelf);
+            Assert.Equal(0, PopupManager.instance.GetPopupCount());
+        }
+
+        [Fact]
+        public void ClosingTheLowerPopupLeavesTheBackKeyToTheTopOne()
+        {
+            SplashTests.Fresh();
+            StartMain();
+            msgPopupUIController.instance.ClosePanel();
+            CageInfoPopupUIController.instance.open();
+            CageInfoPopupUIController.instance.OnClickedAnimalSlotBuyButton(1);
+            CageInfoPopupUIController.instance.Close();
+            Input.PressKey(KeyCode.Escape);
+            Engine.Run(0.5f);
+            Assert.False(msgPopupUIController.instance.gameObject.activeSelf);
             Assert.Equal(0, PopupManager.instance.GetPopupCount());
         }
 
