@@ -119,11 +119,11 @@ public class AchievementManager : MonoBehaviour
 		}
 
 		achievementRecord = new Dictionary<QuestGoalType, ScInt>();
-		for (int i2 = 0; i2 < Enum.GetNames(typeof(QuestGoalType)).Length; i2++)
+		for (int goalIndex = 0; goalIndex < Enum.GetNames(typeof(QuestGoalType)).Length; goalIndex++)
 		{
 			// This relies on QuestGoalType values running 0..n-1 with no gaps; a skipped value
 			// would be left out and a later indexer read would throw.
-			achievementRecord.Add((QuestGoalType)i2, 0);
+			achievementRecord.Add((QuestGoalType)goalIndex, 0);
 		}
 
 		achievementResultDictionary = new Dictionary<ScString, AchievementState>();
@@ -136,7 +136,7 @@ public class AchievementManager : MonoBehaviour
 		giftedCostumesetDic = new Dictionary<ScString, ScInt>();
 		foreach (KeyValuePair<string, CostumeSetData> costumeSetData in GameDataManager.Instance.gameData.costumeSetTable)
 		{
-			giftedCostumesetDic.Add((ScString)costumeSetData.Key, 0);
+			giftedCostumesetDic.Add(costumeSetData.Key, 0);
 		}
 	}
 
@@ -164,19 +164,19 @@ public class AchievementManager : MonoBehaviour
 			}
 		}
 
-		for (int i2 = 0; i2 < Enum.GetNames(typeof(QuestGoalType)).Length; i2++)
+		for (int goalIndex = 0; goalIndex < Enum.GetNames(typeof(QuestGoalType)).Length; goalIndex++)
 		{
-			if (!achievementRecord.ContainsKey((QuestGoalType)i2))
+			if (!achievementRecord.ContainsKey((QuestGoalType)goalIndex))
 			{
-				achievementRecord.Add((QuestGoalType)i2, 0);
+				achievementRecord.Add((QuestGoalType)goalIndex, 0);
 			}
 		}
 
 		foreach (KeyValuePair<string, CostumeSetData> costumeSetData in GameDataManager.Instance.gameData.costumeSetTable)
 		{
-			if (!giftedCostumesetDic.ContainsKey((ScString)costumeSetData.Key))
+			if (!giftedCostumesetDic.ContainsKey(costumeSetData.Key))
 			{
-				giftedCostumesetDic.Add((ScString)costumeSetData.Key, 0);
+				giftedCostumesetDic.Add(costumeSetData.Key, 0);
 				Debug.Log("new giftedCostumesetDic.Add: " + costumeSetData.Key);
 			}
 		}
@@ -288,8 +288,7 @@ public class AchievementManager : MonoBehaviour
     
     private void UpdateLeaderboard(QuestGoalType goalType, ScInt scInt) {
 	    string platformLeaderboardId = string.Empty;
-	    bool hasLeaderboard = achievementLeaderboardRecordAndroid.ContainsKey(goalType);
-	    if (hasLeaderboard) {
+	    if (achievementLeaderboardRecordAndroid.ContainsKey(goalType)) {
 		    // iOS reads its own table; every other platform uses the Android ids.
 		    platformLeaderboardId = Application.platform == RuntimePlatform.IPhonePlayer
 			    ? achievementLeaderboardRecordIos[goalType] : achievementLeaderboardRecordAndroid[goalType];
@@ -310,7 +309,7 @@ public class AchievementManager : MonoBehaviour
     } 
     
     public void Update_All_LeaderBoard() {
-	    foreach (KeyValuePair<QuestGoalType, ScInt> liekedItem in achievementRecord) {
+	    foreach (KeyValuePair<QuestGoalType, ScInt> record in achievementRecord) {
 	    }
     }
     #endregion
@@ -366,7 +365,7 @@ public class AchievementManager : MonoBehaviour
     }
     #endregion
     
-    #region 코드들스 CheckFunc
+    #region 코스튬셋 선물하기 CheckFunc
     private void Check_giveCostumeSet() {
 	    UpdateRecord(QuestGoalType.give_costumeset, 1);
     }
