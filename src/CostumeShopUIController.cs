@@ -405,8 +405,8 @@ public class CostumeShopUIController : MonoBehaviour
                     GameObject GO = Instantiate(costumeSetSlotPrefab);
                     GO.transform.SetParent(costumeSetListParentTransform);
                     GO.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-                    CostumeSetSlotUI mealUi = GO.GetComponent<CostumeSetSlotUI>();
-                    mealUi.SetCostume(data.Key, data.Value);
+                    CostumeSetSlotUI slotUi = GO.GetComponent<CostumeSetSlotUI>();
+                    slotUi.SetCostume(data.Key, data.Value);
                     GO.name = data.Key;
                     i++;
                 }
@@ -419,8 +419,8 @@ public class CostumeShopUIController : MonoBehaviour
                     GameObject GO = Instantiate(costumeSetSlotPrefab);
                     GO.transform.SetParent(costumeSetListParentTransform);
                     GO.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-                    CostumeSetSlotUI mealUi = GO.GetComponent<CostumeSetSlotUI>();
-                    mealUi.SetCostume(data.Key, data.Value);
+                    CostumeSetSlotUI slotUi = GO.GetComponent<CostumeSetSlotUI>();
+                    slotUi.SetCostume(data.Key, data.Value);
                     GO.name = data.Key;
                     i++;
                 }
