@@ -88,7 +88,7 @@ public class CostumeSetSlotUI : MonoBehaviour
         costumeSetImage.sprite = costumeSetImageSpriteList.get(costumeSetName);
         setName.text = TextHelper.GetText(costumeSetName);
         TransformHelper.RemoveAllChild(costumePartsTransformParent);
-        foreach (string includedParts in GameDataManager.Instance.gameData.costumeSetTable[costumeSetName].includedParts)
+        foreach (string partName in GameDataManager.Instance.gameData.costumeSetTable[costumeSetName].includedParts)
         {
             GameObject costumePartSlotUIGO = Instantiate(costumePartSlotUIPrefab) as GameObject;
             costumePartSlotUIGO.transform.SetParent(costumePartsTransformParent);
@@ -97,8 +97,8 @@ public class CostumeSetSlotUI : MonoBehaviour
             costumePartSlotUIGO.GetComponent<RectTransform>().localPosition = Vector3.zero;
             CostumePartSlotUI costumePartSlotUI = costumePartSlotUIGO.GetComponent<CostumePartSlotUI>();
 
-            costumePartSlotUI.SetPartSlotUI(includedParts, 1, GameDataManager.Instance.gameData.costumePartTable[includedParts].colorCode[0]);
-            costumePartSlotUI.SetActionBtn(includedParts, onClickParts);
+            costumePartSlotUI.SetPartSlotUI(partName, 1, GameDataManager.Instance.gameData.costumePartTable[partName].colorCode[0]);
+            costumePartSlotUI.SetActionBtn(partName, onClickParts);
         }
     }
 
@@ -111,15 +111,15 @@ public class CostumeSetSlotUI : MonoBehaviour
         costumeSetImage.sprite = costumeSetImageSpriteList.get(costumeSetName);
         setName.text = TextHelper.GetText(costumeSetName);
         TransformHelper.RemoveAllChild(costumePartsTransformParent);
-        foreach (string includedParts in GameDataManager.Instance.gameData.costumeSetTable[costumeSetName].includedParts)
+        foreach (string partName in GameDataManager.Instance.gameData.costumeSetTable[costumeSetName].includedParts)
         {
             // After the inner loop, i is the index of the matching saved part, and it is read only
             // when a match was found.
             int i = 0;
             bool isEquipped = false;
-            foreach (CostumePartSaveData savedCostumeParts in animalStat.data.costumeParts)
+            foreach (CostumePartSaveData savedPart in animalStat.data.costumeParts)
             {
-                if (includedParts == savedCostumeParts.partName)
+                if (partName == savedPart.partName)
                 {
                     isEquipped = true;
                     break;
@@ -134,14 +134,14 @@ public class CostumeSetSlotUI : MonoBehaviour
             CostumePartSlotUI costumePartSlotUI = costumePartSlotUIGO.GetComponent<CostumePartSlotUI>();
             if (isEquipped)
             {
-                costumePartSlotUI.SetPartSlotUI(includedParts, 1, animalStat.data.costumeParts[i].colorCode);
+                costumePartSlotUI.SetPartSlotUI(partName, 1, animalStat.data.costumeParts[i].colorCode);
                 // Each equipped part shows the same animal-wide bonus under the main skill's icon.
                 costumePartSlotUI.SetStatBonus(animalStat.GetMainSkillType().ToString(), animalStat.GetCostumePartStatBonus());
             }
             else
             {
                 // A part that is not equipped shows the question mark drawn in white.
-                costumePartSlotUI.SetPartSlotUI(includedParts, 0, "#FFFFFFFF");
+                costumePartSlotUI.SetPartSlotUI(partName, 0, "#FFFFFFFF");
             }
 
         }
