@@ -30,11 +30,11 @@ public class CostumePartUI : MonoBehaviour
 	/// </summary>
 	public void SetColor_partsKeyAndColorIndex(string partsKeyAndColorIndex)
 	{
-		string[] temp = partsKeyAndColorIndex.Split('#');
+		string[] segments = partsKeyAndColorIndex.Split('#');
 		int index;
-		if (int.TryParse(temp[temp.Length - 1], out index))
+		if (int.TryParse(segments[segments.Length - 1], out index))
 		{
-			SetColor(GameDataManager.Instance.gameData.costumePartTable[temp[0]].colorCode[index]);
+			SetColor(GameDataManager.Instance.gameData.costumePartTable[segments[0]].colorCode[index]);
 		}
 		else
 		{
