@@ -266,7 +266,7 @@ public static class SaveLoadManager
         }
         if (ES2.Exists(filename + "?tag=userTraceGuid"))
         {
-            string loadedAppVersion2 = reader.Read<string>("userTraceGuid");
+            string loadedUserTraceGuid = reader.Read<string>("userTraceGuid");
         }
 
         ResourceManager.instance.gold = reader.Read<ScLong>("ResourceManager.gold");
@@ -282,13 +282,13 @@ public static class SaveLoadManager
         Dictionary<ScString, Inventory_EnvObjectData> loadedInventory_EnvObjectData = reader.ReadDictionary<ScString, Inventory_EnvObjectData>("ResourceManager.ETC_EnvObject_Inventory");
         foreach (KeyValuePair<ScString, Inventory_EnvObjectData> pair in loadedInventory_EnvObjectData)
         {
-            Inventory_EnvObjectData_Stackable tempInventoty_EnvObjectData_Stackable;
-            tempInventoty_EnvObjectData_Stackable.levelStack = new Stack<ScInt>();
+            Inventory_EnvObjectData_Stackable stack;
+            stack.levelStack = new Stack<ScInt>();
             for (int i = 0; i < pair.Value.num; i++)
             {
-                tempInventoty_EnvObjectData_Stackable.levelStack.Push(pair.Value.level);
+                stack.levelStack.Push(pair.Value.level);
             }
-            ResourceManager.instance.ETC_EnvObject_Inventory.Add(pair.Key, tempInventoty_EnvObjectData_Stackable);
+            ResourceManager.instance.ETC_EnvObject_Inventory.Add(pair.Key, stack);
         }
         ResourceManager.instance.animalCardInven = reader.ReadDictionary<AnimalType, ScInt>("ResourceManager.animalCardInven");
         ResourceManager.instance.animalSpecialInviteCardInven = reader.ReadDictionary<AnimalType, ScInt>("ResourceManager.animalSpecialInviteCardInven");
@@ -396,11 +396,11 @@ public static class SaveLoadManager
             ScString envOb_Name = reader.Read<ScString>("envObject." + i + ".envObjectName");
             Vector3 position = reader.Read<Vector3>("envObject." + i + ".position");
 
-            GameObject temp = CageManager.instance.SpawnEnvObjectWithCageIndex(0, envOb_Name, position);
+            GameObject envObjectGO = CageManager.instance.SpawnEnvObjectWithCageIndex(0, envOb_Name, position);
 
-            temp.GetComponent<EnvObject>().lastHarvestTime = Convert.ToDateTime(reader.Read<string>("envObject." + i + ".lastHarvestTime"));
-            temp.GetComponent<EnvObject>().currentHarvestNum = reader.Read<ScInt>("envObject." + i + ".currentHarvestNum");
-            temp.GetComponent<EnvObject>().level = reader.Read<ScInt>("envObject." + i + ".level");
+            envObjectGO.GetComponent<EnvObject>().lastHarvestTime = Convert.ToDateTime(reader.Read<string>("envObject." + i + ".lastHarvestTime"));
+            envObjectGO.GetComponent<EnvObject>().currentHarvestNum = reader.Read<ScInt>("envObject." + i + ".currentHarvestNum");
+            envObjectGO.GetComponent<EnvObject>().level = reader.Read<ScInt>("envObject." + i + ".level");
         }
 
         CageManager.instance.CageArray[0].availableAnimalSlotNum = reader.Read<ScInt>("Cage.availableAnimalSlotNum");
@@ -506,14 +506,14 @@ public static class SaveLoadManager
         for (int i = 0; i < animalNum; i++)
         {
             AnimalSaveData data = LoadAnimalSaveData(reader, i, filename, tagPrefix);
-            GameObject temp = CageManager.instance.SpawnAnimalWithCageIndex(0, data.animalType, inviteType);
-            AnimalStat tempStat = temp.GetComponent<AnimalStat>();
-            tempStat.data = data;
+            GameObject animalGO = CageManager.instance.SpawnAnimalWithCageIndex(0, data.animalType, inviteType);
+            AnimalStat animalStat = animalGO.GetComponent<AnimalStat>();
+            animalStat.data = data;
 
-            CostumeSet tempStat2 = temp.GetComponent<CostumeSet>();
-            if (tempStat2 != null)
+            CostumeSet costumeSet = animalGO.GetComponent<CostumeSet>();
+            if (costumeSet != null)
             {
-                temp.GetComponent<CostumeSet>().SetCostumePartsByCostumePartSaveData(tempStat.data.costumeParts);
+                animalGO.GetComponent<CostumeSet>().SetCostumePartsByCostumePartSaveData(animalStat.data.costumeParts);
             }
         }
     }
