@@ -13,7 +13,7 @@ public static class SaveLoadManagerNew{
 
 
         //basic save data
-        sd.saveVersion = (int)SaveLoadManager.saveVersion;
+        sd.saveVersion = SaveLoadManager.saveVersion;
         sd.ApplicationVersion = Application.version;
         sd.userTraceGuid = GameDataManager.Instance.persistentPrefKeys.userTraceGuid;
         sd.installTime = GameManager.instance.installTime.Ticks;
