@@ -271,8 +271,8 @@ public class SoundManager : MonoBehaviour {
     /// </summary>
     void PlayLoopingFx(AudioClip[] clips, float fxVolume) {
         if (loopSound.enabled) {
-            int randLength = Random.Range(0, clips.Length);
-            AudioClip clip = clips[randLength];
+            int randIndex = Random.Range(0, clips.Length);
+            AudioClip clip = clips[randIndex];
 
             loopSound.volume = fxVolume;
             loopSound.clip = clip;
@@ -354,8 +354,8 @@ public class SoundManager : MonoBehaviour {
     public void RandomizeSfx(AudioClip[] clips, float volume) {
         if (fxOn) { 
             // 배열 길이 만큼 랜덤 숫자
-            int randLength = Random.Range(0, clips.Length);
-            AudioClip clip = clips[randLength];
+            int randIndex = Random.Range(0, clips.Length);
+            AudioClip clip = clips[randIndex];
 
             // 사운드가 있다면
             if (clip) {
@@ -373,8 +373,8 @@ public class SoundManager : MonoBehaviour {
 
     void RandomizeSingleSfx(AudioClip[] clips, float volume) {
         // 배열 길이 만큼 랜덤 숫자
-        int randLength = Random.Range(0, clips.Length);
-        AudioClip clip = clips[randLength];
+        int randIndex = Random.Range(0, clips.Length);
+        AudioClip clip = clips[randIndex];
 
         // A clip is picked even when nothing plays; a reply is dropped if one is already playing.
         if (!singleSound.isPlaying && singleSound.enabled) {
