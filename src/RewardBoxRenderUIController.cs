@@ -554,15 +554,15 @@ public class RewardBoxRenderUIController : MonoBehaviour
                     // The part before "#" selects the prefab and the costume table row; the full
                     // key goes to the color setter and the name helper.
                     string[] splitString = ((string)item.Key).Split('#');
-                    GameObject costumePartPrefabs = costumePartsGOList.get(splitString[0]);
-                    GameObject GO = Instantiate(costumePartPrefabs);
-                    GO.transform.SetParent(CostumePartParentTransform);
+                    GameObject costumePartPrefab = costumePartsGOList.get(splitString[0]);
+                    GameObject partGO = Instantiate(costumePartPrefab);
+                    partGO.transform.SetParent(CostumePartParentTransform);
                     // Reset after reparenting so the preview sits centered at its native scale
                     // inside the parent.
-                    GO.GetComponent<RectTransform>().localScale = Vector3.one;
-                    GO.GetComponent<RectTransform>().localEulerAngles = Vector3.zero;
-                    GO.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                    GO.GetComponent<CostumePartUI>().SetColor_partsKeyAndColorIndex(item.Key);
+                    partGO.GetComponent<RectTransform>().localScale = Vector3.one;
+                    partGO.GetComponent<RectTransform>().localEulerAngles = Vector3.zero;
+                    partGO.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                    partGO.GetComponent<CostumePartUI>().SetColor_partsKeyAndColorIndex(item.Key);
                     descriptionText.enabled = true;
                     descriptionText.text = TextHelper.GetText("getCostumePartsNarration", TextHelper.GetText(GameDataManager.Instance.gameData.costumePartTable[splitString[0]].animalType.ToString()), CostumeHelper.GetCostumePartName(item.Key));
                     amount.text = (string)item.Value;
