@@ -142,9 +142,9 @@ public static class RandomHelper
         int itemCount = UnityEngine.Random.Range(minNum, maxNum + 1);
         for (int i = 0; i < itemCount; i++)
         {
-            string costumeParts = RandomHelper.WeightedRandom_CostumePartData(GameDataManager.Instance.gameData.costumePartTable);
+            string partKey = RandomHelper.WeightedRandom_CostumePartData(GameDataManager.Instance.gameData.costumePartTable);
             //랜덤으로 색상코드 ( key =name + 색상코드)
-            string key = costumeParts + "#" + UnityEngine.Random.Range(0, GameDataManager.Instance.gameData.costumePartTable[costumeParts].colorCode.Length);
+            string key = partKey + "#" + UnityEngine.Random.Range(0, GameDataManager.Instance.gameData.costumePartTable[partKey].colorCode.Length);
             if (rewards.ContainsKey((ScString)key))
                 rewards[(ScString)key] += 1;
             else
