@@ -9,11 +9,11 @@ public class Popup : MonoBehaviour
 {
 
     //팝업의 수에 따라서 백그라운드 블러 처리 
-    private static int currentWindowNum_NeedBlur = 0;
     /// <summary>
     /// Shared by every popup with BlurBackground set, so the dim starts with the first such popup
     /// and ends with the last.
     /// </summary>
+    private static int currentWindowNum_NeedBlur = 0;
     private static float FADE_IN_TIME = 0.4f,FADE_OUT_TIME = 0.2f;
     
 
