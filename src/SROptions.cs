@@ -125,6 +125,6 @@ public class SROptions
 
     public void ToggleAchievementCheck()
     {
-        AchievementManager.instance.checkMode = !AchievementManager.instance.checkMode;;
+        AchievementManager.instance.checkMode = !AchievementManager.instance.checkMode;
     }
 }
