@@ -1,5 +1,5 @@
 /// <summary>
-/// Row of ScreenShotItemTable, which GameData keys by string. src reads no field of it.
+/// Row of ScreenShotItemTable, which GameData keys by string. The game reads no field of it.
 /// </summary>
 public class ScreenShotItemData
 {
