@@ -120,9 +120,9 @@ public class TimeChecker : MonoBehaviour
 
     }
 
-    public void admin_elaspedTimeEvent(float tiemElasped)
+    public void admin_elaspedTimeEvent(float seconds)
     {
-        elapsedTime = tiemElasped;
+        elapsedTime = seconds;
         if (elaspedTimeEvent != null)
             elaspedTimeEvent();
 
