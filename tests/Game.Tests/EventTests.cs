@@ -225,7 +225,7 @@ namespace Game.Tests
             int exp = Res.accountLevelExp;
             AnimalQuestUIController.instance.OnClicked_Reward();
             Assert.Equal(exp + a[0].GetLevelUpSuccessUserEXP() / 5, (int)Res.accountLevelExp);
-            Assert.Equal(1, (int)a[0].data.animalRecord.animalQuestSuccess);
+            Assert.Equal(1, a[0].data.animalRecord.animalQuestSuccess);
             Assert.True(a[0].IsHappyBufTime());
             Assert.Null(a[0].currentAnimalQuest);
             Assert.False(AnimalQuestUIController.instance.AnimalQuestUI.activeSelf);
@@ -260,14 +260,14 @@ namespace Game.Tests
         {
             AnimalStat[] a = TwoAnimals(SkillType.gag);
             Assert.NotEqual(MainQuestPhase.close, MainQuestManager.Instance.questPhase);
-            AnimalQuest quest = Quest(a[0], AnimalQuestGoalType.pet);
+            Quest(a[0], AnimalQuestGoalType.pet);
             Assert.True(AnimalQuestManager.Instance.IsAnimalQuestEnable());
             Quest(a[1], AnimalQuestGoalType.gift);
             Assert.False(AnimalQuestManager.Instance.IsAnimalQuestEnable());
 
             Engine.Run(62f);
             Assert.Null(a[0].currentAnimalQuest);
-            Assert.Equal(0, (int)a[0].data.animalRecord.animalQuestSuccess);
+            Assert.Equal(0, a[0].data.animalRecord.animalQuestSuccess);
             Assert.False(a[0].IsHappyBufTime());
             Assert.True(AnimalQuestManager.Instance.IsAnimalQuestEnable());
         }
