@@ -22,7 +22,7 @@ namespace Start
             var envPrefabs = ScriptableObject.CreateInstance<ScriptableObjectGameObjectList>();
             typeof(ScriptableObjectGameObjectList).GetField("GameObjectList", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(envPrefabs, gardenEnvObjects.Select(e => GardenEnvObjectPrefab(e.key, e.harvest)).ToList());
-            cageManager.CageArray = new[] { BuildGardenCage(0, cageManager, envPrefabs), BuildGardenCage(1, cageManager, envPrefabs) };
+            cageManager.CageArray = new[] { BuildGardenCage(0, envPrefabs), BuildGardenCage(1, envPrefabs) };
             Resources.Register("BG/envObjCommonPrefab", GardenEnvObjectCommonPrefab);
 
             Camera camera = Camera.main;
@@ -51,7 +51,7 @@ namespace Start
         }
 
         /// <summary>Garden i, laid out along x as CameraController places the camera.</summary>
-        static Cage BuildGardenCage(int i, CageManager cageManager, ScriptableObjectGameObjectList envPrefabs)
+        static Cage BuildGardenCage(int i, ScriptableObjectGameObjectList envPrefabs)
         {
             var go = new GameObject("Cage" + i);
             go.transform.position = new Vector3(i * 50f, 0f, 0f);
