@@ -29,10 +29,7 @@ namespace Start
             public static void Build(SceneBuilder scene)
             {
                 foreach (AnimalType type in Enum.GetValues(typeof(AnimalType)))
-                {
-                    AnimalType t = type;
-                    Resources.Register("CH/" + t, () => AnimalPrefab(t));
-                }
+                    Resources.Register("CH/" + type, () => AnimalPrefab(type));
                 Resources.Register("CH/animalCommonPrefab", CommonPrefab);
                 Resources.Register("UI/WorldDrop", () => Prefab<DropUI>("WorldDrop"));
 
