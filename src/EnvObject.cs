@@ -245,8 +245,8 @@ public class EnvObject : MonoBehaviour
     {
         // Only the first MAX_VISIBLE_HARVEST_NUM slots exist, so any count above that still lights
         // just those five. Slots are only switched on here, never off.
-        int objIdx = Mathf.Min(currentHarvestNum, MAX_VISIBLE_HARVEST_NUM);
-        for (int i = 0; i < objIdx; i++)
+        int visibleNum = Mathf.Min(currentHarvestNum, MAX_VISIBLE_HARVEST_NUM);
+        for (int i = 0; i < visibleNum; i++)
         {
             HarvestObjects[i].SetActive(true);
         }
@@ -332,13 +332,13 @@ public class EnvObject : MonoBehaviour
     /// <returns></returns>
     public float GetTotalHavestRemainTime(int level)
     {
-        float elapsedTime = 0;
+        float totalTime = 0;
         int max = GetMaxHarvestNum(level);
         for (int i = 1; i <= max; i++)
         {
-            elapsedTime += GetNextHarvestInterval(i);
+            totalTime += GetNextHarvestInterval(i);
         }
-        return elapsedTime;
+        return totalTime;
     }
 
 
@@ -353,8 +353,7 @@ public class EnvObject : MonoBehaviour
         // Interval = harvestTime + n*(ADD + harvestTime*MUL). For example, harvestTime 60, ADD 10
         // and MUL 0.5 give 60 + 2*(10+30) = 140 for n = 2. With both constants at 0 the interval
         // is always harvestTime. A negative n counts as 0.
-        float harvestTime = data.harvestTime + Mathf.Max(0, currentHarvestNumber) * (ADD_TIME_PER_HARVESTNUM + data.harvestTime * MUL_TIME_NUM_PER_HARVESTNUM);
-        return harvestTime;
+        return data.harvestTime + Mathf.Max(0, currentHarvestNumber) * (ADD_TIME_PER_HARVESTNUM + data.harvestTime * MUL_TIME_NUM_PER_HARVESTNUM);
     }
 
 
@@ -372,11 +371,11 @@ public class EnvObject : MonoBehaviour
     }
 
 
-    public static int GetHarvestGoldAmount(int valharvestValueue, int level)
+    public static int GetHarvestGoldAmount(int harvestValue, int level)
     {
         // This static overload has only the compound part and no linear level bonus, so it gives
         // lower values than the instance method for the same level above 1.
-        int value = Mathf.CeilToInt(valharvestValueue * Mathf.Pow(GOLD_EXP_PER_LEVEL, level - 1));
+        int value = Mathf.CeilToInt(harvestValue * Mathf.Pow(GOLD_EXP_PER_LEVEL, level - 1));
 
         return value;
     }
