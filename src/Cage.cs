@@ -167,10 +167,10 @@ public class Cage : MonoBehaviour
 
     public AnimalStat[] GetAllAnimalStats()
     {
-        AnimalStat[] normalControllers = animalParent.GetComponentsInChildren<AnimalStat>();
-        AnimalStat[] visitedControllers = visitingAnimalParent.GetComponentsInChildren<AnimalStat>();
-        AnimalStat[] teacherControllers = teacherAnimalParent.GetComponentsInChildren<AnimalStat>();
-        return normalControllers.Concat(visitedControllers).ToArray().Concat(teacherControllers).ToArray();
+        AnimalStat[] normalStats = animalParent.GetComponentsInChildren<AnimalStat>();
+        AnimalStat[] visitedStats = visitingAnimalParent.GetComponentsInChildren<AnimalStat>();
+        AnimalStat[] teacherStats = teacherAnimalParent.GetComponentsInChildren<AnimalStat>();
+        return normalStats.Concat(visitedStats).ToArray().Concat(teacherStats).ToArray();
     }
 
     //teacher 목록에서 원하는 수업스킬만 추출하여 내보냄
@@ -210,24 +210,23 @@ public class Cage : MonoBehaviour
 
     public AnimalEventMaker[] GetAllAnimalEventMakers()
     {
-        AnimalEventMaker[] normalControllers = animalParent.GetComponentsInChildren<AnimalEventMaker>();
-        AnimalEventMaker[] visitedControllers = visitingAnimalParent.GetComponentsInChildren<AnimalEventMaker>();
+        AnimalEventMaker[] normalEventMakers = animalParent.GetComponentsInChildren<AnimalEventMaker>();
+        AnimalEventMaker[] visitedEventMakers = visitingAnimalParent.GetComponentsInChildren<AnimalEventMaker>();
         // Teachers are left out here, unlike in GetAllAnimalControllers.
-        return normalControllers.Concat(visitedControllers).ToArray();
+        return normalEventMakers.Concat(visitedEventMakers).ToArray();
     }
 
     public AnimalEventMaker[] GetNormalAnimalEventMakers()
     {
-        AnimalEventMaker[] normalControllers = animalParent.GetComponentsInChildren<AnimalEventMaker>();
-        return normalControllers;
+        return animalParent.GetComponentsInChildren<AnimalEventMaker>();
     }
 
 
     public AnimalFXrender[] GetAllAnimalFXrenders()
     {
-        AnimalFXrender[] normalControllers = animalParent.GetComponentsInChildren<AnimalFXrender>();
-        AnimalFXrender[] visitedControllers = visitingAnimalParent.GetComponentsInChildren<AnimalFXrender>();
-        return normalControllers.Concat(visitedControllers).ToArray();
+        AnimalFXrender[] normalFXrenders = animalParent.GetComponentsInChildren<AnimalFXrender>();
+        AnimalFXrender[] visitedFXrenders = visitingAnimalParent.GetComponentsInChildren<AnimalFXrender>();
+        return normalFXrenders.Concat(visitedFXrenders).ToArray();
     }
 
     public EnvObject[] GetAllEnvObjects (){
@@ -273,8 +272,8 @@ public class Cage : MonoBehaviour
         animalSpawned.GetComponent<AnimalStat>().data = animalSaveData;
         animalSpawned.GetComponent<AnimalStat>().Set_InviteCondition();
 
-        var cs = animalSpawned.GetComponent<CostumeSet>();
-        if ( cs != null )
+        var costumeSet = animalSpawned.GetComponent<CostumeSet>();
+        if ( costumeSet != null )
             animalSpawned.GetComponent<CostumeSet>().SetCostumePartsByCostumePartSaveData(animalSaveData.costumeParts);
 
         animalSpawned.GetComponent<AnimalController>().StartInviteSequence(controllers, AnimalInviteType.graduatedAnimalInvite);
@@ -368,9 +367,9 @@ public class Cage : MonoBehaviour
 
 		// The animal is parented before firstInit, so initialisation already sees the new animal
 		// under its parent.
-		AnimalStat a = animalgo.GetComponent<AnimalStat>();
-		a.firstInit (animaltype, inviteType);
-        a.SetSimulateMode(inviteType);
+		AnimalStat animalStat = animalgo.GetComponent<AnimalStat>();
+		animalStat.firstInit (animaltype, inviteType);
+        animalStat.SetSimulateMode(inviteType);
 
         animalgo.AddComponent<AnimalTouchAction>();
 		// The prefab must have a child named "animal", or Find returns null and this line throws.
@@ -393,20 +392,20 @@ public class Cage : MonoBehaviour
         envPoint = 0;
         // This searches all children of the cage, not only envObjectParent, so EnvObjects placed
         // anywhere under the cage count toward envPoint.
-        EnvObject[] ens = GetComponentsInChildren<EnvObject>();
-        foreach (EnvObject en in ens)
+        EnvObject[] envObjects = GetComponentsInChildren<EnvObject>();
+        foreach (EnvObject envObject in envObjects)
         {
-            envPoint += en.data.envPoint;
+            envPoint += envObject.data.envPoint;
         }
     }
 
     public int GetEnvObjectNum(EnvObjType type)
     {
-        EnvObject[] ens = envObjectParent.GetComponentsInChildren<EnvObject>();
+        EnvObject[] envObjects = envObjectParent.GetComponentsInChildren<EnvObject>();
         int count = 0;
-        foreach (EnvObject en in ens)
+        foreach (EnvObject envObject in envObjects)
         {
-            if (en.data.objType == type)
+            if (envObject.data.objType == type)
             {
                 count++;
             }
@@ -443,10 +442,10 @@ public class Cage : MonoBehaviour
 
 
         //create planeObjetct...
-        GameObject animalCommonPrefabsInstance = Resources.Load("BG/envObjCommonPrefab") as GameObject;
-        GameObject obj = Instantiate(animalCommonPrefabsInstance, Vector3.zero, Quaternion.identity) as GameObject;
-        obj.transform.SetParent(go.transform);
-        obj.transform.localPosition = Vector3.zero;
+        GameObject envObjCommonPrefab = Resources.Load("BG/envObjCommonPrefab") as GameObject;
+        GameObject envObjCommonInstance = Instantiate(envObjCommonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        envObjCommonInstance.transform.SetParent(go.transform);
+        envObjCommonInstance.transform.localPosition = Vector3.zero;
 
         // The object is snapped to the closest point on the ground collider's bounding box. That
         // is an axis-aligned box, not the mesh surface.
