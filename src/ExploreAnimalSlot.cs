@@ -39,9 +39,9 @@ public class ExploreAnimalSlot : MonoBehaviour {
         // Clears the earlier preview so only one pet sits under the spawn point.
         TransformHelper.RemoveAllChild(animalSpawnTransform);
         string path = "CH/" + animalType.ToString();
-        GameObject animalInstance = Resources.Load(path) as GameObject;
-        if (animalInstance != null) {
-            GameObject copy = Instantiate(animalInstance, animalSpawnTransform.position, Quaternion.identity);
+        GameObject animalPrefab = Resources.Load(path) as GameObject;
+        if (animalPrefab != null) {
+            GameObject copy = Instantiate(animalPrefab, animalSpawnTransform.position, Quaternion.identity);
             copy.transform.SetParent(animalSpawnTransform);
             // Local position is zeroed after parenting so the pet sits exactly on the spawn point.
             copy.transform.localPosition = new Vector3(0, 0, 0);
@@ -54,13 +54,13 @@ public class ExploreAnimalSlot : MonoBehaviour {
             copy.GetComponent<AnimalMovement>().ToIdle();
 
             //CommonObject 생성
-            GameObject c = Resources.Load("CH/animalCommonPrefab") as GameObject;
+            GameObject animalCommonPrefab = Resources.Load("CH/animalCommonPrefab") as GameObject;
             // The shared common prefab is parented under the pet, and its holder is handed to
             // AnimalFXrender.
-            GameObject t = Instantiate(c, Vector3.zero, Quaternion.identity);
-            t.transform.SetParent(copy.transform);
-            t.transform.localPosition = Vector3.zero;
-            copy.GetComponent<AnimalFXrender>().SetAnimalCommonObjectHolder(t.GetComponent<AnimalCommonObjectHolder>());
+            GameObject animalCommonInstance = Instantiate(animalCommonPrefab, Vector3.zero, Quaternion.identity);
+            animalCommonInstance.transform.SetParent(copy.transform);
+            animalCommonInstance.transform.localPosition = Vector3.zero;
+            copy.GetComponent<AnimalFXrender>().SetAnimalCommonObjectHolder(animalCommonInstance.GetComponent<AnimalCommonObjectHolder>());
             animalGO = copy;
 
 
