@@ -101,7 +101,7 @@ public class AssetChanger : MonoBehaviour
     IEnumerator AlphaLerp(SeasonType season, float lerpTime)
     {
         onChange = true;
-        float remainTime = 0f;
+        float elapsedTime = 0f;
         Color AlphaZero = new Color(1f, 1f, 1f, 0f);
         Color AlphaFull = new Color(1f, 1f, 1f, 1f);
 
@@ -122,11 +122,11 @@ public class AssetChanger : MonoBehaviour
 
             // With lerpTime 2 and 0.5 s frames the blend steps 0.25, 0.5, 0.75, 1. A lerpTime of 0
             // skips the loop.
-            while (remainTime < lerpTime)
+            while (elapsedTime < lerpTime)
             {
-                remainTime += Time.deltaTime;
-                tk2DspriteOrigin.color = Color.Lerp(AlphaZero, AlphaFull, remainTime / lerpTime);
-                tk2DspriteCopy.color = Color.Lerp(AlphaFull, AlphaZero, remainTime / lerpTime);
+                elapsedTime += Time.deltaTime;
+                tk2DspriteOrigin.color = Color.Lerp(AlphaZero, AlphaFull, elapsedTime / lerpTime);
+                tk2DspriteCopy.color = Color.Lerp(AlphaFull, AlphaZero, elapsedTime / lerpTime);
                 yield return null;
             }
 
@@ -145,10 +145,10 @@ public class AssetChanger : MonoBehaviour
 
             Material material = GetComponent<MeshRenderer>().material;
 
-            while (remainTime < lerpTime)
+            while (elapsedTime < lerpTime)
             {
-                remainTime += Time.deltaTime;
-                material.SetFloat("_Lerp", Mathf.Lerp(1f, 0f, remainTime / lerpTime));
+                elapsedTime += Time.deltaTime;
+                material.SetFloat("_Lerp", Mathf.Lerp(1f, 0f, elapsedTime / lerpTime));
                 yield return null;
             }
             // Restoring the original material drops the texture set on the lerp material, so it is
