@@ -37,12 +37,12 @@ public class GraduationDataManager : MonoBehaviour
             graduatedAnimalDic.Add(item.Key, 0);
         }
 
-        foreach (var item in graduationDataList)
+        foreach (var graduationData in graduationDataList)
         {
-            foreach (var item2 in item.graduationAnimalDataList)
+            foreach (var animalSaveData in graduationData.graduationAnimalDataList)
             {
                 // This throws if a saved animal's type is missing from animalBaseStatTable.
-                graduatedAnimalDic[item2.animalType]++;
+                graduatedAnimalDic[animalSaveData.animalType]++;
             }
         }
     }
