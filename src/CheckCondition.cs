@@ -71,8 +71,8 @@ public static class CheckCondition
                         where envObject.data.key == checkValue1
                         select envObject;
 
-            List<EnvObject> checkList2 = check.ToList();
-            if (checkList2.Count > 0)
+            List<EnvObject> checkList = check.ToList();
+            if (checkList.Count > 0)
             {
                 return true;
             }
@@ -93,8 +93,8 @@ public static class CheckCondition
                         where animal.data.animalType == (AnimalType)Enum.Parse(typeof(AnimalType), checkValue1) && animal.data.animalLevel >= animalLevel
                         select animal;
 
-            List<AnimalStat> checkList2 = check.ToList();
-            if (checkList2.Count > 0)
+            List<AnimalStat> checkList = check.ToList();
+            if (checkList.Count > 0)
             {
                 return true;
             }
