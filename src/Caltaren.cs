@@ -18,16 +18,16 @@ public class Caltaren : MonoBehaviour
 
     public event System.Action musicEnd;
 
-    public void StartMusicAndBit(string musingStr, float offsetTime, float intervalTime)
+    public void StartMusicAndBit(string musicStr, float offsetTime, float intervalTime)
     {
         currentBitNum = 0;
         currentPlayTime = 0;
         interval = intervalTime;
         offset = offsetTime;
 
-        musicLength = SoundManager.instance.GetMusicPlayLength(musingStr);
+        musicLength = SoundManager.instance.GetMusicPlayLength(musicStr);
 
-        SoundManager.instance.PlayMusic(musingStr, SoundManager.StartMode.Immediately);
+        SoundManager.instance.PlayMusic(musicStr, SoundManager.StartMode.Immediately);
 
         checkBitIEnumerator = CheckBit();
         StartCoroutine(checkBitIEnumerator);
