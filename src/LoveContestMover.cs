@@ -106,8 +106,7 @@ public class LoveContestMover : MonoBehaviour
 
             int correctRatioClipped = Mathf.Clamp((int)ContestManager.instance.CurrentContestLevel,0, static_AI_correctRatio.Length-1);
             if(aiProbability < static_AI_correctRatio[correctRatioClipped]){
-                IEnumerator c = Delayed_AIanswer(aiTimeLimit,LoveContestManager.instance.currentAnswer); 
-                StartCoroutine(c);
+                StartCoroutine(Delayed_AIanswer(aiTimeLimit,LoveContestManager.instance.currentAnswer));
             }else{
                 // A wrong rival answer is drawn from every option except the correct one, so a
                 // miss can never hit the right answer.
@@ -115,8 +114,7 @@ public class LoveContestMover : MonoBehaviour
                 noneOverlapRand.InitRandomList(0,LoveContestManager.instance.answerNum-1);
                 noneOverlapRand.PickInt(LoveContestManager.instance.currentAnswer);
                 int randomWrongAnswer = noneOverlapRand.PickRandomInt();
-                IEnumerator c = Delayed_AIanswer(aiTimeLimit,randomWrongAnswer); 
-                StartCoroutine(c);
+                StartCoroutine(Delayed_AIanswer(aiTimeLimit,randomWrongAnswer));
             }
         }
         // In auto mode the user pet always answers correctly after a random delay, shorter when a
@@ -128,8 +126,7 @@ public class LoveContestMover : MonoBehaviour
             }else{
                 timeRand = UnityEngine.Random.Range(0f, auto_TimeDelay);
             }
-            IEnumerator c = Delayed_AIanswer(timeRand,LoveContestManager.instance.currentAnswer); 
-            StartCoroutine(c);
+            StartCoroutine(Delayed_AIanswer(timeRand,LoveContestManager.instance.currentAnswer));
         }
     }
      IEnumerator Delayed_AIanswer(float delayTime,int answernum){
