@@ -493,7 +493,7 @@ public class ContestManager : MonoBehaviour
                     // The time in the garden, counted in months. For example, with a current year
                     // of 3, a month index of 1 and entry in year 2, month 11, this gives 12 + 2 -
                     // 11 = 3 months.
-                    numberOfMonth += (ScheduleManager.instance.currentYear - animalStat.data.animalRecord.entered_year) * 12;
+                    numberOfMonth += (ScheduleManager.instance.currentYear - animalStat.data.animalRecord.entered_year) * ScheduleManager.MONTH_NUM;
                     numberOfMonth += ScheduleManager.instance.currentMonthIndex + 1 - animalStat.data.animalRecord.entered_month;
                     animalStat.data.animalRecord.inGardenDuarion = numberOfMonth;
 
@@ -813,21 +813,21 @@ public class ContestManager : MonoBehaviour
         writer.Write(currentMonthIndex, "currentMonthIndex");
         writer.Write(currentSeason, "currentSeason");
 
-        int isCageAnimalNum;
+        int contestAnimalNum;
         if (contestAnimalDatas != null)
-            isCageAnimalNum = contestAnimalDatas.Length;
+            contestAnimalNum = contestAnimalDatas.Length;
         else
-            isCageAnimalNum = 0;
+            contestAnimalNum = 0;
         // The number of animals saved is written so that the loader knows how many indexed
         // "AnimalSaveData.i.*" tags to read.
-        writer.Write(isCageAnimalNum, "animalNum");
+        writer.Write(contestAnimalNum, "animalNum");
 
         //ES2 Writer의 Write 과정에서 ES2Type.Get(value.GetType()).Write(value, settings.Tag, this)라는 코드의 사용으로 인해
         //석세스 스위치를 확실히 기입해두어야 한다.
         //animalSaveData는 함부로 변경하지 않기 때문에 강제적으로 변경하도록 함.
         string animalSaveDataTag = "AnimalSaveData.";
 
-        for (int i = 0; i < isCageAnimalNum; i++)
+        for (int i = 0; i < contestAnimalNum; i++)
         {
             AnimalSaveData data = contestAnimalDatas[i];
             writer.Write(data.animalType, animalSaveDataTag + i + ".animalType");
@@ -891,16 +891,16 @@ public class ContestManager : MonoBehaviour
         currentSeason = reader.Read<SeasonType>("currentSeason");
 
         // A count of zero means no contest is pending, and contestAnimalDatas ends up null.
-        int isCageAnimalNum = reader.Read<int>("animalNum");
+        int contestAnimalNum = reader.Read<int>("animalNum");
 
-        if (isCageAnimalNum > 0)
+        if (contestAnimalNum > 0)
         {
 
             string animalSaveDataTag = "AnimalSaveData.";
         
-            contestAnimalDatas = new AnimalSaveData[isCageAnimalNum];
+            contestAnimalDatas = new AnimalSaveData[contestAnimalNum];
 
-            for (int i = 0; i < isCageAnimalNum; i++)
+            for (int i = 0; i < contestAnimalNum; i++)
             {
                 AnimalSaveData data = new AnimalSaveData();
 
