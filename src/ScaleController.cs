@@ -132,7 +132,7 @@ public class ScaleController : MonoBehaviour
 
     private void UpdateText()
     {
-        weightSum = (float)(LeftAnimalPosition.GetChild(0).GetComponent<AnimalStat>().data.weight + RightAnimalPosition.GetChild(0).GetComponent<AnimalStat>().data.weight);
+        weightSum = LeftAnimalPosition.GetChild(0).GetComponent<AnimalStat>().data.weight + RightAnimalPosition.GetChild(0).GetComponent<AnimalStat>().data.weight;
         // Average touches per second raise the weight by ten percent each; e.g. 80 kg at 5 touches
         // per second shows 120 kg.
         weightSum = weightSum * (1 + (touchAccumulator.GetAverageTouchNum() / 10));
