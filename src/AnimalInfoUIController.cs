@@ -399,8 +399,8 @@ public class AnimalInfoUIController : MonoBehaviour
         // Only hatched animals and teachers can be renamed. For other types nothing happens.
         if (animalstat.animalInviteType == AnimalInviteType.hatchedAnimal || animalstat.animalInviteType == AnimalInviteType.teacher)
         {
-            string name = TextHelper.GetText("NewName_start", EDITNAME_GEM_COST.ToString());
-            msgPopupUIController.instance.openYesNoResourcePopup(name, ResourceType.gem, EDITNAME_GEM_COST, OpenEditNameUI, DoNothing);
+            string popupText = TextHelper.GetText("NewName_start", EDITNAME_GEM_COST.ToString());
+            msgPopupUIController.instance.openYesNoResourcePopup(popupText, ResourceType.gem, EDITNAME_GEM_COST, OpenEditNameUI, DoNothing);
         }
 
         
@@ -412,9 +412,9 @@ public class AnimalInfoUIController : MonoBehaviour
         // are spent only on confirm.
         if (ResourceManager.instance.IsEnoughResource(ResourceType.gem,EDITNAME_GEM_COST))
         {
-            string name = TextHelper.GetText("NewName_edit");
+            string popupText = TextHelper.GetText("NewName_edit");
             // The new name is limited to 8 characters in the input popup.
-            msgPopupUIController.instance.OpenInputFieldPopup(name,animalstat.data.animalName,8,EditNameConfirm,DoNothing);
+            msgPopupUIController.instance.OpenInputFieldPopup(popupText,animalstat.data.animalName,8,EditNameConfirm,DoNothing);
         }
         else
         {
@@ -471,10 +471,10 @@ public class AnimalInfoUIController : MonoBehaviour
         //animal Portrait
         TransformHelper.RemoveAllChild(animalPortraitTransform);
         string path = "CH/" + animalstat.data.animalType.ToString();
-        GameObject animalInstance = Resources.Load(path) as GameObject;
-        if (animalInstance != null)
+        GameObject animalPrefab = Resources.Load(path) as GameObject;
+        if (animalPrefab != null)
         {
-            GameObject animalGO = Instantiate(animalInstance, animalPortraitTransform.position, Quaternion.identity);
+            GameObject animalGO = Instantiate(animalPrefab, animalPortraitTransform.position, Quaternion.identity);
             animalGO.transform.SetParent(animalPortraitTransform);
             animalGO.transform.localPosition = new Vector3(0, 0, 0);
 
@@ -535,29 +535,29 @@ public class AnimalInfoUIController : MonoBehaviour
             costumeSetSlotUI.SetEquippedCostumeSetSlot(animalstat);
 
 
-            foreach ( var key2 in ResourceManager.instance.CostumePart_Inventory)
+            foreach ( var ownedPart in ResourceManager.instance.CostumePart_Inventory)
             {
                 // Only parts with a count above zero get a slot.
-                if (key2.Value > 0)
+                if (ownedPart.Value > 0)
                 {
                     // Inventory keys take the form "partName#colorIndex"; the index after '#'
                     // picks an entry from the part's colorCode list.
-                    string[] str = ((string)key2.Key).Split('#');
+                    string[] keyParts = ((string)ownedPart.Key).Split('#');
                     int colorCode;
                     // If the text after '#' does not parse, colorCode stays 0 and the first color
-                    // is used. A key with no '#' throws on str[1].
-                    int.TryParse(str[1], out colorCode);
+                    // is used. A key with no '#' throws on keyParts[1].
+                    int.TryParse(keyParts[1], out colorCode);
                     foreach (var partName in GameDataManager.Instance.gameData.costumeSetTable[animalstat.data.costumeSetName].includedParts)
                     {
-                        if (partName == str[0])
+                        if (partName == keyParts[0])
                         {
-                            go = Instantiate(costumePartSlotUIPrefab) as GameObject;
+                            go = Instantiate(costumePartSlotUIPrefab);
                             go.transform.SetParent(costumePartListParentTransform);
                             go.GetComponent<RectTransform>().localScale = Vector3.one;
                             go.GetComponent<RectTransform>().localEulerAngles = Vector3.zero;
                             go.GetComponent<RectTransform>().localPosition = Vector3.zero;
                             CostumePartSlotUI costumePartSlot = go.GetComponent<CostumePartSlotUI>();
-                            costumePartSlot.SetPartSlotUI(partName, key2.Value, GameDataManager.Instance.gameData.costumePartTable[partName].colorCode[colorCode]);
+                            costumePartSlot.SetPartSlotUI(partName, ownedPart.Value, GameDataManager.Instance.gameData.costumePartTable[partName].colorCode[colorCode]);
 
                             bool isEquipped = false;
                             foreach (var equipedParts in animalstat.data.costumeParts)
@@ -572,7 +572,7 @@ public class AnimalInfoUIController : MonoBehaviour
                             // so the same part cannot be put on twice.
                             if (!isEquipped)
                             {
-                                costumePartSlot.SetActionBtn(key2.Key, OpenMsgPopup_equipParts);
+                                costumePartSlot.SetActionBtn(ownedPart.Key, OpenMsgPopup_equipParts);
                             }
 
 
@@ -779,13 +779,13 @@ public class AnimalInfoUIController : MonoBehaviour
         {
             if (costumeSet.Value.totalCount > 0)
             {
-                GameObject go2 = Instantiate(costumeSetShopSlotPrefab);
-                go2.transform.SetParent(costumeSetListParentTransform);
-                go2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                var costumeSetShopSlot = go2.GetComponent<CostumeSetSlotUI>();
+                GameObject go = Instantiate(costumeSetShopSlotPrefab);
+                go.transform.SetParent(costumeSetListParentTransform);
+                go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                var costumeSetShopSlot = go.GetComponent<CostumeSetSlotUI>();
                 costumeSetShopSlot.SetCostume(costumeSet.Key, costumeSet.Value);
                 costumeSetShopSlot.SetActionBtn(OnCostumeSetClicked);
-                go2.name = costumeSet.Key;
+                go.name = costumeSet.Key;
 
                 totalOwned++;
             }
@@ -885,9 +885,9 @@ public class AnimalInfoUIController : MonoBehaviour
             //Gen Mood UI
             while (MoodUIParent.childCount > 0)
             {
-                Transform go = MoodUIParent.GetChild(0);
-                go.SetParent(null);
-                Destroy(go.gameObject);
+                Transform child = MoodUIParent.GetChild(0);
+                child.SetParent(null);
+                Destroy(child.gameObject);
 
             }
 
