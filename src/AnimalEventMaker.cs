@@ -269,8 +269,8 @@ public class AnimalEventMaker : MonoBehaviour
                     // starts.
                     EventManager.Instance.AddEvent();
                     start_Love(eventTargetAnimal);
-                    AnimalEventMaker[] a = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
-                    foreach (var animal in a)
+                    AnimalEventMaker[] cageAnimals = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
+                    foreach (var animal in cageAnimals)
                     {
                         animal.StartAnimalEventTutorial(this);
                     }
@@ -289,8 +289,8 @@ public class AnimalEventMaker : MonoBehaviour
                 EventManager.Instance.AddEvent();
 
                 start_Gag();
-                AnimalEventMaker[] a = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
-                foreach(var animal in a)
+                AnimalEventMaker[] cageAnimals = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
+                foreach(var animal in cageAnimals)
                 {
                     animal.StartAnimalEventTutorial(this);
                 }
@@ -302,8 +302,8 @@ public class AnimalEventMaker : MonoBehaviour
                 EventManager.Instance.AddEvent();
 
                 start_Invent();
-                AnimalEventMaker[] a = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
-                foreach (var animal in a)
+                AnimalEventMaker[] cageAnimals = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
+                foreach (var animal in cageAnimals)
                 {
                     animal.StartAnimalEventTutorial(this);
                 }
@@ -873,8 +873,8 @@ public class AnimalEventMaker : MonoBehaviour
  
         // Ends the tutorial hint on every AnimalEventMaker under the same parent, including this
         // one.
-        AnimalEventMaker[] a = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
-        foreach (var animal in a)
+        AnimalEventMaker[] cageAnimals = transform.parent.GetComponentsInChildren<AnimalEventMaker>();
+        foreach (var animal in cageAnimals)
         {
            animal.EndAnimalEventTutorial();
         }
