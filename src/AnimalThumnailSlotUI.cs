@@ -70,12 +70,12 @@ public class AnimalThumnailSlotUI : MonoBehaviour
     /// Clears earlier listeners first so a reused slot calls only the latest callback, with the
     /// animal captured at the time of binding.
     /// </summary>
-    public void SetThumnailSlotBtn(UnityAction<AnimalStat> OnlockBtnClicked, AnimalStat animalStat)
+    public void SetThumnailSlotBtn(UnityAction<AnimalStat> OnThumnailBtnClicked, AnimalStat animalStat)
     {
         thumnailBtn.onClick.RemoveAllListeners();
         thumnailBtn.onClick.AddListener(() => 
         {
-            OnlockBtnClicked(animalStat);
+            OnThumnailBtnClicked(animalStat);
         });
     }
 
@@ -98,14 +98,14 @@ public class AnimalThumnailSlotUI : MonoBehaviour
     /// <summary>
     /// With a null callback the existing listeners stay as they are; only the visibility changes.
     /// </summary>
-    public void SetEmptySlot(UnityAction OnlockBtnClicked)
+    public void SetEmptySlot(UnityAction OnEmptyBtnClicked)
     {
-        if (OnlockBtnClicked != null)
+        if (OnEmptyBtnClicked != null)
         {
             emptyBtn.onClick.RemoveAllListeners();
             emptyBtn.onClick.AddListener(() =>
             {
-                OnlockBtnClicked();
+                OnEmptyBtnClicked();
             });
         }
 
@@ -118,7 +118,7 @@ public class AnimalThumnailSlotUI : MonoBehaviour
     /// A buy slot shows the empty frame plus a price. The icon is looked up by the resource type's
     /// enum name.
     /// </summary>
-    public void SetBuySlot(ResourceType resourceType, int price, UnityAction<int> OnlockBtnClicked, int slotNum)
+    public void SetBuySlot(ResourceType resourceType, int price, UnityAction<int> OnBuyBtnClicked, int slotNum)
     {
         emptySlot.SetActive(true);
         mainSlot.SetActive(false);
@@ -130,7 +130,7 @@ public class AnimalThumnailSlotUI : MonoBehaviour
         buyBtn.onClick.RemoveAllListeners();
         buyBtn.onClick.AddListener(() =>
         {
-            OnlockBtnClicked(slotNum);
+            OnBuyBtnClicked(slotNum);
         });
     }
 }
