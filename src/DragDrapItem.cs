@@ -95,12 +95,12 @@ public class DragDrapItem : MonoBehaviour, IPointerDownHandler, IDragHandler, IE
                                      (ScaledPosition.y - scaler.referenceResolution.y / 2) / mainCam.rect.height + scaler.referenceResolution.y / 2);
 
         //여기서 transform은 UI자체로서 transform.localPosition으로 그리드의 상대적인 위치를 파악함
-        RectTransform a = this.transform.parent as RectTransform;
+        RectTransform parentRect = this.transform.parent as RectTransform;
         // Subtracts the parent and grandparent anchored offsets so the position is relative to the
         // item's own container.
-        RectTransform b = this.transform.parent.parent as RectTransform;
+        RectTransform grandParentRect = this.transform.parent.parent as RectTransform;
 
         //UI 객체를 정확히 손가락 위치에 둘 시 사용자가 보기 어려우기 때문에 touchFingerYOffset만큼 y값을 조정해줌(계산식은 직접 해보면 알 수 있음)
-        panelRectTransform.anchoredPosition = ScreenPosition - new Vector2(a.anchoredPosition.x + b.anchoredPosition.x, -touchFingerYOffset);
+        panelRectTransform.anchoredPosition = ScreenPosition - new Vector2(parentRect.anchoredPosition.x + grandParentRect.anchoredPosition.x, -touchFingerYOffset);
     }
 }
