@@ -106,11 +106,11 @@ public class TeacherManager : MonoBehaviour
             lastSavedDateTime.AddDays(elapsedDayFromLastSavedTimeToEndOfDay);
         }
 
-        int timeFromLastSaveToNow = ScheduleManager.instance.GetTodayLeftMealTime(lastSavedDateTime);
-        int dayLeftTimesFromNow = ScheduleManager.instance.GetTodayLeftMealTime(System.DateTime.Now);
+        int leftMealTimesAtLastSave = ScheduleManager.instance.GetTodayLeftMealTime(lastSavedDateTime);
+        int leftMealTimesNow = ScheduleManager.instance.GetTodayLeftMealTime(System.DateTime.Now);
         // Adds the meal slots left today at save time minus those left now, which can be negative.
         // The clamp below keeps the total between 0 and MAX_MEALTIME.
-        elapsedMealTimes += (timeFromLastSaveToNow - dayLeftTimesFromNow);
+        elapsedMealTimes += (leftMealTimesAtLastSave - leftMealTimesNow);
 
         //최대치 이상은 급식못줌??
         elapsedMealTimes = Mathf.Clamp(elapsedMealTimes, 0, MAX_MEALTIME);
