@@ -78,7 +78,7 @@ public class AnimalCommonObjectHolder : MonoBehaviour
     public GameObject RenderFx_top(string fxName)
     {
         GameObject fx = Instantiate(animalFxrender.animalCommonObjectHolder.animalFxList.get(fxName),
-            UI_Top.position, Quaternion.identity) as GameObject;
+            UI_Top.position, Quaternion.identity);
         fx.transform.SetParent(UI_Top);
 
         return fx;

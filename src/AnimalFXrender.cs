@@ -145,7 +145,7 @@ public class AnimalFXrender : MonoBehaviour {
     }
 
     public void renderPetReward(int num) {
-        GameObject instantiateObject = Instantiate(worldDropGO, gameObject.transform.position, worldDropGO.transform.rotation) as GameObject;
+        GameObject instantiateObject = Instantiate(worldDropGO, gameObject.transform.position, worldDropGO.transform.rotation);
         DropUI dropUI = instantiateObject.GetComponent<DropUI>();
 
         dropUI.renderReword(ResourceType.gold, num);
