@@ -464,8 +464,7 @@ public class AnimalController : MonoBehaviour
     {
         animalFxrender.HighLightAnimal(0.3f);
         SoundManager.instance.PlayAnimalFX(SoundManager.AnimalSFX.Reply, this.animalStat.baseStat.voicetype);
-        float toPopTime =animalMovement.ToPop(); 
-        Myturn = toPopTime;
+        Myturn = animalMovement.ToPop(); 
 
     }
     
