@@ -37,182 +37,182 @@ public class InventoryItemSlotUI : MonoBehaviour
     // Slot Init
     private void Awake()
     {
-        this.mainInfoGO.SetActive(false);
-        this.CardInfoGO.SetActive(false);
-        this.subInfoGO.SetActive(false);
-        this.itemIcon_withSubInfo.enabled = false;
-        this.itemIcon_withoutSubInfo.enabled = false;
+        mainInfoGO.SetActive(false);
+        CardInfoGO.SetActive(false);
+        subInfoGO.SetActive(false);
+        itemIcon_withSubInfo.enabled = false;
+        itemIcon_withoutSubInfo.enabled = false;
     }
 
     public void SetMealData(MealData data, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.subInfoGO.SetActive(true);
-        this.itemIcon_withSubInfo.enabled = true;
-        this.name = data.key;
-        this.itemName.text = TextHelper.GetText(data.key);
-        this.itemIcon_withSubInfo.sprite = this.itemIconList.get(data.key);
-        this.subInfoValue.text = "+" + data.bonus_amount.ToString();
-        this.subInfoIcon.sprite = this.animalStatbonusIconList.get(data.animalStatBonusType.ToString());
+        mainInfoGO.SetActive(true);
+        subInfoGO.SetActive(true);
+        itemIcon_withSubInfo.enabled = true;
+        name = data.key;
+        itemName.text = TextHelper.GetText(data.key);
+        itemIcon_withSubInfo.sprite = itemIconList.get(data.key);
+        subInfoValue.text = "+" + data.bonus_amount.ToString();
+        subInfoIcon.sprite = animalStatbonusIconList.get(data.animalStatBonusType.ToString());
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetSnackData(SnackData data, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.subInfoGO.SetActive(true);
-        this.itemIcon_withSubInfo.enabled = true;
+        mainInfoGO.SetActive(true);
+        subInfoGO.SetActive(true);
+        itemIcon_withSubInfo.enabled = true;
 
-        this.name = data.key;
-        this.itemName.text = TextHelper.GetText(data.key);
-        this.itemIcon_withSubInfo.sprite = this.itemIconList.get(data.key);
-        this.subInfoValue.text = "+" + data.bonus_amount.ToString();
-        this.subInfoIcon.sprite = this.animalStatbonusIconList.get(data.animalStatBonusType.ToString());
+        name = data.key;
+        itemName.text = TextHelper.GetText(data.key);
+        itemIcon_withSubInfo.sprite = itemIconList.get(data.key);
+        subInfoValue.text = "+" + data.bonus_amount.ToString();
+        subInfoIcon.sprite = animalStatbonusIconList.get(data.animalStatBonusType.ToString());
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetFoodData(FoodData data, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.itemIcon_withoutSubInfo.enabled = true;
+        mainInfoGO.SetActive(true);
+        itemIcon_withoutSubInfo.enabled = true;
 
-        this.name = data.key;
-        this.itemName.text = TextHelper.GetText(data.key);
-        this.itemIcon_withoutSubInfo.sprite = this.itemIconList.get(data.key);
+        name = data.key;
+        itemName.text = TextHelper.GetText(data.key);
+        itemIcon_withoutSubInfo.sprite = itemIconList.get(data.key);
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetETC_ItemData(string data, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.itemIcon_withoutSubInfo.enabled = true;
+        mainInfoGO.SetActive(true);
+        itemIcon_withoutSubInfo.enabled = true;
 
-        this.name = data;
-        this.itemName.text = TextHelper.GetText(data);
-        this.itemIcon_withoutSubInfo.sprite = this.itemIconList.get(data);
+        name = data;
+        itemName.text = TextHelper.GetText(data);
+        itemIcon_withoutSubInfo.sprite = itemIconList.get(data);
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetETC_EnvObjectData(string data, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.itemIcon_withoutSubInfo.enabled = true;
+        mainInfoGO.SetActive(true);
+        itemIcon_withoutSubInfo.enabled = true;
 
-        this.name = data;
-        this.itemName.text = TextHelper.GetText(data);
-        this.itemIcon_withoutSubInfo.sprite = this.envObjectSpriteList.get(data);
+        name = data;
+        itemName.text = TextHelper.GetText(data);
+        itemIcon_withoutSubInfo.sprite = envObjectSpriteList.get(data);
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetAnimalCardData(AnimalType data, int amount)
     {
-        this.CardInfoGO.SetActive(true);
-        this.name = data.ToString();
-        this.animalPortrait.sprite = this.portraitIconList.get(data.ToString());
+        CardInfoGO.SetActive(true);
+        name = data.ToString();
+        animalPortrait.sprite = portraitIconList.get(data.ToString());
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetSpecialInviteData(AnimalType data, int amount)
     {
-        this.SpecialInviteGO.SetActive(true);
-        this.name = data.ToString();
-        this.animalPortrait_SpecialInvite.sprite = this.portraitIconList.get(data.ToString());
+        SpecialInviteGO.SetActive(true);
+        name = data.ToString();
+        animalPortrait_SpecialInvite.sprite = portraitIconList.get(data.ToString());
 
         if (amount == 1)
         {
-            this.amountGO.SetActive(false);
+            amountGO.SetActive(false);
         }
         else
         {
-            this.amountGO.SetActive(true);
-            this.amountText.text = "X " + amount.ToString();
+            amountGO.SetActive(true);
+            amountText.text = "X " + amount.ToString();
         }
     }
 
     public void SetCostumePartsData(string partsKeyAndColorIndex, int amount)
     {
-        this.mainInfoGO.SetActive(true);
-        this.itemIcon_withSubInfo.enabled = false;
-        this.itemIcon_withoutSubInfo.enabled = false;
+        mainInfoGO.SetActive(true);
+        itemIcon_withSubInfo.enabled = false;
+        itemIcon_withoutSubInfo.enabled = false;
 
         string[] keyParseArray = partsKeyAndColorIndex.Split('#');
 
-        this.itemName.text = CostumeHelper.GetCostumePartName(partsKeyAndColorIndex);
+        itemName.text = CostumeHelper.GetCostumePartName(partsKeyAndColorIndex);
 
-        GameObject noramlGO = this.costumePartsGOList.get(keyParseArray[0]);
-        GameObject costumePart = Instantiate(noramlGO) as GameObject;
+        GameObject partPrefab = costumePartsGOList.get(keyParseArray[0]);
+        GameObject costumePart = Instantiate(partPrefab);
 
         CostumePartUI costumeUISlot = costumePart.GetComponent<CostumePartUI>();
-        costumePart.transform.SetParent(this.partTrasfomParent);
+        costumePart.transform.SetParent(partTrasfomParent);
         costumePart.GetComponent<RectTransform>().localScale = Vector3.one;
         costumePart.GetComponent<RectTransform>().localEulerAngles = Vector3.zero;
         costumePart.GetComponent<RectTransform>().localPosition = Vector3.zero;
         costumeUISlot.SetColor_partsKeyAndColorIndex(partsKeyAndColorIndex);
 
-        if (this.amountGO != null)
+        if (amountGO != null)
         {
             if (amount == 1)
             {
-                this.amountGO.SetActive(false);
+                amountGO.SetActive(false);
             }
             else
             {
-                this.amountGO.SetActive(true);
-                this.amountText.text = "X " + amount.ToString();
+                amountGO.SetActive(true);
+                amountText.text = "X " + amount.ToString();
             }
         }
     }
