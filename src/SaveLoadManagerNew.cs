@@ -88,8 +88,6 @@ public static class SaveLoadManagerNew{
 
             cageSaveData.isActiveCage = CageManager.instance.CageArray[cageIndex].isActiveCage;
 
-            List<AnimalSaveData> animalDataList = new List<AnimalSaveData>();
-
             AnimalStat[] animalStats = CageManager.instance.CageArray[cageIndex].GetNormalAnimalStats();
 
             foreach (AnimalStat animalStat in animalStats)

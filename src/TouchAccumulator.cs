@@ -49,8 +49,6 @@ public class TouchAccumulator
 
     public void Reset()
     {
-        GameObject test = GameObject.Find("Letter Box Camera");
-
         touchNum = 0;
         elaspedTime = 0.0f;
         // Uses time since level load, so a level reload without Reset would give a wrong rate.
